@@ -1,0 +1,4 @@
+// Imported by PetResortCakeOven.cs; nothing in it is used.
+namespace DRATEREX.Town.Backpack
+{
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DPCommon;
+
+namespace DRATEREX.Town.Core
+{
+    public class ActionAreaCook : ActionAreaAttachSlot
+    {
+        public void ToggleCanCook(bool canCook) { }
+    }
+}

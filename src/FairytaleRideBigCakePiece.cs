@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
+
+namespace DRATEREX.Town.Pets
+{
+    public class FairytaleRideBigCakePiece : ItemDraggable
+    {
+        public static event Action<bool> OnDragStateChange;
+    }
+}

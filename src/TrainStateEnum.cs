@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
+
+namespace DRATEREX.Town.Pets
+{
+    public enum TrainStateEnum { Slip, Stop, Drag }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AnimationState
+    {
+        public float length { get { return 0; } }
+        public float time { set { } }
+        public float normalizedTime { set { } }
+        public float speed { set { } }
+    }
+}

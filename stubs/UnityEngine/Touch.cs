@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
+namespace UnityEngine
+{
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+}
