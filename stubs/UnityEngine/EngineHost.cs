@@ -30,6 +30,17 @@ namespace UnityEngine
         public static void SetField(object target, string fieldName, object value) { }
 
         /// <summary>
+        /// Starts building a scene in code: components added until EndBuild wake (Awake, OnEnable)
+        /// only then, after the builder has set their fields, as Unity wakes a loaded scene.
+        /// </summary>
+        public static void BeginBuild() { }
+
+        /// <summary>
+        /// Ends the build: wakes what was added during it.
+        /// </summary>
+        public static void EndBuild() { }
+
+        /// <summary>
         /// Registers the code that builds a scene; SceneManagement.SceneManager.LoadScene runs it.
         /// </summary>
         public static void RegisterScene(string sceneName, Action build) { }
