@@ -1,15 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
 
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// The beanstalk's saved data: whether it has been cut the first time.
+    /// </summary>
     public class BeanstalkSaveData : SaveData
     {
-        public BeanstalkSaveData(SaveData data) { }
         public bool isFirstCut;
+
+        public BeanstalkSaveData(SaveData data) : base(data)
+        {
+        }
     }
 }

@@ -1,14 +1,30 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
+using SVGImporter;
+using UnityEngine;
 
 namespace DRATEREX.Town.Pets
 {
-    public class CafeIcecreamBall : ItemDraggable
+    /// <summary>
+    /// An ice-cream ball: it holds the TownTrigger under it, so touching a syrup flower gives it
+    /// that flower's syrup.
+    /// </summary>
+    public class CafeIcecreamBall : ItemDraggable, ITownTriggerHolder
     {
-        public void SetFlavor(SyrupFlavor flavor) { }
+        /// <summary>
+        /// Shows the syrup; its object stays inactive until a syrup is set.
+        /// </summary>
+        [SerializeField]
+        private SVGRenderer syrupRender;
+        /// <summary>
+        /// Syrup art indexed by SyrupFlavor.
+        /// </summary>
+        [SerializeField]
+        private SVGAsset[] syrupArts;
+
+        public void SetFlavor(SyrupFlavor flavor)
+        {
+            syrupRender.vectorGraphics = syrupArts[(int)flavor];
+            syrupRender.gameObject.SetActive(true);
+        }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// The kinds of baking mould (the names are spelled as the oven uses them).
+    /// </summary>
     public enum CakeToolTypeEnum { CakeMold, CookieMole, CupcakeMole }
 }

@@ -1,11 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
 
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// The giant's axe: an item that chops the beanstalk when held over it.
+    /// </summary>
     public class FairytaleRideGiantAxeItem : ItemDraggable { }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// What an X-ray film shows; None is a blank film.
+    /// </summary>
     public enum FilmType { None, Animal, Pet, Bird, Chicken, Unicorn, Dragon, Snake, Crab }
 }

@@ -1,16 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
 
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// The nest's saved data: its egg count and when the hatching started.
+    /// </summary>
     public class NestSaveData : SaveData
     {
-        public NestSaveData(SaveData data) { }
         public int EggCount;
         public float TimeStamp;
+
+        public NestSaveData(SaveData data) : base(data)
+        {
+        }
     }
 }

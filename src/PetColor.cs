@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
-    public enum PetColor { }
+    /// <summary>
+    /// The colours a colour pool gives an egg (and the pet that hatches from it).
+    /// </summary>
+    public enum PetColor { White, Pink, Blue, Green, Yellow, Purple }
 }

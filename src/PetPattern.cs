@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
-    public enum PetPattern { }
+    /// <summary>
+    /// The patterns the pattern selector sprays onto an egg; Plain is none.
+    /// </summary>
+    public enum PetPattern { Plain, Dots, Stripes, Stars, Hearts }
 }

@@ -1,16 +1,38 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
+using UnityEngine;
 
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// A baking mould for the resort oven; the kind says what it bakes.
+    /// </summary>
     public class PetsResortCakeTools : ItemDraggable
     {
-        public CakeToolTypeEnum CurrentCakeToolType { get { return default(CakeToolTypeEnum); } }
-        public bool CanBake { get { return false; } }
-        public void BakeTheCake(Action callback) { }
+        [SerializeField]
+        private CakeToolTypeEnum cakeToolType;
+
+        public CakeToolTypeEnum CurrentCakeToolType { get { return cakeToolType; } }
+
+        /// <summary>
+        /// True while the mould has room for what it bakes; a plain tool has none.
+        /// </summary>
+        public virtual bool CanBake { get { return false; } }
+
+        /// <summary>
+        /// Bakes: the callback puts the baked food onto the mould (the oven brings it).
+        /// </summary>
+        public void BakeTheCake(Action callback)
+        {
+            callback();
+        }
+
+        /// <summary>
+        /// True when the area holds nothing.
+        /// </summary>
+        protected static bool IsEmpty(ActionAreaAttach area)
+        {
+            return area.PossessedObjects.Count == 0;
+        }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
-    public enum SyrupFlavor { }
+    /// <summary>
+    /// The syrups a syrup flower squeezes onto an ice-cream ball.
+    /// </summary>
+    public enum SyrupFlavor { Strawberry, Chocolate, Vanilla, Mint, Blueberry }
 }

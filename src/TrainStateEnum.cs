@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
-    public enum TrainStateEnum { Slip, Stop, Drag }
+    /// <summary>
+    /// A fairytale train's motion; Stop comes first, so a new train rests.
+    /// </summary>
+    public enum TrainStateEnum { Stop, Slip, Drag }
 }

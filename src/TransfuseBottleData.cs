@@ -1,15 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
 
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// The transfuse bottle's saved data: the index of the point it hangs at.
+    /// </summary>
     public class TransfuseBottleData : SaveData
     {
-        public TransfuseBottleData(SaveData data) { }
         public int positionIndex;
+
+        public TransfuseBottleData(SaveData data) : base(data)
+        {
+        }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
-
 namespace DRATEREX.Town.Pets
 {
+    /// <summary>
+    /// The resort door tree's mood.
+    /// </summary>
     public enum TreeStateEnum { Idle, Happy }
 }

@@ -1,12 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace DPCommon
 {
+    /// <summary>
+    /// Base of the drag behaviours: holds their settings.
+    /// </summary>
     public class DPDrag : MonoBehaviour
     {
-        public DPDragSettings Settings { get { return null; } }
+        [SerializeField]
+        private DPDragSettings settings = new DPDragSettings();
+
+        public DPDragSettings Settings { get { return settings; } }
     }
 }

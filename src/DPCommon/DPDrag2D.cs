@@ -1,15 +1,98 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace DPCommon
 {
+    /// <summary>
+    /// Moves its object in x and y with a finger that pressed one of its receivers (Settings.raycastReceivers
+    /// and the one on its own object) and then moved more than StartDistance pixels: OnDragStart, then the
+    /// object follows (keeping the grab offset and its z) with OnDragging each frame, and OnDragEnd when
+    /// the finger lifts or ForceStopDragging is called.
+    /// </summary>
+    [RequireComponent(typeof(DPRaycastReceiver))]
     public class DPDrag2D : DPDrag
     {
+        private const float StartDistance = 10f;
+
+        private DPTouch touch;
+        private Vector2 pressPosition;
+        private Vector3 grabOffset;
+        private bool dragging;
+
         public event Action<DPDrag> OnDragStart;
         public event Action<DPDrag> OnDragging;
         public event Action<DPDrag> OnDragEnd;
-        public void ForceStopDragging() { }
+
+        /// <summary>
+        /// Lets go of the finger; raises OnDragEnd if a drag was under way.
+        /// </summary>
+        public void ForceStopDragging()
+        {
+            touch = null;
+            if (dragging)
+            {
+                dragging = false;
+                OnDragEnd?.Invoke(this);
+            }
+        }
+
+        // Start, not Awake: the receivers may be set after the component was added.
+        private void Start()
+        {
+            List<DPRaycastReceiver> receivers = new List<DPRaycastReceiver>(Settings.raycastReceivers ?? new DPRaycastReceiver[0]);
+            receivers.Add(GetComponent<DPRaycastReceiver>());
+            foreach (DPRaycastReceiver receiver in receivers.Distinct())
+            {
+                receiver.OnTouch += Press;
+            }
+        }
+
+        private void Press(DPRaycastHit hit)
+        {
+            if (touch != null || !enabled)
+            {
+                return;
+            }
+            touch = hit.touch;
+            pressPosition = touch.touchPosition;
+            grabOffset = transform.position - FingerPosition();
+        }
+
+        private void Update()
+        {
+            if (touch == null)
+            {
+                return;
+            }
+            if (DPInput.GetTouch(touch.fingerId) != touch)
+            {
+                ForceStopDragging();
+                return;
+            }
+            if (!dragging)
+            {
+                if (Vector2.Distance(touch.touchPosition, pressPosition) <= StartDistance)
+                {
+                    return;
+                }
+                dragging = true;
+                OnDragStart?.Invoke(this);
+                if (!dragging)
+                {
+                    return;
+                }
+            }
+            Vector3 target = FingerPosition() + grabOffset;
+            transform.position = new Vector3(target.x, target.y, transform.position.z);
+            OnDragging?.Invoke(this);
+        }
+
+        private Vector3 FingerPosition()
+        {
+            Camera camera = Settings.raycastCamera ? Settings.raycastCamera : Camera.main;
+            return camera.ScreenToWorldPoint(touch.touchPosition);
+        }
     }
 }

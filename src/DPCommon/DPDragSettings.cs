@@ -1,14 +1,22 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace DPCommon
 {
-    // Name invented: only reached as DPDrag.Settings.
+    /// <summary>
+    /// How a DPDrag hears and follows the finger. Name invented: only reached as DPDrag.Settings.
+    /// </summary>
+    [Serializable]
     public class DPDragSettings
     {
+        /// <summary>
+        /// Camera that maps the finger to the world while dragging; the main camera when not set.
+        /// </summary>
         public Camera raycastCamera;
+
+        /// <summary>
+        /// Receivers whose touches start the drag; when empty, the receiver on the drag's own object.
+        /// </summary>
         public DPRaycastReceiver[] raycastReceivers;
     }
 }

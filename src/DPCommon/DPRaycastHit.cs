@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace DPCommon
 {
+    /// <summary>
+    /// A touch as a receiver hears it: the finger and the world point under it (z = 0).
+    /// </summary>
     public class DPRaycastHit
     {
         public DPTouch touch;

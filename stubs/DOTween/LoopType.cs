@@ -1,9 +1,9 @@
 // Small working replacement for DOTween: tweens interpolate over the stand-in's frames and call back.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Yoyo }
+    /// <summary>
+    /// Restart plays each loop from the start; Yoyo plays every second loop backwards.
+    /// </summary>
+    public enum LoopType { Restart, Yoyo }
 }

@@ -1,9 +1,9 @@
 // Small working replacement for DOTween: tweens interpolate over the stand-in's frames and call back.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { FastBeyond360, LocalAxisAdd }
+    /// <summary>
+    /// Fast takes the shortest way to the end angles, FastBeyond360 the full difference, LocalAxisAdd adds them.
+    /// </summary>
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the SVGImporter renderer: it holds what it is told and draws nothing.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace SVGImporter
 {
-    public class SVGAsset : ScriptableObject { }
+    /// <summary>
+    /// A vector graphic: a blank placeholder known by its name (make one with
+    /// ScriptableObject.CreateInstance&lt;SVGAsset&gt;() and set its name).
+    /// </summary>
+    public class SVGAsset : ScriptableObject
+    {
+    }
 }

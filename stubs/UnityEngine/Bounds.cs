@@ -1,14 +1,58 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
+    /// <summary>
+    /// An axis-aligned box: center and size.
+    /// </summary>
     public struct Bounds
     {
-        public Vector3 size { get { return default(Vector3); } }
-        public Vector3 min { get { return default(Vector3); } }
-        public Vector3 max { get { return default(Vector3); } }
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            this.size = size;
+        }
+
+        public Vector3 center { get; set; }
+
+        public Vector3 size { get; set; }
+
+        public Vector3 extents
+        {
+            get { return size * 0.5f; }
+            set { size = value * 2f; }
+        }
+
+        public Vector3 min
+        {
+            get { return center - extents; }
+        }
+
+        public Vector3 max
+        {
+            get { return center + extents; }
+        }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            size = max - min;
+            center = min + size * 0.5f;
+        }
+
+        public void Encapsulate(Vector3 point)
+        {
+            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+        }
+
+        public override string ToString()
+        {
+            return "Center: " + center + ", Extents: " + extents;
+        }
     }
 }

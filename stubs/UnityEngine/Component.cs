@@ -1,16 +1,39 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>
+    /// Something attached to a GameObject; its lookups go through its GameObject. Its name is the GameObject's.
+    /// </summary>
     public class Component : Object
     {
-        public Transform transform { get { return null; } }
-        public GameObject gameObject { get { return null; } }
-        public T GetComponent<T>() { return default(T); }
-        public T GetComponentInChildren<T>() { return default(T); }
-        public T[] GetComponentsInChildren<T>() { return null; }
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform { get { return gameObject.transform; } }
+
+        internal override string GetName() { return gameObject.name; }
+
+        internal override void SetName(string value) { gameObject.name = value; }
+
+        /// <summary>Brings the component's wake/enable state in line with its object (messages for behaviours).</summary>
+        internal virtual void Refresh() { }
+
+        /// <summary>Called on a fresh clone after Instantiate copied the fields.</summary>
+        internal virtual void AfterClone() { }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+
+        public T GetComponentInParent<T>(bool includeInactive = false) { return gameObject.GetComponentInParent<T>(includeInactive); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
     }
 }

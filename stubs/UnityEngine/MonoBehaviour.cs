@@ -1,18 +1,90 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
 using System.Collections;
-using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
+    /// <summary>
+    /// Base of the game's scripts: delayed calls by name (Invoke) and coroutines, run by the frame step.
+    /// </summary>
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return null; }
-        public Coroutine StartCoroutine(string methodName) { return null; }
-        public void StopCoroutine(string methodName) { }
-        public void Invoke(string methodName, float time) { }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { }
-        public void CancelInvoke(string methodName) { }
-        public static void print(object message) { }
+        /// <summary>Runs the routine up to its first yield, then on with the frame steps; refused (null) on an inactive object, as in Unity.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return StartRoutine(routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            MethodInfo method = FindMethod(GetType(), methodName);
+            return StartRoutine((IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null), methodName);
+        }
+
+        private Coroutine StartRoutine(IEnumerator routine, string methodName)
+        {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Coroutine.Start(this, routine, methodName);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            Coroutine.Stop(c => ReferenceEquals(c.owner, this) && c.methodName == methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Coroutine.Stop(c => ReferenceEquals(c.owner, this) && c.routine == routine);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Coroutine.Stop(c => c == routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Coroutine.StopAll(this);
+        }
+
+        /// <summary>Calls the method of that name (no parameters) after the given seconds.</summary>
+        public void Invoke(string methodName, float time)
+        {
+            Invocation.Add(this, methodName, time, -1f);
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Invocation.Add(this, methodName, time, repeatRate);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Invocation.Cancel(this, methodName);
+        }
+
+        public void CancelInvoke()
+        {
+            Invocation.Cancel(this, null);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Invocation.Pending(this, methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return Invocation.Pending(this, null);
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
     }
 }

@@ -1,13 +1,47 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
+    /// <summary>
+    /// Seeded random numbers (EngineHost.Reset reseeds, so runs repeat). Range(float) includes both ends,
+    /// Range(int) excludes max.
+    /// </summary>
     public static class Random
     {
-        public static float Range(float minInclusive, float maxInclusive) { return 0; }
-        public static int Range(int minInclusive, int maxExclusive) { return 0; }
+        private static System.Random generator = new System.Random(0);
+
+        public static void InitState(int seed)
+        {
+            generator = new System.Random(seed);
+        }
+
+        /// <summary>A float in [0, 1], both ends included.</summary>
+        public static float value
+        {
+            get { return (float)(generator.Next() / (double)(int.MaxValue - 1)); }
+        }
+
+        public static float Range(float minInclusive, float maxInclusive)
+        {
+            return minInclusive + (maxInclusive - minInclusive) * value;
+        }
+
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            if (minInclusive == maxExclusive)
+            {
+                return minInclusive;
+            }
+            return minInclusive < maxExclusive ? generator.Next(minInclusive, maxExclusive) : generator.Next(maxExclusive + 1, minInclusive + 1);
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float angle = Range(0f, 2f * Mathf.PI);
+                float radius = Mathf.Sqrt(value);
+                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
+            }
+        }
     }
 }

@@ -1,12 +1,49 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
+    /// <summary>
+    /// Something drawn: whether it is shown, its material (its own instance) and its sorting layer and order.
+    /// Nothing is drawn.
+    /// </summary>
     public class Renderer : Component
     {
-        public Material material { get { return null; } }
+        private Material ownMaterial;
+
+        public bool enabled { get; set; } = true;
+
+        public Material material
+        {
+            get { return ownMaterial ?? (ownMaterial = new Material { name = name }); }
+            set { ownMaterial = value; }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return material; }
+            set { material = value; }
+        }
+
+        public int sortingLayerID { get; set; }
+
+        public string sortingLayerName
+        {
+            get { return SortingLayer.IDToName(sortingLayerID); }
+            set { sortingLayerID = SortingLayer.NameToID(value); }
+        }
+
+        public int sortingOrder { get; set; }
+
+        public bool isVisible
+        {
+            get { return enabled && gameObject.activeInHierarchy; }
+        }
+
+        internal override void AfterClone()
+        {
+            if (ownMaterial != null)
+            {
+                ownMaterial = new Material(ownMaterial);
+            }
+        }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>
+    /// Marks a private field as set by the scene (EngineHost.SetField) and copied by Instantiate.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
+    public class SerializeField : Attribute
+    {
+    }
 }

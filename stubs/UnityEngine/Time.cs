@@ -1,14 +1,21 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
+    /// <summary>
+    /// The clock, advanced by EngineHost.Step (no time scale: scaled and unscaled times are the same).
+    /// </summary>
     public static class Time
     {
-        public static float deltaTime { get { return 0; } }
-        public static float time { get { return 0; } }
-        public static float realtimeSinceStartup { get { return 0; } }
+        public static float deltaTime { get; internal set; }
+
+        public static float time { get; internal set; }
+
+        public static int frameCount { get; internal set; }
+
+        public static float unscaledDeltaTime { get { return deltaTime; } }
+
+        public static float unscaledTime { get { return time; } }
+
+        public static float realtimeSinceStartup { get { return time; } }
     }
 }

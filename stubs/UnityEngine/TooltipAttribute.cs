@@ -1,10 +1,16 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>
+    /// Inspector tooltip of a field; nothing reads it here.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    public class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip)
+        {
+        }
+    }
 }

@@ -1,8 +1,4 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine.Events
 {
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);

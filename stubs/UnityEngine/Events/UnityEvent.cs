@@ -1,12 +1,21 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine.Events
 {
-    public class UnityEvent
+    /// <summary>
+    /// An event without arguments: its listeners are called in the order they were added.
+    /// </summary>
+    public class UnityEvent : UnityEventBase
     {
-        public void Invoke() { }
+        public void AddListener(UnityAction call) { Add(call); }
+
+        public void RemoveListener(UnityAction call) { Remove(call); }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in Snapshot())
+            {
+                call();
+            }
+        }
     }
 }

@@ -1,13 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
-    public class ActionAreaAttachHover : ActionArea
+    /// <summary>
+    /// An area that only hears hovering: it raises OnItemIsHovering every frame a dragged item it
+    /// accepts is over it, and takes no drop, so a released item goes to the area below.
+    /// </summary>
+    public class ActionAreaAttachHover : ActionAreaAttach
     {
-        public event Action<ActionAreaAttach, ItemDraggable> OnItemIsHovering;
+        public override bool CanItemTriggerArea(ItemDraggable item, bool ignoreActiveStatus = false)
+        {
+            return false;
+        }
     }
 }

@@ -1,13 +1,39 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// A slot that cooks: while cooking is on, the items in it start steaming.
+    /// </summary>
     public class ActionAreaCook : ActionAreaAttachSlot
     {
-        public void ToggleCanCook(bool canCook) { }
+        private bool canCook;
+
+        public void ToggleCanCook(bool canCook)
+        {
+            this.canCook = canCook;
+            if (canCook)
+            {
+                foreach (SaveableObject held in possessedObjects)
+                {
+                    Cook((ItemDraggable)held);
+                }
+            }
+        }
+
+        protected override void OnItemPositioned(ItemDraggable item)
+        {
+            base.OnItemPositioned(item);
+            if (canCook)
+            {
+                Cook(item);
+            }
+        }
+
+        private static void Cook(ItemDraggable item)
+        {
+            if (item.EffectManager != null)
+            {
+                item.EffectManager.PlaySteamingEffect();
+            }
+        }
     }
 }

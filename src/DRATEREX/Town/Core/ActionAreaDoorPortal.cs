@@ -1,13 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// The area of a way to another scene.
+    /// </summary>
     public class ActionAreaDoorPortal : ActionArea
     {
-        public class PortalData { }
+        /// <summary>
+        /// A trip to another scene: the scene (none: the portal's own target) and the item that
+        /// goes (none: nothing is taken along).
+        /// </summary>
+        public class PortalData
+        {
+            public string SceneName;
+            public ItemDraggable Item;
+        }
     }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// The faces an animal can show; each one indexes AnimalVisual's face art.
+    /// </summary>
     public enum AnimalFaceType { Normal, Happy }
 }

@@ -1,14 +1,25 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
-    // Name invented: only reached as LocalSceneManager.Instance.CameraController.
+    /// <summary>
+    /// The scene's camera, as its LocalSceneManager knows it.
+    /// </summary>
     public class CameraController
     {
-        public Camera MainCamera { get { return null; } }
+        private readonly Camera camera;
+
+        /// <summary>
+        /// Controls the given camera; with none, the scene's main camera.
+        /// </summary>
+        public CameraController(Camera camera)
+        {
+            this.camera = camera;
+        }
+
+        public Camera MainCamera
+        {
+            get { return camera ? camera : Camera.main; }
+        }
     }
 }

@@ -1,14 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// The giant's saved data: whether he is still waiting for his first cake.
+    /// </summary>
     public class GiantEatCakeSaveData : SaveData
     {
-        public GiantEatCakeSaveData(SaveData data) { }
         public bool isFirstEatCake;
+
+        public GiantEatCakeSaveData(SaveData data) : base(data)
+        {
+        }
     }
 }

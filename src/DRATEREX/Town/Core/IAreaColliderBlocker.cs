@@ -1,11 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// An item with a collider of its own that other items' areas could hit; it can be switched
+    /// off while the item flies.
+    /// </summary>
     public interface IAreaColliderBlocker
     {
         void ForceToSetAreaColliderState(bool on);

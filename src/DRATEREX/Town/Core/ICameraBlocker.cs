@@ -1,10 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
-    public interface ICameraBlocker { }
+    /// <summary>
+    /// Marks an object whose handling must not move the camera.
+    /// </summary>
+    public interface ICameraBlocker
+    {
+    }
 }

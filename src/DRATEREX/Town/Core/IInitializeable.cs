@@ -1,10 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
-    public interface IInitializeable { void Initialize(); }
+    /// <summary>
+    /// Something the scene's LocalSceneManager initializes when the scene starts, in hierarchy order.
+    /// </summary>
+    public interface IInitializeable
+    {
+        void Initialize();
+    }
 }

@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// An item that can get muddy (mud pool) and be washed clean (pools, magic pool).
+    /// </summary>
     public interface IMudVisual
     {
         void CleanItemMud();

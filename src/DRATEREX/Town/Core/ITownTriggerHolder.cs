@@ -1,10 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
-    public interface ITownTriggerHolder { }
+    /// <summary>
+    /// The owner of a TownTrigger: what other triggers' listeners are told has entered or left them.
+    /// </summary>
+    public interface ITownTriggerHolder
+    {
+    }
 }

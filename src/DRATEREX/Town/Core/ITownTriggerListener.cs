@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// A trigger holder that hears other holders' triggers entering and leaving its own.
+    /// </summary>
     public interface ITownTriggerListener
     {
         void OnTriggerEnter(ITownTriggerHolder holder);

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// A blot (a stain) the player can pick up and move; it has no behaviour of its own.
+    /// </summary>
     public class ItemBlot : ItemDraggable { }
 }

@@ -1,14 +1,31 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+using SVGImporter;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// Food that shows one of its food arts; the index picks which one.
+    /// </summary>
     public class ItemConsumable : ItemDraggable
     {
-        public int FoodSVGIndex { set { } }
-        public void OnValidate() { }
+        [SerializeField]
+        private SVGRenderer foodRender;
+        [SerializeField]
+        private SVGAsset[] foodSVGs;
+        [SerializeField]
+        private int foodSVGIndex;
+
+        /// <summary>
+        /// Picks the food art; OnValidate then shows it.
+        /// </summary>
+        public int FoodSVGIndex { set { foodSVGIndex = value; } }
+
+        /// <summary>
+        /// Refreshes the look from FoodSVGIndex (as Unity's editor does when the value changes).
+        /// </summary>
+        public void OnValidate()
+        {
+            foodRender.vectorGraphics = foodSVGs[foodSVGIndex];
+        }
     }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
-    public enum ItemDraggableDensity { HigherThanWater }
+    /// <summary>
+    /// Whether an item floats (LowerThanWater) or sinks (HigherThanWater) in water.
+    /// </summary>
+    public enum ItemDraggableDensity { LowerThanWater, HigherThanWater }
 }

@@ -1,15 +1,40 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
-    // Name invented: only reached as ItemDraggable.EffectManager.
+    /// <summary>
+    /// The effects an item shows on itself: dripping water and steam (a cooked item steams);
+    /// an item may have either.
+    /// </summary>
     public class ItemEffectManager : MonoBehaviour
     {
-        public void StopDrippingEffect() { }
-        public void StopSteamingEffect() { }
+        [SerializeField]
+        private EffectController drippingEffect;
+        [SerializeField]
+        private EffectController steamingEffect;
+
+        public void StopDrippingEffect()
+        {
+            if (drippingEffect != null)
+            {
+                drippingEffect.Stop();
+            }
+        }
+
+        public void PlaySteamingEffect()
+        {
+            if (steamingEffect != null)
+            {
+                steamingEffect.Play();
+            }
+        }
+
+        public void StopSteamingEffect()
+        {
+            if (steamingEffect != null)
+            {
+                steamingEffect.Stop();
+            }
+        }
     }
 }

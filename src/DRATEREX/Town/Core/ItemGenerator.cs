@@ -1,13 +1,35 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// Makes new items: a copy of one of its templates, picked at random, at the spawn point.
+    /// </summary>
     public class ItemGenerator : MonoBehaviour
     {
-        public bool DoGenerate(out ItemDraggable item) { item = null; return false; }
+        /// <summary>
+        /// Items to copy (kept inactive in the scene).
+        /// </summary>
+        [SerializeField]
+        private ItemDraggable[] templates;
+        [SerializeField]
+        private Transform spawnPoint;
+
+        /// <summary>
+        /// Makes an active, initialized item; false when there is no template.
+        /// </summary>
+        public bool DoGenerate(out ItemDraggable item)
+        {
+            item = null;
+            if (templates.Length == 0)
+            {
+                return false;
+            }
+            ItemDraggable template = templates[Random.Range(0, templates.Length)];
+            item = Instantiate(template, spawnPoint != null ? spawnPoint.position : transform.position, Quaternion.identity);
+            item.gameObject.SetActive(true);
+            item.Initialize();
+            return true;
+        }
     }
 }

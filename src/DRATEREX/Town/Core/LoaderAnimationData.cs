@@ -1,11 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// One loader animation: the main and secondary frames and the clip that moves them.
+    /// </summary>
     public class LoaderAnimationData
     {
         public SVGImporter.SVGAsset[] MainAnimation;

@@ -1,13 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// Base of the scene's behaviours that LocalSceneManager initializes when the scene starts.
+    /// </summary>
     public class ObjectInitializer : MonoBehaviour, IInitializeable
     {
-        public virtual void Initialize() { }
+        public virtual void Initialize()
+        {
+        }
     }
 }

@@ -1,10 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
-    public enum ObjectState { Active, InActive, InActiveAndHiding, InActiveAndShowing }
+    /// <summary>
+    /// Active: shown and usable; InActive and InActiveAndShowing: shown, not usable;
+    /// InActiveAndHiding: hidden and not usable.
+    /// </summary>
+    public enum ObjectState
+    {
+        Active,
+        InActive,
+        InActiveAndHiding,
+        InActiveAndShowing
+    }
 }

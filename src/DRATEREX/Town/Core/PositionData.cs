@@ -1,14 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using DPCommon;
 
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// A remembered world position of a transform.
+    /// </summary>
     public struct PositionData
     {
         public Vector3 position;
-        public PositionData(Transform transform) { position = default(Vector3); }
+
+        public PositionData(Transform transform)
+        {
+            position = transform.position;
+        }
     }
 }

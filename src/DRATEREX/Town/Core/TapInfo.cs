@@ -1,13 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// A tap heard by a DPTapChecker: the finger that made it.
+    /// </summary>
     public class TapInfo
     {
-        public int FingerID { get { return 0; } }
+        public TapInfo(int fingerId)
+        {
+            FingerID = fingerId;
+        }
+
+        public int FingerID { get; private set; }
     }
 }

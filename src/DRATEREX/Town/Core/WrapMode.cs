@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DPCommon;
-
 namespace DRATEREX.Town.Core
 {
+    /// <summary>
+    /// How a StreetSVGAnimator run goes: ONCE from first to last frame, PING_PONG there and back.
+    /// </summary>
     public enum WrapMode { ONCE, PING_PONG }
 }

@@ -1,13 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 using DRATEREX.Town.Core;
+using UnityEngine;
 
 namespace DRATEREX.Town.Holiday
 {
+    /// <summary>
+    /// A wild animal (bird, insect, ...) the player can carry around.
+    /// </summary>
     public class ItemWildAnimal : ItemDraggable
     {
-        public WildAnimalTypes WildAnimalType { get { return default(WildAnimalTypes); } }
+        [SerializeField]
+        private WildAnimalTypes wildAnimalType;
+
+        public WildAnimalTypes WildAnimalType { get { return wildAnimalType; } }
     }
 }

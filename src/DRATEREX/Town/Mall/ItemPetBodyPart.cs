@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-
 namespace DRATEREX.Town.Mall
 {
+    /// <summary>
+    /// The parts of a pet's art; each one indexes the pet's body art.
+    /// </summary>
     public enum ItemPetBodyPart { Head }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-
 namespace DRATEREX.Town.Mall
 {
+    /// <summary>
+    /// The faces a pet can show; each one indexes the pet's face art.
+    /// </summary>
     public enum ItemPetFaceType { Normal, Happy }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using DRATEREX.Town.Core;
-
 namespace DRATEREX.Town.Mall
 {
-    public enum ItemPetType { Unicorn, Dragon }
+    /// <summary>
+    /// The kinds of pet; the X-ray printer reads the lower-cased names (bird, chicken, toto, ...).
+    /// </summary>
+    public enum ItemPetType { Unicorn, Dragon, Bird, Chicken, Toto, Snake, Crab, Cat }
 }

@@ -1,12 +1,25 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town.Street
 {
-    // Spelled "Stree..." in CinemaCottonCandyMachine.cs. Namespace choice among DPCommon, Core, Mall and Street.
+    /// <summary>
+    /// Switches its particle effect on or off at each Toggle.
+    /// </summary>
     public class StreeToggleParticle : UnityEngine.MonoBehaviour
     {
-        public void Toggle() { }
+        [UnityEngine.SerializeField]
+        private EffectController effect;
+
+        public void Toggle()
+        {
+            if (effect.isPlaying())
+            {
+                effect.Stop();
+            }
+            else
+            {
+                effect.Play();
+            }
+        }
     }
 }

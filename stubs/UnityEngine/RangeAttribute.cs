@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Inspector slider limits of a field; nothing reads it here.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+}

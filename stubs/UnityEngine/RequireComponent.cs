@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Components of these types are added first when a component of the marked class is added.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequireComponent : Attribute
+    {
+        public RequireComponent(Type requiredComponent)
+        {
+            Types = new[] { requiredComponent };
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            Types = new[] { requiredComponent, requiredComponent2 };
+        }
+
+        internal Type[] Types { get; private set; }
+    }
+}
