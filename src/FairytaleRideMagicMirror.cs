@@ -76,6 +76,7 @@ namespace DRATEREX.Town.Pets
             }
 
             tapCollider2D.enabled = true;
+            effect.SetActive(false);
         }
 
         private void OnTap(TapInfo info)

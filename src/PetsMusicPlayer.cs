@@ -44,9 +44,15 @@ namespace DRATEREX.Town.Pets
             instance = this;
         }
 
+        /// <summary>
+        /// Starts the scene music, unless the harp already started its own in the scene's first frame.
+        /// </summary>
         private void Start()
         {
-            PlayLoadedSceneMusic();
+            if (musicId < 0)
+            {
+                PlayLoadedSceneMusic();
+            }
         }
 
         private void PlayMusic(string music)
