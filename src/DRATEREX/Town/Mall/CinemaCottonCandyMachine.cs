@@ -129,9 +129,9 @@ namespace DRATEREX.Town.Mall
 
                     } else {
                         var cottonSweets = (ItemDraggable)cottonSlot.PossessedObjects[0];
-                        // Grows about 1 unit of scale per second; once the magnitude reaches 1 it
+                        // Grows about 1 unit of scale per second; once each axis reaches 1 it
                         // is set to exactly Vector3.one.
-                        if (cottonSweets.transform.GetChild(0).localScale.magnitude < 1f) {
+                        if (cottonSweets.transform.GetChild(0).localScale.x < 1f) {
                             cottonSweets.transform.GetChild(0).localScale += Vector3.one * Time.deltaTime;
                         } else {
                             cottonSweets.transform.GetChild(0).localScale = Vector3.one;
