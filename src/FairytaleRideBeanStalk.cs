@@ -171,11 +171,11 @@ namespace DRATEREX.Town.Pets
 
         void OnDragStart(DPDrag drag)
         {
-            ShowTheTree(0.05F);
-
             growEffect.Play();
             fluteSoundId = PlaySound("FairyTailRide_Beanstalk_Flute");
             growSoundId = PlaySound("FairyTailRide_Beanstalk_Grow");
+
+            ShowTheTree(0.05F);
         }
 
         void OnDragging(DPDrag drag)

@@ -169,7 +169,7 @@ namespace DRATEREX.Town.Pets
         /// </summary>
         private void GiantEatCake()
         {
-            if (isFirstEatCake)
+            if (isFirstEatCake && giantState != GiantStateEnum.FirstEat)
             {
                 FirstEatAnimation();
             }

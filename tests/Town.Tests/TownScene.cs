@@ -104,6 +104,16 @@ namespace Town.Tests
         /// </summary>
         public void Drag(Vector3 fromWorld, Vector3 toWorld, int steps = 10)
         {
+            Hold(fromWorld, toWorld, steps);
+            EngineHost.LiftFinger(Finger);
+            Wait(1f);
+        }
+
+        /// <summary>
+        /// Presses at fromWorld and moves to toWorld over the steps, keeping the finger down.
+        /// </summary>
+        public void Hold(Vector3 fromWorld, Vector3 toWorld, int steps = 10)
+        {
             EngineHost.PressFinger(Finger, Screen(fromWorld));
             EngineHost.Step();
             for (int i = 1; i <= steps; i++)
@@ -111,8 +121,15 @@ namespace Town.Tests
                 EngineHost.MoveFinger(Finger, Screen(Vector3.Lerp(fromWorld, toWorld, (float)i / steps)));
                 EngineHost.Step();
             }
+        }
+
+        /// <summary>
+        /// Lifts the finger and runs the lift frame and the one after (a drag ends in either).
+        /// </summary>
+        public void Lift()
+        {
             EngineHost.LiftFinger(Finger);
-            Wait(1f);
+            Steps(2);
         }
 
         private static void Steps(int count)
