@@ -393,6 +393,7 @@ namespace DRATEREX.Town.Pets
             // Cars gathered into needMoveItem are removed from the old root's children before
             // being moved under the new root.
             currentParent.TouchItemList.Remove(this);
+            currentParent.ChildrenItemList.Remove(this);
             List<FairytaleRideTrain> needMoveItem = new List<FairytaleRideTrain>();
             needMoveItem.Add(this);
             if (isFindNextTrain)
