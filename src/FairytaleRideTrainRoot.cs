@@ -158,6 +158,10 @@ namespace DRATEREX.Town.Pets
 
         public void SetWheelsSpeed(float speed)
         {
+            foreach (FairytaleRideTrainWheel wheel in GetComponentsInChildren<FairytaleRideTrainWheel>())
+            {
+                wheel.SetWheelSpeed(speed);
+            }
             // The rolling sound plays only above speed 5. Its pitch is the speed times 0.01,
             // clamped to 0.5–1.5, so 100 gives 1.0.
             if (speed > 5)

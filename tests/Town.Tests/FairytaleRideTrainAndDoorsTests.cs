@@ -51,6 +51,7 @@ namespace Town.Tests
             EngineHost.LiftFinger(0);
             scene.Wait(2.5f);
             Assert.True(X(0) < -40f && Playing(Rails));
+            Assert.NotEqual(0f, cars[0].GetComponentInChildren<FairytaleRideTrainWheel>().transform.eulerAngles.z);
             scene.Wait(1f);
             float stop = X(0);
             Assert.InRange(stop, 39.5f, 40f);
@@ -336,6 +337,7 @@ namespace Town.Tests
                 TownScene.Collider(car, 4f, 3f);
                 Set(car, "drag2D", car.gameObject.AddComponent<DPDrag2D>(), "slotId", i);
                 Set(car, "chainObject", scene.Add("Chain", 0, 0, car.transform), "railwaySign", sign);
+                scene.Add<FairytaleRideTrainWheel>("Wheel", xs[i], -1f, car.transform);
             }
             Set(track, "littleTains", cars);
         }
