@@ -64,13 +64,14 @@ namespace DRATEREX.Town.Core
         /// <summary>
         /// Active: its colliders and renderers work again; InActive and InActiveAndShowing: shown,
         /// colliders off; InActiveAndHiding: renderers and colliders off. Only parts that were on are
-        /// switched off, and only those are switched back on. withChildren: the items held in its
-        /// areas follow.
+        /// switched off, and only those are switched back on. Its areas' colliders are left on (an area
+        /// has its own state, ToggleArea), so baked food can still land on a shut-in mould.
+        /// withChildren: the items held in its areas follow.
         /// </summary>
         public void ToggleObject(ObjectState state, bool withChildren = false)
         {
             objectState = state;
-            Switch(new List<Component>(OwnParts<Collider2D>()), switchedOffColliders, state == ObjectState.Active);
+            Switch(new List<Component>(OwnParts<Collider2D>().FindAll(c => c.GetComponent<ActionArea>() == null)), switchedOffColliders, state == ObjectState.Active);
             List<Component> renderers = new List<Component>(OwnParts<Renderer>());
             renderers.AddRange(OwnParts<SVGRenderer>());
             Switch(renderers, hiddenRenderers, state != ObjectState.InActiveAndHiding);
