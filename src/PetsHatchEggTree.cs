@@ -63,6 +63,7 @@ namespace DRATEREX.Town.Pets
                 hourglass = GetComponentInChildren<PetsTreeHourglass>();
                 glow.ToggleEnableGlow(false);
                 LocalSceneManager.Instance.OnSceneInitialized += OnSceneInitialized;
+                LocalSceneManager.Instance.OnScenePreparingSave += OnScenePreparingSave;
             }
         }
 

@@ -79,8 +79,10 @@ namespace DRATEREX.Town.Pets
         protected override void OnItemInPositionInOwnedArea(ActionAreaAttach area, ItemDraggable item)
         {
             base.OnItemInPositionInOwnedArea(area, item);
-            if (IsEgg(area, item, out egg))
+            HatchableEgg newEgg;
+            if (IsEgg(area, item, out newEgg))
             {
+                egg = newEgg;
                 currentDuration = GetHatchDuration();
 
                 // fetch data only when player does input
@@ -142,11 +144,10 @@ namespace DRATEREX.Town.Pets
                     egg.SetHatchProgress(egg.HatchProgress + timeDelta / currentDuration);
                     timeStamp = Time.realtimeSinceStartup;
                 }
-                else
+                else if (!IsInvoking("ChangeToPet"))
                 {
                     eggShakeAnimation.Play();
-                    // This branch runs every frame while progress is at 1 until ChangeToPet clears
-                    // egg, so it can queue more than one Invoke.
+                    // Queues ChangeToPet once.
                     Invoke("ChangeToPet", eggShakeAnimation.clip.length);
                 }
             }
