@@ -59,7 +59,7 @@ namespace DRATEREX.Town.Pets
                 {
                     return;
                 }
-                ToggleArea(_isOpen ? ObjectState.Active : ObjectState.InActiveAndHiding);
+                ToggleArea(_isOpen ? ObjectState.Active : ObjectState.InActiveAndShowing);
                 doorAnimator.direction = _isOpen;
                 doorAnimator.Restart();
             }
@@ -76,7 +76,7 @@ namespace DRATEREX.Town.Pets
 
         void OnDoorAnimatorEnd(StreetSVGAnimator animator)
         {
-            // direction false means the door just closed; the area is hidden again after the close
+            // direction false means the door just closed; the area is hidden after the close
             // animation.
             if (animator.direction == false)
             {

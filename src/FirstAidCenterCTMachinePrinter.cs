@@ -75,8 +75,7 @@ namespace DRATEREX.Town.Pets
         }
 
         /// <summary>
-        /// Keeps the last scanned type; it is not reset when the item leaves, so a later print
-        /// reuses it.
+        /// The last scanned type; reset to None when the item leaves.
         /// </summary>
         FilmType filmType = FilmType.None;
         private void OnItemInStandArea(ActionAreaAttach area, ItemDraggable item)
@@ -169,6 +168,7 @@ namespace DRATEREX.Town.Pets
 
         private void OnItemLeave(ActionAreaAttach area, ItemDraggable item)
         {
+            filmType = FilmType.None;
             ToggleScreen(false, false);
         }
 

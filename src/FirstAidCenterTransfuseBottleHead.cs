@@ -19,6 +19,7 @@ namespace DRATEREX.Town.Pets
 
         private Tweener moveTween;
         private Vector3 startLocalPosition;
+        private ItemDraggable treatedItem;
 
         private void OnDestroy()
         {
@@ -58,6 +59,8 @@ namespace DRATEREX.Town.Pets
         public override void OnTouch(DPRaycastHit hit)
         {
             base.OnTouch(hit);
+            if (treatedItem != null)
+                treatedItem.OnItemDragStart -= OnItemDragStart;
             ToggleEffect(false);
             if (moveTween != null)
             {
@@ -104,6 +107,7 @@ namespace DRATEREX.Town.Pets
         {
             ToggleEffect(true);
             // Once the patient is dragged away, the effect is turned off.
+            treatedItem = treatArea.Parent;
             treatArea.Parent.OnItemDragStart += OnItemDragStart;
         }
 

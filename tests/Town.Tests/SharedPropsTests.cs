@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using DPCommon;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Pets;
+using SVGImporter;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+using static Town.Tests.TownScene;
+
+namespace Town.Tests
+{
+    /// <summary>
+    /// Props shared by the scenes: the cupboard, the monster's hiding spot and the scene helpers.
+    /// </summary>
+    public class SharedPropsTests
+    {
+        private readonly TownScene s = new TownScene();
+
+        [Fact]
+        public void CupboardOpensOnTapsAndShowsItemsUntilShut()
+        {
+            var cupboard = s.Add<ActionAreaWithDoor>("Cupboard");
+            Collider(cupboard, 3, 3);
+            var door = s.Add<StreetSVGAnimator>("Door");
+            door.gameObject.AddComponent<SVGRenderer>();
+            Set(door, "frames", new[] { Art(), Art(), Art() });
+            Set(cupboard, "doorAnimator", door);
+            Set(cupboard, "openedCollider", Button(cupboard));
+            Set(cupboard, "closedCollider", Button(cupboard));
+            ItemDraggable cup = Item("Cup", -1, 0), jar = Item("Jar", 1, 0);
+            Set(cupboard, "possessedObjects", new List<SaveableObject> { cup, jar });
+            var plate = Item("Plate", 5, -3);
+            s.Start();
+
+            Assert.False(cup.GetComponent<SVGRenderer>().enabled);
+            s.Drag(V(5, -3), V(0, -1));
+            Assert.Null(plate.CurrentArea);
+            s.Tap(V(3, 2));
+            s.Tap(V(3, 2));
+            Assert.True(cup.GetComponent<SVGRenderer>().enabled);
+            s.Wait(0.2f);
+            s.Drag(V(-1, 0), V(-5, -3));
+            s.Drag(V(0, -1), V(0, 0.5f));
+            Assert.Equal(new SaveableObject[] { jar, plate }, cupboard.PossessedObjects);
+            s.Tap(V(3, 2));
+            Assert.True(plate.GetComponent<SVGRenderer>().enabled);
+            s.Wait(0.2f);
+            Assert.False(plate.GetComponent<SVGRenderer>().enabled);
+            Assert.Equal(new[] { "General_Cupboard_Open", "General_Cupboard_Close" }, s.Sounds);
+        }
+
+        [Fact]
+        public void MonsterRisesWhileTheCameraIsNear()
+        {
+            var hole = s.Add<MonsterHideArea>("Hole", 3, -2);
+            Collider(hole, 2, 2);
+            Transform lift = s.Add("Lift", 3, -2, hole.transform).transform;
+            Set(hole, "itemParent", lift);
+            var monster = Item("Monster", 3, -2);
+            monster.transform.SetParent(lift);
+            Set(hole, "possessedObjects", new List<SaveableObject> { monster });
+            s.Start();
+
+            s.Wait(2.5f);
+            Assert.Equal(3.5f, lift.localPosition.y, 1);
+            Camera.main.transform.position = V(20, 0, -10);
+            s.Wait(2.5f);
+            Assert.Equal(0f, lift.localPosition.y, 1);
+        }
+
+        [Fact]
+        public void InitializeHelperActsAtInitializeAndAfterTheScene()
+        {
+            List<string> log = new List<string>();
+            UnityEvent first = new UnityEvent(), second = new UnityEvent();
+            first.AddListener(() => log.Add("initialize"));
+            second.AddListener(() => log.Add("scene initialized"));
+            var helper = s.Add<ObjectInitializeHelper>("Helper");
+            Set(helper, "InitialAction", first);
+            Set(helper, "SceneInitializeAction", second);
+            s.Add<ObjectInitializeHelper>("Unset");
+            s.Manager.OnSceneInitialized += () => log.Add("scene");
+            s.Start();
+            s.Wait(0.5f);
+
+            Assert.Equal(new[] { "initialize", "scene", "scene initialized" }, log);
+        }
+
+        [Fact]
+        public void CopiesOfAPropStartAtDifferentPoints()
+        {
+            AnimationClip clip = new AnimationClip("Sway", 2f) { wrapMode = UnityEngine.WrapMode.Loop };
+            Animation[] props = new Animation[2];
+            for (int i = 0; i < 2; i++)
+            {
+                props[i] = s.Add<Animation>("Plant");
+                props[i].clip = clip;
+                props[i].gameObject.AddComponent<DelayPlayAnimation>();
+            }
+            s.Start();
+            s.Wait(0.5f);
+
+            Assert.True(props[0].isPlaying && props[1].isPlaying);
+            Assert.NotEqual(props[0]["Sway"].time, props[1]["Sway"].time, 2);
+        }
+
+        /// <summary>
+        /// A door tap area at (3, 2) wired to the cupboard as the scene does.
+        /// </summary>
+        private GameObject Button(ActionAreaWithDoor cupboard)
+        {
+            var checker = s.Add<DPTapChecker>("DoorTap", 3, 2);
+            Collider(checker, 1, 1);
+            checker.OnTap += tap => cupboard.OnTouch();
+            return checker.gameObject;
+        }
+
+        private ItemDraggable Item(string name, float x, float y)
+        {
+            var item = s.Add<ItemDraggable>(name, x, y);
+            Collider(item, 1, 1);
+            item.gameObject.AddComponent<SVGRenderer>();
+            item.gameObject.AddComponent<DPDrag2D>();
+            return item;
+        }
+
+        private static Vector3 V(float x, float y, float z = 0)
+        {
+            return new Vector3(x, y, z);
+        }
+
+        private static SVGAsset Art()
+        {
+            return ScriptableObject.CreateInstance<SVGAsset>();
+        }
+    }
+}
