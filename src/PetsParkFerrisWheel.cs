@@ -122,9 +122,8 @@ namespace DRATEREX.Town.Pets
                 var deltaAngle = (dragReference.localEulerAngles + dragOffset) - rotateTransform.localEulerAngles;
                 rotateTransform.localEulerAngles += deltaAngle;
 
-                // Each sample is degrees moved this frame; Euler angles wrap at 360, so a crossing
-                // frame can give a large sample.
-                dragSpeed.Append(deltaAngle.z);
+                // Each sample is degrees moved this frame, wrapped to -180..180.
+                dragSpeed.Append(Mathf.DeltaAngle(0f, deltaAngle.z));
                 Rotate();
             }
         }

@@ -43,11 +43,9 @@ namespace DRATEREX.Town.Pets
 
         protected override void OnActionInterrupted(ItemDraggable itemDraggable)
         {
+            ToggleEffect(false);
             base.OnActionInterrupted(itemDraggable);
             ToggleSafetyBelt(false);
-            // Runs after the base interrupt, so IsSlotTaken may already be false and the face
-            // reset skipped.
-            ToggleEffect(false);
         }
 
         public void ResetRotation()

@@ -225,6 +225,7 @@ namespace DRATEREX.Town.Pets
         protected override void OnDragEnd()
         {
             ToggleTouchInteract(false);
+            TogglePetsHappy(true);
             StopTensionSound();
             StartPlay();
         }

@@ -75,6 +75,7 @@ namespace DRATEREX.Town.Pets
 
         private void RollDown()
         {
+            idle = true;
             idleRender.enabled = false;
             tapRender.enabled = true;
             tapAnimator.direction = false;

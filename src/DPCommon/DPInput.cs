@@ -8,8 +8,10 @@ namespace DPCommon
     /// <summary>
     /// Reads the touch screen once a frame: keeps each finger that is down as a live DPTouch, gives a
     /// new press to the receivers of the topmost object under it (SortedRaycaster) and raises
-    /// OnTouchUp when a finger lifts.
+    /// OnTouchUp when a finger lifts. It updates before the other behaviours, so a lifted finger is
+    /// reported before they update.
     /// </summary>
+    [DefaultExecutionOrder(-1000)]
     public class DPInput : MonoBehaviour
     {
         private static DPInput instance;

@@ -3,6 +3,7 @@
 // touch screen, loading a scene, setting serialized fields). The example and the tests drive it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -320,7 +321,8 @@ namespace UnityEngine
             {
                 go.CollectComponents(all, false);
             }
-            return all;
+            // Stable: behaviours of the same execution order keep hierarchy order.
+            return all.OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
         }
     }
 }
