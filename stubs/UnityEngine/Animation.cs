@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Legacy animation player over blank clips: Play starts a state whose time advances each frame step;
-    /// a Once/Default clip stops (and rewinds) at its end, Loop and PingPong go on, ClampForever holds the end.
+    /// a Default clip stops (and rewinds) at its end, Loop and PingPong go on, ClampForever holds the end.
     /// With playAutomatically it plays its default clip when enabled.
     /// </summary>
     public class Animation : Behaviour
@@ -41,21 +41,10 @@ namespace UnityEngine
             get { return states.Find(s => s.name == name); }
         }
 
-        public int GetClipCount()
-        {
-            return states.Count;
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState(clip, newName));
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState state = this[name];
-            return state == null ? null : state.clip;
         }
 
         public bool IsPlaying(string name)
@@ -104,28 +93,9 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null)
-            {
-                state.enabled = false;
-                state.time = 0f;
-            }
-        }
-
         public void Rewind()
         {
             foreach (AnimationState state in states)
-            {
-                state.time = 0f;
-            }
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null)
             {
                 state.time = 0f;
             }

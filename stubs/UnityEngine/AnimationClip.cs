@@ -7,10 +7,6 @@ namespace UnityEngine
     /// </summary>
     public class AnimationClip : Object
     {
-        public AnimationClip()
-        {
-        }
-
         public AnimationClip(string name, float length)
         {
             this.name = name;
@@ -18,10 +14,6 @@ namespace UnityEngine
         }
 
         public float length { get; private set; }
-
-        public float frameRate { get; set; } = 60f;
-
-        public bool legacy { get; set; } = true;
 
         public WrapMode wrapMode { get; set; }
 

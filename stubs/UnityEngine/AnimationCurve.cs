@@ -1,15 +1,12 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     /// <summary>
     /// A curve through keyframes: Evaluate interpolates between the keys with their tangents (cubic Hermite,
-    /// as Unity; keys made with Keyframe(time, value) have flat tangents, AnimationCurve.Linear straight ones),
-    /// and holds the first/last value outside them.
+    /// as Unity; AnimationCurve.Linear makes straight ones), and holds the first/last value outside them.
     /// </summary>
-    [Serializable]
     public class AnimationCurve
     {
         private List<Keyframe> keyList = new List<Keyframe>();
@@ -29,26 +26,10 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return keyList.Count; } }
-
-        public Keyframe this[int index] { get { return keyList[index]; } }
-
-        public int AddKey(float time, float value)
-        {
-            keyList.Add(new Keyframe(time, value));
-            keys = keyList.ToArray();
-            return keyList.FindIndex(k => k.time == time);
-        }
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         public float Evaluate(float time)

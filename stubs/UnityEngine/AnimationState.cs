@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        public float weight { get; set; } = 1f;
-
         public WrapMode wrapMode { get; set; }
 
         public float length

@@ -32,8 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return live; } }
-
         internal override void Refresh()
         {
             if (destroyed || asleep)

@@ -49,10 +49,5 @@ namespace UnityEngine
             Vector3 hi = max;
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
-
-        public override string ToString()
-        {
-            return "Center: " + center + ", Extents: " + extents;
-        }
     }
 }

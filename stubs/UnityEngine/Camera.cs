@@ -26,20 +26,10 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic
-        {
-            get { return true; }
-            set { }
-        }
-
         public float aspect
         {
             get { return (float)Screen.width / Screen.height; }
         }
-
-        public int pixelWidth { get { return Screen.width; } }
-
-        public int pixelHeight { get { return Screen.height; } }
 
         /// <summary>Screen pixels to world; the z of the input is the distance in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public Vector2 offset { get; set; }
 
-        public bool isTrigger { get; set; }
-
         /// <summary>World-space box around the shape.</summary>
         public virtual Bounds bounds
         {

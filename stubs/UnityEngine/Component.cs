@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (the host): just enough engine for the scripts and the game code to run.
-using System;
-
 namespace UnityEngine
 {
     /// <summary>
@@ -24,8 +22,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
@@ -33,7 +29,5 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>(bool includeInactive = false) { return gameObject.GetComponentInParent<T>(includeInactive); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
     }
 }

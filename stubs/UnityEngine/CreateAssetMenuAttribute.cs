@@ -12,7 +12,5 @@ namespace UnityEngine
         public string fileName { get; set; }
 
         public string menuName { get; set; }
-
-        public int order { get; set; }
     }
 }

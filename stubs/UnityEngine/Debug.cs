@@ -13,7 +13,5 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-
-        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
     }
 }

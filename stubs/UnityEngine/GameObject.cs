@@ -15,10 +15,6 @@ namespace UnityEngine
         /// <summary>True when it belongs to no scene (DontDestroyOnLoad): a scene load keeps it.</summary>
         internal bool persistent;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -27,17 +23,7 @@ namespace UnityEngine
             EngineHost.roots.Add(transform);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         public Transform transform { get; private set; }
-
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return active; } }
 
@@ -176,19 +162,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transform; !(t is null); t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    t.gameObject.CollectComponents(found, false);
-                }
-            }
-            return found.ToArray();
         }
     }
 }

@@ -6,10 +6,6 @@ namespace UnityEngine
     /// </summary>
     public struct Keyframe
     {
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-        {
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;

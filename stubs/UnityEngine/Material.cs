@@ -33,10 +33,5 @@ namespace UnityEngine
         {
             return floats.TryGetValue(name, out float value) ? value : 0f;
         }
-
-        public bool HasProperty(string name)
-        {
-            return floats.ContainsKey(name);
-        }
     }
 }

@@ -36,21 +36,6 @@ namespace UnityEngine
             Coroutine.Stop(c => ReferenceEquals(c.owner, this) && c.methodName == methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutine.Stop(c => ReferenceEquals(c.owner, this) && c.routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutine.Stop(c => c == routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutine.StopAll(this);
-        }
-
         /// <summary>Calls the method of that name (no parameters) after the given seconds.</summary>
         public void Invoke(string methodName, float time)
         {
@@ -67,19 +52,9 @@ namespace UnityEngine
             Invocation.Cancel(this, methodName);
         }
 
-        public void CancelInvoke()
-        {
-            Invocation.Cancel(this, null);
-        }
-
         public bool IsInvoking(string methodName)
         {
             return Invocation.Pending(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invocation.Pending(this, null);
         }
 
         public static void print(object message)

@@ -73,19 +73,9 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, false);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Clone(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, instantiateInWorldSpace);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -100,11 +90,6 @@ namespace UnityEngine
             t.position = position;
             t.rotation = rotation;
             return clone;
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false);
         }
 
         /// <summary>First component of type T on an active object, in hierarchy order.</summary>

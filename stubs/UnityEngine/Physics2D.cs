@@ -28,11 +28,5 @@ namespace UnityEngine
             }
             return hits.OrderBy(c => c.transform.position.z).ToArray();
         }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            Collider2D[] hits = OverlapPointAll(point);
-            return hits.Length > 0 ? hits[0] : null;
-        }
     }
 }

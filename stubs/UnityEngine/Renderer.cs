@@ -17,26 +17,9 @@ namespace UnityEngine
             set { ownMaterial = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
-        }
-
         public int sortingLayerID { get; set; }
 
-        public string sortingLayerName
-        {
-            get { return SortingLayer.IDToName(sortingLayerID); }
-            set { sortingLayerID = SortingLayer.NameToID(value); }
-        }
-
         public int sortingOrder { get; set; }
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
 
         internal override void AfterClone()
         {

@@ -14,11 +14,6 @@ namespace UnityEngine
             Types = new[] { requiredComponent };
         }
 
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            Types = new[] { requiredComponent, requiredComponent2 };
-        }
-
         internal Type[] Types { get; private set; }
     }
 }

@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public int id { get { return ids[index]; } }
 
-        public string name { get { return names[index]; } }
-
-        public int value { get { return index; } }
-
         public static SortingLayer[] layers
         {
             get

@@ -12,10 +12,6 @@ namespace UnityEngine
 
         public static int frameCount { get; internal set; }
 
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-
-        public static float unscaledTime { get { return time; } }
-
         public static float realtimeSinceStartup { get { return time; } }
     }
 }

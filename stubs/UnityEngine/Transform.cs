@@ -74,26 +74,10 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Transform parent
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get { return parentTransform is null ? this : parentTransform.root; }
         }
 
         public int childCount { get { return children.Count; } }
@@ -150,28 +134,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return Siblings().FindIndex(t => ReferenceEquals(t, this));
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            Detach();
-            List<Transform> siblings = Siblings();
-            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         /// <summary>Child by name; a path "a/b" goes down several levels.</summary>
         public Transform Find(string n)
         {
@@ -214,11 +176,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle));
         }
 
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localRot * Vector3.Scale(localScl, point) + localPos;
@@ -229,16 +186,6 @@ namespace UnityEngine
         {
             Vector3 p = parentTransform is null ? point : parentTransform.InverseTransformPoint(point);
             return Vector3.Scale(Quaternion.Inverse(localRot) * (p - localPos), Vector3.Inverse(localScl));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public IEnumerator GetEnumerator()

@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; set; }
 
-        public bool isLoaded { get { return true; } }
-
         /// <summary>The scene's root objects in hierarchy order.</summary>
         public GameObject[] GetRootGameObjects()
         {
