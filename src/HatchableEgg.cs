@@ -32,8 +32,7 @@ namespace DRATEREX.Town.Pets
         private static readonly Color[] colors =
         {
             new Color(1f, 1f, 1f, 1f), new Color(1f, 0.6f, 0.8f, 1f),
-            new Color(0.4f, 0.7f, 1f, 1f), new Color(0.5f, 0.9f, 0.4f, 1f),
-            new Color(1f, 0.9f, 0.3f, 1f), new Color(0.7f, 0.5f, 1f, 1f)
+            new Color(0.4f, 0.7f, 1f, 1f)
         };
 
         [SerializeField]

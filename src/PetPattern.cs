@@ -3,5 +3,5 @@ namespace DRATEREX.Town.Pets
     /// <summary>
     /// The patterns the pattern selector sprays onto an egg; Plain is none.
     /// </summary>
-    public enum PetPattern { Plain, Dots, Stripes, Stars, Hearts }
+    public enum PetPattern { Plain, Dots, Stars }
 }

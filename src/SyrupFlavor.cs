@@ -3,5 +3,5 @@ namespace DRATEREX.Town.Pets
     /// <summary>
     /// The syrups a syrup flower squeezes onto an ice-cream ball.
     /// </summary>
-    public enum SyrupFlavor { Strawberry, Chocolate, Vanilla, Mint, Blueberry }
+    public enum SyrupFlavor { Strawberry, Chocolate }
 }
