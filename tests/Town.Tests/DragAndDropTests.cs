@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using DPCommon;
 using DRATEREX.Town.Core;
 using SVGImporter;
 using UnityEngine;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -68,15 +68,12 @@ namespace Town.Tests
             TownScene scene = new TownScene();
             Bench bench = scene.Add<Bench>("Bench", 3, 0);
             Seat seat = SlotUnder<Seat>(scene, bench.transform, 3, 0);
-            ItemDraggable ball = Item(scene, "Ball", -3, 0);
+            ItemDraggable ball = scene.Item<ItemDraggable>("Ball", -3, 0);
             scene.Start();
 
-            Press(new Vector3(-3f, 0f, 0f));
-            MoveTo(new Vector3(-3f, 0f, 0f), new Vector3(2.8f, -0.6f, 0f));
+            scene.Hold(new Vector3(-3f, 0f, 0f), new Vector3(2.8f, -0.6f, 0f));
             Assert.True(bench.Hovers > 0);
-            EngineHost.LiftFinger(0);
-            EngineHost.Step();
-            EngineHost.Step();
+            scene.Lift();
             Assert.Equal(new[] { "attached Ball" }, log);
             Assert.Same(ball, seat.PossessedObjects[0]);
             Assert.True(ball.transform.position.x < 3.45f);
@@ -102,10 +99,10 @@ namespace Town.Tests
         {
             TownScene scene = new TownScene();
             ActionAreaAttach bigOnly = SlotUnder<ActionAreaAttach>(scene, null, -3, 3);
-            TownScene.Set(bigOnly, "acceptedSizes", ItemDraggableSize.ItemBig);
+            Set(bigOnly, "acceptedSizes", ItemDraggableSize.ItemBig);
             ActionAreaAttachSlot slot = SlotUnder<ActionAreaAttachSlot>(scene, null, 3, 0);
-            ItemDraggable first = Item(scene, "First", -3, 0);
-            ItemDraggable second = Item(scene, "Second", 0, -3);
+            ItemDraggable first = scene.Item<ItemDraggable>("First", -3, 0);
+            ItemDraggable second = scene.Item<ItemDraggable>("Second", 0, -3);
             scene.Start();
 
             scene.Drag(new Vector3(-3f, 0f, 0f), new Vector3(-3f, 3f, 0f));
@@ -137,40 +134,12 @@ namespace Town.Tests
         /// </summary>
         private static T SlotUnder<T>(TownScene scene, Transform parent, float x, float y) where T : ActionAreaAttach
         {
-            T area = scene.Add<T>(typeof(T).Name, x, y, parent);
-            TownScene.Collider(area, 2f, 2f);
+            T area = scene.Area<T>(null, x, y, parent);
             if (area is ActionAreaAttachSlot)
             {
-                TownScene.Set(area, "slotAttachPoint", scene.Add("Spot", x + 0.5f, y + 0.5f, area.transform).transform);
+                Set(area, "slotAttachPoint", scene.Add("Spot", x + 0.5f, y + 0.5f, area.transform).transform);
             }
             return area;
-        }
-
-        /// <summary>
-        /// A small item a finger can drag: collider, renderer, DPDrag2D and ItemDraggable.
-        /// </summary>
-        private static ItemDraggable Item(TownScene scene, string name, float x, float y)
-        {
-            ItemDraggable item = scene.Add<ItemDraggable>(name, x, y);
-            TownScene.Collider(item, 1f, 1f);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
-        private static void Press(Vector3 world)
-        {
-            EngineHost.PressFinger(0, Camera.main.WorldToScreenPoint(world));
-            EngineHost.Step();
-        }
-
-        private static void MoveTo(Vector3 from, Vector3 to)
-        {
-            for (int i = 1; i <= 10; i++)
-            {
-                EngineHost.MoveFinger(0, Camera.main.WorldToScreenPoint(Vector3.Lerp(from, to, i / 10f)));
-                EngineHost.Step();
-            }
         }
     }
 }

@@ -7,6 +7,7 @@ using SVGImporter;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -15,21 +16,21 @@ namespace Town.Tests
     /// </summary>
     public class FairytaleRideBookAndThroneTests
     {
-        private static readonly Vector3 BookSpot = P(-5, 0);
+        private static readonly Vector3 BookSpot = V(-5, 0);
 
         [Fact]
         public void TappedBookLiftsShelfItemsWhileOpenAndSlidesBackAfterADrag()
         {
             TownScene s = new TownScene();
-            ActionAreaAttach shelf = Area<ActionAreaAttach>(s, 4, 0, 5);
+            ActionAreaAttach shelf = s.Area<ActionAreaAttach>(null, 4, 0, null, 5, 2);
             FairytaleRideSpellBook book = Book(s, shelf);
-            ItemDraggable cup = Item<ItemDraggable>(s, "Cup", 0, -3);
-            ItemDraggable hat = Item<ItemDraggable>(s, "Hat", 2, -3);
-            Animal frog = Item<Animal>(s, "Frog", 4, -3);
+            ItemDraggable cup = s.Item<ItemDraggable>("Cup", 0, -3);
+            ItemDraggable hat = s.Item<ItemDraggable>("Hat", 2, -3);
+            Animal frog = s.Item<Animal>("Frog", 4, -3);
             s.Start();
-            s.Drag(P(0, -3), P(2.5f, 0));
-            s.Drag(P(2, -3), P(4, 0));
-            s.Drag(P(4, -3), P(5.5f, 0));
+            s.Drag(V(0, -3), V(2.5f, 0));
+            s.Drag(V(2, -3), V(4, 0));
+            s.Drag(V(4, -3), V(5.5f, 0));
 
             s.Tap(BookSpot);
             Assert.Equal(new[] { "FairyTailRide_Spellbook_Open", "FairyTailRide_Spellbook_Spells" }, s.Sounds);
@@ -41,17 +42,17 @@ namespace Town.Tests
             Assert.True(Shown(book, "Read") && !Shown(book, "Open") && Shown(book, "Effect"));
             Assert.True(book.GetComponentInChildren<EffectController>().isPlaying());
 
-            s.Drag(hat.transform.position, P(0, -3));
+            s.Drag(hat.transform.position, V(0, -3));
             s.Tap(BookSpot);
             s.Wait(1f);
             Assert.Equal("FairyTailRide_Spellbook_Close", s.Sounds[s.Sounds.Count - 2]);
             Assert.Same(shelf.transform, cup.transform.parent);
             Assert.Equal(0f, cup.transform.position.y, 3);
-            Assert.True(hat.transform.position == P(0, -3));
+            Assert.True(hat.transform.position == V(0, -3));
             Assert.True(Shown(book, "Open") && !Shown(book, "Read") && !Shown(book, "Effect"));
             Assert.Null(book.GetComponentInChildren<EffectController>());
 
-            s.Drag(BookSpot, P(-2, 2));
+            s.Drag(BookSpot, V(-2, 2));
             Assert.Equal(BookSpot, book.transform.position);
         }
 
@@ -61,20 +62,18 @@ namespace Town.Tests
             TownScene s = new TownScene();
             FairytaleRideSpellBook book = Book(s);
             FairytaleRideAnimationForSpellBook deco = s.Add<FairytaleRideAnimationForSpellBook>("Deco", 0, 4);
-            Animation sway = deco.gameObject.AddComponent<Animation>();
-            sway.playAutomatically = false;
-            sway.clip = new AnimationClip("Sway", 10f);
-            StreetSVGAnimator glow = Anim(s, "Glow", 60, deco.transform);
-            Wire(deco, "spellBook", book, "unityAnimation", sway, "SVGAnimation", glow);
+            Animation sway = Clips(deco.gameObject, 10f, "Sway");
+            StreetSVGAnimator glow = s.Animator("Glow", 60, deco.transform);
+            Set(deco, "spellBook", book, "unityAnimation", sway, "SVGAnimation", glow);
             FairytaleRideCauldron pot = s.Add<FairytaleRideCauldron>("Cauldron", 4, -2);
-            FairytaleRideCauldronArea potArea = Area<FairytaleRideCauldronArea>(s, 4, -2, 2, pot.transform);
-            StreetSVGAnimator bubble = Anim(s, "Bubble", 4, pot.transform);
-            Wire(pot, "bubblesAnimation", new[] { bubble }, "attachArea", potArea, "spellBook", book);
+            FairytaleRideCauldronArea potArea = s.Area<FairytaleRideCauldronArea>(null, 4, -2, pot.transform);
+            StreetSVGAnimator bubble = s.Animator("Bubble", 4, pot.transform);
+            Set(pot, "bubblesAnimation", new[] { bubble }, "attachArea", potArea, "spellBook", book);
             FairytaleRideFlyBook fly = s.Add<FairytaleRideFlyBook>("FlyBook", 0, 2);
-            BoxCollider2D sky = TownScene.Collider(s.Add("Sky", 0, 2).transform, 6, 2);
-            Wire(fly, "bookIdleAnimation", Anim(s, "Idle", 4, fly.transform), "bookFlyAnimation", Anim(s, "Fly", 4, fly.transform),
+            BoxCollider2D sky = Collider(s.Add("Sky", 0, 2).transform, 6, 2);
+            Set(fly, "bookIdleAnimation", s.Animator("Idle", 4, fly.transform), "bookFlyAnimation", s.Animator("Fly", 4, fly.transform),
                 "area", sky, "spellBook", book);
-            ItemDraggable pebble = Item<ItemDraggable>(s, "Pebble", 0, -3);
+            ItemDraggable pebble = s.Item<ItemDraggable>("Pebble", 0, -3);
             s.Start();
             Assert.InRange(bubble.transform.localScale.x, 0.5f, 1f);
 
@@ -82,7 +81,7 @@ namespace Town.Tests
             Assert.True(sway.isPlaying && glow.isPlaying);
             Assert.False(potArea.GetComponent<Collider2D>().enabled);
             Assert.True(Shown(fly, "Fly") && !Shown(fly, "Idle"));
-            s.Drag(P(0, -3), P(4, -2));
+            s.Drag(V(0, -3), V(4, -2));
             Assert.Null(pebble.transform.parent);
             Vector3 flown = fly.transform.position;
             Assert.True(flown.x != 0 && sky.bounds.Contains(flown));
@@ -92,7 +91,7 @@ namespace Town.Tests
             Assert.Equal(0f, sway["Sway"].time);
             Assert.True(Shown(fly, "Idle") && !Shown(fly, "Fly"));
             flown = fly.transform.position;
-            s.Drag(P(4, -2), P(4.3f, -2.2f));
+            s.Drag(V(4, -2), V(4.3f, -2.2f));
             Assert.Equal(new SaveableObject[] { pebble }, potArea.PossessedObjects);
             Assert.Equal(flown, fly.transform.position);
         }
@@ -104,35 +103,35 @@ namespace Town.Tests
             FairytaleRideSpellBook book = Book(s);
             FairytaleRideGuard guard = Guard(s, book);
             FairytaleRideMagicMirror mirror = Mirror(s);
-            FairytaleRideThroneSeatArea throne = Area<FairytaleRideThroneSeatArea>(s, 3, -3, 2);
+            FairytaleRideThroneSeatArea throne = s.Area<FairytaleRideThroneSeatArea>(null, 3, -3);
             EffectController rays = s.Add<EffectController>("Rays", 3, -1);
-            Wire(throne, "magicMirror", mirror, "sunrayEffect", rays, "guardsAnimation", new[] { guard });
-            Animal frog = Item<Animal>(s, "Frog", 0, -4);
-            ItemDraggable cup = Item<ItemDraggable>(s, "Cup", -2, -4);
+            Set(throne, "magicMirror", mirror, "sunrayEffect", rays, "guardsAnimation", new[] { guard });
+            Animal frog = s.Item<Animal>("Frog", 0, -4);
+            ItemDraggable cup = s.Item<ItemDraggable>("Cup", -2, -4);
             ItemPet cat = Pet(s, "Cat", 1);
             s.Start();
 
-            s.Drag(P(0, -4), P(3, -3));
+            s.Drag(V(0, -4), V(3, -3));
             Assert.True(rays.isPlaying());
             Assert.Contains("FairyTailRide_Throne_GloriousRejoice", s.Sounds);
-            s.Drag(P(-2, -4), P(3.3f, -3.3f));
+            s.Drag(V(-2, -4), V(3.3f, -3.3f));
             Assert.Null(cup.transform.parent);
-            Vector3 post = P(-3, 3), home = P(-6, 3);
+            Vector3 post = V(-3, 3), home = V(-6, 3);
             s.Wait(2.5f);
             Assert.Contains("FairyTailRide_Armor_Stop", s.Sounds);
             Assert.True(Shown(guard, "Turn") && !Shown(guard, "Hit") && !Shown(mirror, "Glow"));
             s.Wait(3f);
             Assert.Equal(post, guard.transform.position);
 
-            s.Drag(frog.transform.position, P(0, -4));
+            s.Drag(frog.transform.position, V(0, -4));
             Assert.False(rays.isPlaying());
             s.Wait(4f);
             Assert.Equal(home, guard.transform.position);
 
-            s.Drag(P(1, -4), P(3, -3));
+            s.Drag(V(1, -4), V(3, -3));
             Assert.True(Shown(mirror, "Glow") && rays.isPlaying());
             Assert.False(mirror.GetComponent<BoxCollider2D>().enabled);
-            s.Drag(cat.transform.position, P(1, -4));
+            s.Drag(cat.transform.position, V(1, -4));
             Assert.True(mirror.GetComponent<BoxCollider2D>().enabled);
             Assert.False(Shown(mirror, "Glow"));
             Assert.Equal(home, guard.transform.position);
@@ -150,17 +149,17 @@ namespace Town.Tests
         public void TappedMirrorShowsOneFaceForFourSecondsAndHatlessPetsGetCrowns()
         {
             TownScene s = new TownScene();
-            ActionAreaAttach pool = Area<ActionAreaAttach>(s, -6, 3, 3);
-            ItemDraggable[] crowns = { Item<ItemDraggable>(s, "Crown", -7, 3, pool.transform),
-                Item<ItemDraggable>(s, "Crown", -5, 3, pool.transform) };
-            TownScene.Set(pool, "possessedObjects", new List<SaveableObject>(crowns));
+            ActionAreaAttach pool = s.Area<ActionAreaAttach>(null, -6, 3, null, 3, 2);
+            ItemDraggable[] crowns = { s.Item<ItemDraggable>("Crown", -7, 3, pool.transform),
+                s.Item<ItemDraggable>("Crown", -5, 3, pool.transform) };
+            Set(pool, "possessedObjects", new List<SaveableObject>(crowns));
             FairytaleRideMagicMirror mirror = Mirror(s, pool);
             ItemPet cat = Pet(s, "Cat", -2);
             ItemPet dog = Pet(s, "Dog", 0);
             s.Start();
 
-            s.Tap(P(6, 2));
-            s.Tap(P(6, 2));
+            s.Tap(V(6, 2));
+            s.Tap(V(6, 2));
             Assert.Single(s.Sounds, "FairyTailRide_Mirror_Appear");
             Assert.True(Shown(mirror, "Glow"));
             Assert.Single(mirror.GetComponentsInChildren<FairytaleRideAnimationHelper>(), f => Shown(f, "Root"));
@@ -169,9 +168,9 @@ namespace Town.Tests
             Assert.False(Shown(mirror, "Glow"));
             Assert.True(mirror.GetComponent<BoxCollider2D>().enabled);
 
-            s.Drag(P(-2, -4), P(6, -2));
-            s.Drag(P(6, -2), P(6.3f, -2.2f));
-            s.Drag(P(0, -4), P(5.2f, -2));
+            s.Drag(V(-2, -4), V(6, -2));
+            s.Drag(V(6, -2), V(6.3f, -2.2f));
+            s.Drag(V(0, -4), V(5.2f, -2));
             Assert.Same(cat.HatArea, crowns[0].CurrentArea);
             Assert.Same(dog.HatArea, crowns[1].CurrentArea);
             Assert.Empty(pool.PossessedObjects);
@@ -182,35 +181,24 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetsMusicPlayer music = s.Add<PetsMusicPlayer>("Music");
-            Wire(music, "sceneMusic", "FairyTailRide_Music_Loop", "harpMusic", "FairyTailRide_Harp_Loop");
+            Set(music, "sceneMusic", "FairyTailRide_Music_Loop", "harpMusic", "FairyTailRide_Harp_Loop");
             FairytaleRideHarp harp = s.Add<FairytaleRideHarp>("Harp", 2, 0);
-            TownScene.Collider(harp, 2, 3);
-            StreetSVGAnimator strings = Anim(s, "Strings", 4, harp.transform);
-            Wire(harp, "receiver", harp.gameObject.AddComponent<DPRaycastReceiver>(), "playAnimation", new[] { strings });
+            StreetSVGAnimator strings = s.Animator("Strings", 4, harp.transform);
+            Set(harp, "receiver", Touch<DPRaycastReceiver>(harp, 2, 3), "playAnimation", new[] { strings });
             EffectController[] notes = { s.Add<EffectController>("Notes", 2, 1, harp.transform),
                 s.Add<EffectController>("Notes", 1, 1, harp.transform) };
             s.Start();
-            Assert.Equal(new[] { "FairyTailRide_Harp_Loop" }, Playing(s));
+            Assert.Equal(new[] { "FairyTailRide_Harp_Loop" }, s.Playing);
             Assert.True(notes[0].isPlaying() && notes[1].isPlaying() && strings.isPlaying);
 
-            s.Tap(P(2, 0));
-            Assert.Equal(new[] { "FairyTailRide_Music_Loop" }, Playing(s));
+            s.Tap(V(2, 0));
+            Assert.Equal(new[] { "FairyTailRide_Music_Loop" }, s.Playing);
             Assert.False(notes[0].isPlaying() || notes[1].isPlaying() || strings.isPlaying);
             Assert.Same(strings.Frames[3], strings.SvgRender.vectorGraphics);
 
-            s.Tap(P(2, 0));
-            Assert.Equal(new[] { "FairyTailRide_Harp_Loop" }, Playing(s));
+            s.Tap(V(2, 0));
+            Assert.Equal(new[] { "FairyTailRide_Harp_Loop" }, s.Playing);
             Assert.True(notes[1].isPlaying() && strings.isPlaying);
-        }
-
-        private static Vector3 P(float x, float y)
-        {
-            return new Vector3(x, y, 0f);
-        }
-
-        private static List<string> Playing(TownScene s)
-        {
-            return s.Manager.SoundPlayer.Records.FindAll(r => r.IsPlaying).ConvertAll(r => r.Name);
         }
 
         /// <summary>Whether the named child (or the object itself) is active and its renderer, if any, on.</summary>
@@ -221,64 +209,26 @@ namespace Town.Tests
             return t.gameObject.activeSelf && (r == null || r.enabled);
         }
 
-        private static void Wire(object target, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                TownScene.Set(target, (string)pairs[i], pairs[i + 1]);
-            }
-        }
-
-        private static StreetSVGAnimator Anim(TownScene s, string name, int frames, Transform parent)
-        {
-            StreetSVGAnimator a = s.Add<StreetSVGAnimator>(name, parent.position.x, parent.position.y, parent);
-            a.gameObject.AddComponent<SVGRenderer>();
-            SVGAsset[] art = new SVGAsset[frames];
-            for (int i = 0; i < frames; i++)
-            {
-                art[i] = ScriptableObject.CreateInstance<SVGAsset>();
-            }
-            TownScene.Set(a, "frames", art);
-            return a;
-        }
-
-        private static T Area<T>(TownScene s, float x, float y, float width, Transform parent = null) where T : ActionAreaAttach
-        {
-            T area = s.Add<T>(typeof(T).Name, x, y, parent);
-            TownScene.Collider(area, width, 2);
-            return area;
-        }
-
-        private static T Item<T>(TownScene s, string name, float x, float y, Transform parent = null) where T : ItemDraggable
-        {
-            T item = s.Add<T>(name, x, y, parent);
-            TownScene.Collider(item, 1, 1);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
         /// <summary>A pet at (x, -4) with a hat slot five units above it.</summary>
         private static ItemPet Pet(TownScene s, string name, float x)
         {
-            ItemPet pet = Item<ItemPet>(s, name, x, -4);
-            TownScene.Set(pet, "hatArea", Area<ActionAreaAttachSlot>(s, x, 1, 1, pet.transform));
+            ItemPet pet = s.Item<ItemPet>(name, x, -4);
+            Set(pet, "hatArea", s.Area<ActionAreaAttachSlot>(null, x, 1, pet.transform, 1, 2));
             return pet;
         }
 
         /// <summary>The spell book at BookSpot: tap, drag, open and read animations, sign, sparks.</summary>
         private static FairytaleRideSpellBook Book(TownScene s, params ActionAreaAttach[] flyAreas)
         {
-            FairytaleRideSpellBook book = s.Add<FairytaleRideSpellBook>("SpellBook", BookSpot.x, BookSpot.y);
-            TownScene.Collider(book, 2, 2);
+            FairytaleRideSpellBook book = s.Area<FairytaleRideSpellBook>("SpellBook", BookSpot.x, BookSpot.y);
             book.gameObject.AddComponent<SortingGroup>();
             FairytaleRideSpellBookEffect effect = s.Add<FairytaleRideSpellBookEffect>("Effect", BookSpot.x, 1, book.transform);
-            Wire(effect, "effects", new[] { s.Add<EffectController>("Sparks", BookSpot.x, 1, effect.transform) },
+            Set(effect, "effects", new[] { s.Add<EffectController>("Sparks", BookSpot.x, 1, effect.transform) },
                 "effectRenderer", new[] { effect.gameObject.AddComponent<SVGRenderer>() },
-                "effectAsset", Anim(s, "Signs", 2, book.transform).Frames);
-            Wire(book, "bookLoopEffect", effect, "canFlyArea", flyAreas, "floatParentTransform", s.Add("Float", 0, 1).transform,
+                "effectAsset", s.Animator("Signs", 2, book.transform).Frames);
+            Set(book, "bookLoopEffect", effect, "canFlyArea", flyAreas, "floatParentTransform", s.Add("Float", 0, 1).transform,
                 "touchEvent", book.gameObject.AddComponent<DPTapChecker>(), "drag2D", book.gameObject.AddComponent<DPDrag2D>(),
-                "openBookAnimation", Anim(s, "Open", 6, book.transform), "readBookAnimation", Anim(s, "Read", 6, book.transform));
+                "openBookAnimation", s.Animator("Open", 6, book.transform), "readBookAnimation", s.Animator("Read", 6, book.transform));
             return book;
         }
 
@@ -286,10 +236,10 @@ namespace Town.Tests
         private static FairytaleRideGuard Guard(TownScene s, FairytaleRideSpellBook book)
         {
             FairytaleRideGuard guard = s.Add<FairytaleRideGuard>("Guard", -6, 3);
-            StreetSVGAnimator walk = Anim(s, "Walk", 12, guard.transform);
+            StreetSVGAnimator walk = s.Animator("Walk", 12, guard.transform);
             walk.loops = 2;
-            Wire(guard, "guardMoveAnimation", walk, "guardHitAnimation", Anim(s, "Hit", 6, guard.transform),
-                "guardBackStandAnimation", Anim(s, "Turn", 6, guard.transform), "targetPoint", s.Add("Post", -3, 3).transform,
+            Set(guard, "guardMoveAnimation", walk, "guardHitAnimation", s.Animator("Hit", 6, guard.transform),
+                "guardBackStandAnimation", s.Animator("Turn", 6, guard.transform), "targetPoint", s.Add("Post", -3, 3).transform,
                 "spellBook", book, "target", guard.transform);
             return guard;
         }
@@ -297,8 +247,7 @@ namespace Town.Tests
         /// <summary>The mirror at (6, 2): two faces, a hidden glow, a pet hover area at (6, -2).</summary>
         private static FairytaleRideMagicMirror Mirror(TownScene s, ActionAreaAttach crownPool = null)
         {
-            FairytaleRideMagicMirror mirror = s.Add<FairytaleRideMagicMirror>("Mirror", 6, 2);
-            TownScene.Collider(mirror, 2, 2);
+            FairytaleRideMagicMirror mirror = s.Area<FairytaleRideMagicMirror>("Mirror", 6, 2);
             GameObject glow = s.Add("Glow", 6, 2, mirror.transform);
             glow.SetActive(false);
             FairytaleRideAnimationHelper[] faces = new FairytaleRideAnimationHelper[2];
@@ -307,11 +256,11 @@ namespace Town.Tests
                 faces[i] = s.Add<FairytaleRideAnimationHelper>("Face" + i, 6, 2, mirror.transform);
                 GameObject root = s.Add("Root", 6, 2, faces[i].transform);
                 root.SetActive(false);
-                Wire(faces[i], "animationRoot", root, "SVGAnimation", new[] { Anim(s, "Smile", 4, root.transform) },
+                Set(faces[i], "animationRoot", root, "SVGAnimation", new[] { s.Animator("Smile", 4, root.transform) },
                     "appearSVG", new[] { root.AddComponent<SVGRenderer>() },
                     "disappearSVG", new[] { faces[i].gameObject.AddComponent<SVGRenderer>() });
             }
-            Wire(mirror, "petHover", Area<ActionAreaAttachHover>(s, 6, -2, 2, mirror.transform), "crownPool", crownPool,
+            Set(mirror, "petHover", s.Area<ActionAreaAttachHover>(null, 6, -2, mirror.transform), "crownPool", crownPool,
                 "randomAnimation", faces, "tapChecker", mirror.gameObject.AddComponent<DPTapChecker>(), "effect", glow);
             return mirror;
         }

@@ -6,6 +6,7 @@ using DRATEREX.Town.Pets;
 using SVGImporter;
 using UnityEngine;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -15,7 +16,6 @@ namespace Town.Tests
     /// </summary>
     public class FairytaleRideGiantAndPropsTests
     {
-        private readonly Dictionary<string, StreetSVGAnimator> anims = new();
         private FairytaleRideGiant giant;
         private FairytaleRideBigCake cake;
         private FairytaleRideBeanStalk stalk;
@@ -93,15 +93,14 @@ namespace Town.Tests
         {
             TownScene scene = new TownScene();
             var goose = scene.Add<FairytaleRideGooseItem>("Goose");
-            var ground = Touch<FairytaleRideGooseWalkArea>(scene.Add("Ground").transform, 12, 6);
+            var ground = scene.Area<FairytaleRideGooseWalkArea>("Ground", 0, 0, null, 12, 6);
             var look = scene.Add("Look", 0, 0, goose.transform).transform;
-            var pool = Touch<ActionAreaAttach>(scene.Add("Pool", 0, 0, goose.transform).transform, 2, 2);
-            var lay = scene.Add<Animation>("Lay", -1.5f, 0, goose.transform);
-            lay.AddClip(new AnimationClip("GooseLayEgg", 1f), "GooseLayEgg");
-            Fields(goose, "itemPool", pool, "walkAnimation", Anim(scene, "Walk", 12, look), "layEggAnimation", Anim(scene, "Lay", 12, look),
-                "honkAnimation", Anim(scene, "Honk", 12, look), "tapChecker", Touch<DPTapChecker>(goose, 2, 2),
+            var pool = scene.Area<ActionAreaAttach>("Pool", 0, 0, goose.transform);
+            var lay = Clips(scene.Add("Lay", -1.5f, 0, goose.transform), 1f, "GooseLayEgg");
+            Set(goose, "itemPool", pool, "walkAnimation", scene.Animator("Walk", 12, look),
+                "layEggAnimation", scene.Animator("Lay", 12, look), "honkAnimation", scene.Animator("Honk", 12, look), "tapChecker", Touch<DPTapChecker>(goose, 2, 2),
                 "areaCollider", ground.GetComponent<Collider2D>(), "gooseAnimation", lay);
-            ItemDraggable first = Item<ItemDraggable>(scene, "First", -5, -2), second = Item<ItemDraggable>(scene, "Second", 5, -2);
+            ItemDraggable first = scene.Item<ItemDraggable>("First", -5, -2), second = scene.Item<ItemDraggable>("Second", 5, -2);
             scene.Start();
 
             scene.Wait(2f);
@@ -129,12 +128,10 @@ namespace Town.Tests
             TownScene scene = new TownScene();
             var clock = scene.Add<FairytaleRideClock>("Clock");
             Transform hour = scene.Add("Hour", 0, 0, clock.transform).transform;
-            var rope = scene.Add<Animation>("String", 0, 0, clock.transform);
-            rope.playAutomatically = false;
-            rope.clip = new AnimationClip("Pull", 0.5f);
-            Fields(clock, "hourHand", hour, "minuteHand", scene.Add("Minute", 0, 0, clock.transform).transform, "stringAnimation", rope,
-                "clockBirdOpen", Anim(scene, "Open", 12, clock), "clockBirdClose", Anim(scene, "Close", 6, clock),
-                "birdTap", Touch<DPTapChecker>(scene.Add("Bird", 0, 2, clock.transform).transform, 1, 1));
+            var rope = Clips(scene.Add("String", 0, 0, clock.transform), 0.5f, "Pull");
+            Set(clock, "hourHand", hour, "minuteHand", scene.Add("Minute", 0, 0, clock.transform).transform, "stringAnimation", rope,
+                "clockBirdOpen", scene.Animator("Open", 12, clock.transform), "clockBirdClose", scene.Animator("Close", 6, clock.transform),
+                "birdTap", scene.Area<DPTapChecker>("Bird", 0, 2, clock.transform, 1));
             // TownClock turns the hands with the wall clock: stopped here, the test turns them.
             clock.enabled = false;
             scene.Start();
@@ -158,7 +155,7 @@ namespace Town.Tests
             var fire = scene.Add<FairytaleRideFireplace>("Fire");
             Transform flame = scene.Add("Flame", 0, 0, fire.transform).transform;
             SVGRenderer lit = scene.Add<SVGRenderer>("Lit", 0, 0, fire.transform), dark = scene.Add<SVGRenderer>("Dark", 0, 0, fire.transform);
-            Fields(fire, "drakSVG", new[] { dark }, "lightSVG", new[] { lit }, "fireMold", flame, "touchEvent", Touch<DPRaycastReceiver>(fire, 2, 2));
+            Set(fire, "drakSVG", new[] { dark }, "lightSVG", new[] { lit }, "fireMold", flame, "touchEvent", Touch<DPRaycastReceiver>(fire, 2, 2));
             scene.Start();
             SoundPlayer sounds = scene.Manager.SoundPlayer;
 
@@ -181,8 +178,8 @@ namespace Town.Tests
         {
             TownScene scene = new TownScene();
             var shelf = scene.Add<FairytaleRideBookcase>("Bookcase");
-            StreetSVGAnimator toy = Anim(scene, "Toy", 12, shelf);
-            Fields(shelf, "touchEvent", Touch<DPRaycastReceiver>(shelf, 2, 2), "littleToyAnimation", toy);
+            StreetSVGAnimator toy = scene.Animator("Toy", 12, shelf.transform);
+            Set(shelf, "touchEvent", Touch<DPRaycastReceiver>(shelf, 2, 2), "littleToyAnimation", toy);
             scene.Start();
 
             scene.Hold(Vector3.zero, V(4, 0));
@@ -199,34 +196,35 @@ namespace Town.Tests
         {
             var book = s.Add<FairytaleRideSpellBook>("Book", 30, 0);
             var fx = book.gameObject.AddComponent<FairytaleRideSpellBookEffect>();
-            Fields(fx, "effects", new EffectController[0], "effectRenderer", new SVGRenderer[0]);
-            Fields(book, "bookLoopEffect", fx, "canFlyArea", new ActionAreaAttach[0], "touchEvent", book.gameObject.AddComponent<DPTapChecker>(),
-                "drag2D", book.gameObject.AddComponent<DPDrag2D>(), "openBookAnimation", Anim(s, "Read", 6, book), "readBookAnimation", anims["Read"]);
+            Set(fx, "effects", new EffectController[0], "effectRenderer", new SVGRenderer[0]);
+            StreetSVGAnimator read = s.Animator("Read", 6, book.transform);
+            Set(book, "bookLoopEffect", fx, "canFlyArea", new ActionAreaAttach[0], "touchEvent", book.gameObject.AddComponent<DPTapChecker>(),
+                "drag2D", book.gameObject.AddComponent<DPDrag2D>(), "openBookAnimation", read, "readBookAnimation", read);
             var harp = s.Add<FairytaleRideHarp>("Harp", -30, 0);
-            Fields(harp, "playAnimation", new StreetSVGAnimator[0], "receiver", harp.gameObject.AddComponent<DPRaycastReceiver>());
-            Fields(s.Add<PetsMusicPlayer>("Music"), "sceneMusic", "Ride", "harpMusic", "Harp");
+            Set(harp, "playAnimation", new StreetSVGAnimator[0], "receiver", harp.gameObject.AddComponent<DPRaycastReceiver>());
+            Set(s.Add<PetsMusicPlayer>("Music"), "sceneMusic", "Ride", "harpMusic", "Harp");
             giant = s.Add<FairytaleRideGiant>("Giant");
             Transform body = s.Add("Body", 0, 0, giant.transform).transform;
             GameObject area = s.Add("Area", 0, 0, giant.transform);
             area.SetActive(false);
-            var hideout = Touch<ActionAreaAttachSlot>(s.Add("Hideout", 6, 2, giant.transform).transform, 1, 1);
+            var hideout = s.Area<ActionAreaAttachSlot>("Hideout", 6, 2, giant.transform, 1);
             Animal monster = s.Add<Animal>("Monster", 6, 2, hideout.transform), secret = s.Add<Animal>("Secret", -6, 2);
             monster.IsHidden = secret.IsHidden = true;
-            Fields(hideout, "possessedObjects", new List<SaveableObject> { monster });
+            Set(hideout, "possessedObjects", new List<SaveableObject> { monster });
             var holder = s.Add<SecretAnimalHolder>("Holder", -6, -2);
-            Fields(holder, "animal", secret);
+            Set(holder, "animal", secret);
             var idle = Pose(s, "Idle", 12, body, typeof(FairytaleRideGiantIdleAnimation));
-            Fields(idle, "snoreInFrameIndex", 3, "snoreOutFrameIndex", 9);
-            anims["Idle"].loops = -1;
-            Fields(giant, "bodyIdleAnimation", Anim(s, "Breath", 12, body), "idleAnimation", idle, "tapAnimation", Pose(s, "Tap", 6, body),
+            Set(idle, "snoreInFrameIndex", 3, "snoreOutFrameIndex", 9);
+            idle.GetComponent<StreetSVGAnimator>().loops = -1;
+            Set(giant, "bodyIdleAnimation", s.Animator("Breath", 12, body), "idleAnimation", idle, "tapAnimation", Pose(s, "Tap", 6, body),
                 "wakeUpAnimation", Pose(s, "Wake", 6, body), "donEatAnimation", Pose(s, "DonEat", 6, body),
                 "firstEatAnimation", Pose(s, "Eat", 48, body, typeof(FairytaleRideGiantEatAnimation)), "secondEatAnimation", Pose(s, "Eat2", 12, body),
                 "giantArea", area, "tapChecker", Touch<DPTapChecker>(body, 4, 4), "spellBook", book, "harp", harp,
-                "mouthArea", Touch<FairytaleRideGiantMouthArea>(s.Add("Mouth", 0, 3, body).transform, 2, 2), "hideMonsterArea", hideout,
+                "mouthArea", s.Area<FairytaleRideGiantMouthArea>("Mouth", 0, 3, body), "hideMonsterArea", hideout,
                 "giantRoot", body.gameObject, "hideMonsterFallPoint", s.Add("Fall", 6, -2).transform,
                 "appearMonterEffect", s.Add<EffectController>("Shrink"), "animalHolder", holder);
-            cake = Item<FairytaleRideBigCake>(s, "Cake", -4, -3);
-            Item<FairytaleRideBigCakePiece>(s, "Piece", 4, -3);
+            cake = s.Item<FairytaleRideBigCake>("Cake", -4, -3);
+            s.Item<FairytaleRideBigCakePiece>("Piece", 4, -3);
         }
 
         private bool Shrunk()
@@ -239,16 +237,15 @@ namespace Town.Tests
             Transform t = (stalk = s.Add<FairytaleRideBeanStalk>("Stalk")).transform;
             var mask = s.Add<Renderer>("Mask", 0, 2, t);
             var cut = s.Add<SVGRenderer>("CutStalk", 0, 0, t);
-            var fly = s.Add<Animation>("Fly", -3, 3, t);
-            fly.AddClip(new AnimationClip("TreasureBoxAppear", 1f), "TreasureBoxAppear");
-            box = Touch<FairytaleRideBox>(s.Add("Box", -3, 0).transform, 1, 1);
+            var fly = Clips(s.Add("Fly", -3, 3, t), 1f, "TreasureBoxAppear");
+            box = s.Area<FairytaleRideBox>("Box", -3, 0, null, 1);
             box.gameObject.AddComponent<SVGRenderer>();
             box.gameObject.SetActive(false);
-            Fields(stalk, "beanstalkMask", mask, "maskDrag", mask.gameObject.AddComponent<DPDrag2D>(), "growEffect", s.Add<EffectController>("Grow", 0, 0, t),
-                "dragCollider", TownScene.Collider(mask, 2, 4), "cutHover", Touch<ActionAreaAttachHover>(s.Add("Cut", 3, 0, t).transform, 2, 2),
+            Set(stalk, "beanstalkMask", mask, "maskDrag", mask.gameObject.AddComponent<DPDrag2D>(), "growEffect", s.Add<EffectController>("Grow", 0, 0, t),
+                "dragCollider", Collider(mask, 2, 4), "cutHover", s.Area<ActionAreaAttachHover>("Cut", 3, 0, t),
                 "cutBeanStalk", cut.transform, "cutBeanStalkSVG", new[] { cut }, "minPitch", 1f, "maxPitch", 2f,
                 "cutEffect", s.Add<EffectController>("Chop", 0, 0, t), "treasureBoxAnimation", fly, "treasureBox", box);
-            Item<FairytaleRideGiantAxeItem>(s, "Axe", 6, -3);
+            s.Item<FairytaleRideGiantAxeItem>("Axe", 6, -3);
         }
 
         /// <summary>
@@ -258,58 +255,23 @@ namespace Town.Tests
         {
             EngineHost.RegisterScene("Test", () =>
             {
-                TownScene.Set(new GameObject("LocalSceneManager").AddComponent<LocalSceneManager>(), "mainCamera", new GameObject("Main Camera").AddComponent<Camera>());
+                AddCameraAndManager();
                 build();
             });
             TownLoader.SwitchScene("Test", new ItemDraggable[0]);
             EngineHost.Step();
         }
 
-        private bool Shown(string anim)
+        private static bool Shown(string anim)
         {
-            return anims[anim].SvgRender.enabled;
+            return Find<StreetSVGAnimator>(anim).SvgRender.enabled;
         }
 
-        private StreetSVGAnimator Anim(TownScene s, string name, int frames, Component parent)
+        private static Component Pose(TownScene s, string name, int frames, Transform parent, Type type = null)
         {
-            var anim = s.Add<StreetSVGAnimator>(name, 0, 0, parent.transform);
-            anim.gameObject.AddComponent<SVGRenderer>();
-            TownScene.Set(anim, "frames", new SVGAsset[frames]);
-            return anims[name] = anim;
-        }
-
-        private Component Pose(TownScene s, string name, int frames, Component parent, Type type = null)
-        {
-            StreetSVGAnimator anim = Anim(s, name, frames, parent);
-            Component pose = anim.gameObject.AddComponent(type ?? typeof(FairytaleRideGiantAnimation));
-            Fields(pose, "firstAnimation", anim, "lastAnimation", anim, "animations", new StreetSVGAnimator[0]);
-            return pose;
-        }
-
-        private static T Touch<T>(Component c, float width, float height) where T : Component
-        {
-            TownScene.Collider(c, width, height);
-            return c.gameObject.AddComponent<T>();
-        }
-
-        private static T Item<T>(TownScene s, string name, float x, float y) where T : ItemDraggable
-        {
-            T item = Touch<T>(s.Add(name, x, y).transform, 1, 1);
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
-        private static void Fields(object target, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                TownScene.Set(target, (string)pairs[i], pairs[i + 1]);
-            }
-        }
-
-        private static Vector3 V(float x, float y)
-        {
-            return new Vector3(x, y, 0f);
+            StreetSVGAnimator anim = s.Animator(name, frames, parent);
+            return Set(anim.gameObject.AddComponent(type ?? typeof(FairytaleRideGiantAnimation)),
+                "firstAnimation", anim, "lastAnimation", anim, "animations", new StreetSVGAnimator[0]);
         }
     }
 }

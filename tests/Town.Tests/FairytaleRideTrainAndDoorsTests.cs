@@ -6,6 +6,7 @@ using SVGImporter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -26,9 +27,9 @@ namespace Town.Tests
         public void TrainCouplesCarriesItemsCoastsWrapsAndStopsAtTheClosedBarrier()
         {
             Ride(30f, -20f, -15f, 5f);
-            var seat = Area<FairytaleRideTrainSlot>("Seat", -20f, 3f, cars[0].transform);
-            var ball = Item<ItemDraggable>("Ball", -25f, 8f);
-            var cup = Item<ItemDraggable>("Cup", -15f, 8f);
+            var seat = scene.Area<FairytaleRideTrainSlot>("Seat", -20f, 3f, cars[0].transform);
+            var ball = scene.Item<ItemDraggable>("Ball", -25f, 8f);
+            var cup = scene.Item<ItemDraggable>("Cup", -15f, 8f);
             scene.Start();
             EngineHost.Step();
             // Each car has a pooled root; the first two, 5 apart, coupled.
@@ -41,21 +42,21 @@ namespace Town.Tests
             // Dragged right, the train meets the third car, which couples.
             DragCar(-20f, -5f);
             Assert.Equal(6.6f, X(2), 3);
-            Assert.True(Chain(2) && !Playing(Rails));
+            Assert.True(Chain(2) && !scene.Playing.Contains(Rails));
             Assert.Equal(2, scene.Sounds.Count(n => n == "FairyTailRide_Train_Attach"));
             Assert.Equal(X(0), ball.transform.position.x, 3);
             Assert.Equal(-20f, cup.transform.position.x, 3);
 
             // Flicked, it coasts, slows, is pushed on, wraps round and stops near the barrier.
-            Finger(0, -5f, -15f, 6);
+            scene.Hold(V(-5, 0), V(-15, 0), 6);
             EngineHost.LiftFinger(0);
             scene.Wait(2.5f);
-            Assert.True(X(0) < -40f && Playing(Rails));
+            Assert.True(X(0) < -40f && scene.Playing.Contains(Rails));
             Assert.NotEqual(0f, cars[0].GetComponentInChildren<FairytaleRideTrainWheel>().transform.eulerAngles.z);
             scene.Wait(1f);
             float stop = X(0);
             Assert.InRange(stop, 39.5f, 40f);
-            Assert.True(stop == ball.transform.position.x && !Playing(Rails));
+            Assert.True(stop == ball.transform.position.x && !scene.Playing.Contains(Rails));
             // It cannot be dragged towards the closed barrier.
             DragCar(stop, stop - 5f);
             Assert.Equal(stop, X(0), 3);
@@ -67,22 +68,22 @@ namespace Town.Tests
             Ride(100f, -5f, 0f, 5f);
             scene.Start();
             EngineHost.Step();
-            Finger(0, -5f, -4f, 2);
-            Finger(1, 1.8f, 11.8f, 10);
+            scene.Hold(V(-5, 0), V(-4, 0), 2);
+            scene.Hold(V(1.8f, 0), V(11.8f, 0), 10, 1);
             // The second car takes the third under a pooled root and uncouples.
             Assert.Same(cars[1].transform.parent, cars[2].transform.parent);
             Assert.Contains(cars[1].transform.parent.name, new[] { "1", "2" });
             Assert.False(Chain(1));
 
             // The first car, flicked on its own, coasts a little and rests.
-            Finger(0, -4f, -3f, 3, false);
+            scene.Move(V(-4, 0), V(-3, 0), 3);
             EngineHost.LiftFinger(0);
             scene.Wait(2f);
             float rest = X(0);
             scene.Wait(2f);
             Assert.Equal(rest, X(0));
             Assert.InRange(rest, -3f, 5f);
-            Assert.True(X(1) == 11.8f && !Playing(Rails));
+            Assert.True(X(1) == 11.8f && !scene.Playing.Contains(Rails));
         }
 
         [Fact]
@@ -115,17 +116,16 @@ namespace Town.Tests
             StreetSVGAnimator off = Animator(scene.Add("Off"), 8);
             Set(door, "turnOnAnimation", new[] { on }, "turnOffAnimation", new[] { off });
             Set(door, "areaAnimation", Clips(door.gameObject, 0.3f, "RotateDoorTurnOn", "RotateDoorTurnOff"));
-            var platform = Area<ActionAreaAttach>("Platform", 0f, -3f);
+            var platform = scene.Area<ActionAreaAttach>("Platform", 0f, -3f);
             var gate = scene.Add<FairytaleRideRotateSceneDoor>("Gate");
             Set(gate, "targetScene", "Castle");
             Set(door, "areaAttach", platform, "rotateSceneDoor", gate);
             var rope = scene.Add<FairytaleRideRope>("Rope", 6f, -15f);
-            var handle = scene.Add<DPRaycastReceiver>("Handle", 6f, 1.9f, rope.transform);
-            TownScene.Collider(handle, 1f, 4f);
+            var handle = scene.Area<DPRaycastReceiver>("Handle", 6f, 1.9f, rope.transform, 1f, 4f);
             Animation clips = Clips(rope.gameObject, 0.5f, "Idle", "Pull", "Tap");
             Set(rope, "ropeAnimation", clips, "ropeIdleName", "Idle", "ropePullName", "Pull", "ropeTapName", "Tap");
             Set(rope, "ropeTouch", handle, "rotateDoor", door);
-            var dog = Item<Animal>("Dog", -5f, -3f);
+            var dog = scene.Item<Animal>("Dog", -5f, -3f);
             scene.Start();
 
             // A touch turns the platform out; one during the turn is ignored.
@@ -138,13 +138,13 @@ namespace Town.Tests
             // A quick tap on the rope only plays its tap clip.
             scene.Tap(V(6f, 1.9f));
             Assert.True(clips.IsPlaying("Tap"));
-            Assert.False(Playing("AmusementPark_Slingshot_Tension"));
+            Assert.DoesNotContain("AmusementPark_Slingshot_Tension", scene.Playing);
             scene.Drag(V(-5f, -3f), V(0f, -3f));
             Assert.Same(dog, platform.PossessedObjects.Single());
             int order = dog.GetOrderInLayer();
 
             // Pulling the rope turns the door: the dog goes behind it, then to the castle.
-            Finger(0, 6f, 6f, 15, true, 1.9f, -4f);
+            scene.Hold(V(6, 1.9f), V(6, -4), 15);
             Assert.Equal(-4f, handle.transform.position.y, 3);
             EngineHost.LiftFinger(0);
             EngineHost.Step();
@@ -266,13 +266,13 @@ namespace Town.Tests
         [Fact]
         public void WoodBoxHidesTheShelfWhileItHoldsAnItem()
         {
-            var box = Area<FairytaleRideWoodBoxArea>("Box", 4f, 0f);
-            var shelf = Area<ActionAreaAttach>("Shelf", -4f, 0f);
+            var box = scene.Area<FairytaleRideWoodBoxArea>("Box", 4f, 0f);
+            var shelf = scene.Area<ActionAreaAttach>("Shelf", -4f, 0f);
             var effect = scene.Add<EffectController>("Sparkle");
             Set(box, "itemArea", shelf, "effect", effect);
-            var jam = Item<ItemDraggable>("Jam", -4f, -4f);
-            var key = Item<ItemDraggable>("Key", 0f, -4f);
-            Item<ItemDraggable>("Nut", 0f, 4f);
+            var jam = scene.Item<ItemDraggable>("Jam", -4f, -4f);
+            var key = scene.Item<ItemDraggable>("Key", 0f, -4f);
+            scene.Item<ItemDraggable>("Nut", 0f, 4f);
             scene.Start();
             scene.Drag(V(-4f, -4f), V(-4f, 0f));
             scene.Drag(V(0f, -4f), V(4f, 0f));
@@ -287,9 +287,9 @@ namespace Town.Tests
         [Fact]
         public void StringHoldsOneItemDroppedOnIt()
         {
-            var line = Area<FairytaleRideStringArea>("String", 0f, 3f);
-            var sock = Item<ItemDraggable>("Sock", -3f, 0f);
-            var hat = Item<ItemDraggable>("Hat", 3f, 0f);
+            var line = scene.Area<FairytaleRideStringArea>("String", 0f, 3f);
+            var sock = scene.Item<ItemDraggable>("Sock", -3f, 0f);
+            var hat = scene.Item<ItemDraggable>("Hat", 3f, 0f);
             scene.Start();
             scene.Drag(V(-3f, 0f), V(0f, 3f));
             scene.Drag(V(3f, 0f), V(0.5f, 3f));
@@ -306,11 +306,6 @@ namespace Town.Tests
         private bool Chain(int car)
         {
             return cars[car].transform.GetChild(0).gameObject.activeSelf;
-        }
-
-        private bool Playing(string sound)
-        {
-            return scene.Manager.SoundPlayer.IsSoundPlaying(sound);
         }
 
         /// <summary>The ride, not started: track from -40 to 40, root pool, a car at each x, closed barrier at signX.</summary>
@@ -333,8 +328,7 @@ namespace Town.Tests
             cars = new FairytaleRideTrain[xs.Length];
             for (int i = 0; i < xs.Length; i++)
             {
-                FairytaleRideTrain car = cars[i] = scene.Add<FairytaleRideTrain>("Car" + i, xs[i], 0f);
-                TownScene.Collider(car, 4f, 3f);
+                FairytaleRideTrain car = cars[i] = scene.Area<FairytaleRideTrain>("Car" + i, xs[i], 0f, null, 4f, 3f);
                 Set(car, "drag2D", car.gameObject.AddComponent<DPDrag2D>(), "slotId", i);
                 Set(car, "chainObject", scene.Add("Chain", 0, 0, car.transform), "railwaySign", sign);
                 scene.Add<FairytaleRideTrainWheel>("Wheel", xs[i], -1f, car.transform);
@@ -345,75 +339,17 @@ namespace Town.Tests
         /// <summary>Adds T with a 2 x 2 collider and a receiver or tap checker R in its field.</summary>
         private T Touchable<T, R>(string name, string field) where T : Component where R : Component
         {
-            var target = scene.Add<T>(name);
-            TownScene.Collider(target, 2f, 2f);
-            Set(target, field, target.gameObject.AddComponent<R>());
-            return target;
-        }
-
-        /// <summary>A StreetSVGAnimator with its renderer and frames named 0, 1, ... on the object.</summary>
-        private static StreetSVGAnimator Animator(GameObject on, int frames)
-        {
-            on.AddComponent<SVGRenderer>();
-            StreetSVGAnimator animator = on.AddComponent<StreetSVGAnimator>();
-            SVGAsset[] assets = new SVGAsset[frames];
-            for (int i = 0; i < frames; i++)
-            {
-                assets[i] = ScriptableObject.CreateInstance<SVGAsset>();
-                assets[i].name = i.ToString();
-            }
-            Set(animator, "frames", assets);
-            return animator;
-        }
-
-        private static Animation Clips(GameObject on, float length, params string[] names)
-        {
-            Animation animation = on.AddComponent<Animation>();
-            foreach (string name in names)
-            {
-                animation.AddClip(new AnimationClip(name, length), name);
-            }
-            return animation;
-        }
-
-        private T Area<T>(string name, float x, float y, Transform parent = null) where T : ActionAreaAttach
-        {
-            var area = scene.Add<T>(name, x, y, parent);
-            TownScene.Collider(area, 2f, 2f);
-            return area;
-        }
-
-        private T Item<T>(string name, float x, float y) where T : ItemDraggable
-        {
-            var item = scene.Add<T>(name, x, y);
-            TownScene.Collider(item, 1f, 1f);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
+            var target = scene.Area<T>(name);
+            return Set(target, field, target.gameObject.AddComponent<R>());
         }
 
         /// <summary>Drags the car at fromX slowly to toX, holds it still and lets go: no coast.</summary>
         private void DragCar(float fromX, float toX)
         {
-            Finger(0, fromX, toX, 30);
+            scene.Hold(V(fromX, 0), V(toX, 0), 30);
             scene.Wait(0.3f);
             EngineHost.LiftFinger(0);
             scene.Wait(1f);
-        }
-
-        /// <summary>Presses the finger at fromX (fromY) unless press is false, then moves it to toX (toY).</summary>
-        private static void Finger(int finger, float fromX, float toX, int steps, bool press = true, float fromY = 0f, float toY = 0f)
-        {
-            if (press)
-            {
-                EngineHost.PressFinger(finger, Camera.main.WorldToScreenPoint(V(fromX, fromY)));
-                EngineHost.Step();
-            }
-            for (int i = 1; i <= steps; i++)
-            {
-                EngineHost.MoveFinger(finger, Camera.main.WorldToScreenPoint(V(Mathf.Lerp(fromX, toX, (float)i / steps), Mathf.Lerp(fromY, toY, (float)i / steps))));
-                EngineHost.Step();
-            }
         }
 
         private static string Shown(Component c)
@@ -424,20 +360,6 @@ namespace Town.Tests
         private static float Angle(Transform t)
         {
             return Mathf.DeltaAngle(0f, t.eulerAngles.z);
-        }
-
-        private static Vector3 V(float x, float y)
-        {
-            return new Vector3(x, y, 0f);
-        }
-
-        /// <summary>Sets the target's fields as a loaded scene would: name, value, name, value, ...</summary>
-        private static void Set(object target, params object[] fieldsAndValues)
-        {
-            for (int i = 0; i < fieldsAndValues.Length; i += 2)
-            {
-                TownScene.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
-            }
         }
     }
 }

@@ -26,24 +26,24 @@ namespace Town.Tests
         [Fact]
         public void CTMachinePrintsThePatientsFilmAndABlankOneForAToy()
         {
-            var stand = Area<ActionAreaAttachSlot>("Stand", -3, 0);
-            var ct = Area<FirstAidCenterCTMachinePrinter>("Printer", 4, 0);
+            var stand = s.Area<ActionAreaAttachSlot>("Stand", -3, 0);
+            var ct = s.Area<FirstAidCenterCTMachinePrinter>("Printer", 4, 0);
             GameObject screen = s.Add("ScreenOn"), light = s.Add("ButtonOn"), notice = s.Add("RedNotice");
             var petScreen = s.Add<StreetSVGAnimator>("PetScreen");
             Set(ct, "standArea", stand, "screenON", screen, "buttonOn", light, "redNotice", notice, "line", s.Add("Line").transform,
                 "lineStartPoint", s.Add("LineStart", 0, 1).transform, "lineEndPoint", s.Add("LineEnd", 0, -1).transform,
                 "printStartPoint", ct.transform, "printEndPoint", s.Add("PrintEnd", 4, -2.5f).transform, "petAnimator", petScreen,
                 "animalAnimator", s.Add<StreetSVGAnimator>("AnimalScreen"), "failEffect", s.Add<EffectController>("Fail"));
-            Button(0, 3, ct.OnTouch);
+            s.Button(0, 3, ct.OnTouch);
             SVGAsset[] arts = Arts(9);
             SVGRenderer[] films = new SVGRenderer[2];
             for (int i = 0; i < 2; i++)
             {
-                var film = Item<FirstAidCenterCTFilm>("Film", 2 * i, -3);
+                var film = s.Item<FirstAidCenterCTFilm>("Film", 2 * i, -3);
                 Set(film, "filmRender", films[i] = film.GetComponent<SVGRenderer>(), "filmArts", arts);
             }
             Pet("Dragon", -6, -3, ItemPetType.Dragon);
-            Item<ItemDraggable>("Toy", -6, 3);
+            s.Item<ItemDraggable>("Toy", -6, 3);
             s.Start();
 
             s.Drag(V(0, -3), V(4, 0));
@@ -71,7 +71,7 @@ namespace Town.Tests
             Assert.True(notice.activeSelf);
             s.Wait(1f);
             Assert.False(notice.activeSelf);
-            Assert.Equal(new[] { "Running_Loop", "On", "Off", "On" }, s.Sounds.ConvertAll(n => n.Replace("FirstAidCenter_CTMachine_", "")));
+            Assert.Equal(new[] { "Running_Loop", "On", "Off", "On" }, s.SoundsWithout("FirstAidCenter_CTMachine_"));
         }
 
         [Fact]
@@ -81,10 +81,10 @@ namespace Town.Tests
             var monitor = s.Add<FirstAidCenterScreen>("Monitor", 0, 4);
             GameObject animalPic = s.Add("AnimalPic"), petPic = s.Add("PetPic");
             Transform circle = s.Add("Circle").transform;
-            StreetSVGAnimator blink = Anim("Blink", 0, 4);
+            StreetSVGAnimator blink = Animator(s.Add("Blink", 0, 4), 3);
             blink.loops = -1;
             Set(monitor, "bedSlot", bed, "animalPic", animalPic, "petPic", petPic, "circlePivot", circle, "animatorList", new List<StreetSVGAnimator> { blink });
-            Item<Animal>("Cat", -6, -3);
+            s.Item<Animal>("Cat", -6, -3);
             Pet("Pet", 6, -3, ItemPetType.Bird);
             s.Start();
 
@@ -104,10 +104,10 @@ namespace Town.Tests
         public void LiftBedHintsTiltsAndLiftsOnTaps()
         {
             FirstAidCenterLiftBed bed = Bed();
-            Button(-3, 3, bed.OnHeadAreaTouch);
-            Button(3, 3, bed.OnFootAreaTouch);
-            Button(0, -3, bed.OnBodyAreaTouch);
-            var cat = Item<Animal>("Cat", -6, -3);
+            s.Button(-3, 3, bed.OnHeadAreaTouch);
+            s.Button(3, 3, bed.OnFootAreaTouch);
+            s.Button(0, -3, bed.OnBodyAreaTouch);
+            var cat = s.Item<Animal>("Cat", -6, -3);
             s.Start();
 
             s.Wait(0.6f);
@@ -125,16 +125,16 @@ namespace Town.Tests
             s.Tap(V(0, -3));
             s.Wait(1f);
             Assert.Equal(2f, bed.transform.position.y, 2);
-            Assert.Equal(new[] { "Head_Transform_Up", "Head_Transform_Down", "Transform_Up" }, s.Sounds.ConvertAll(n => n.Replace("FirstAidCenter_Bed_", "")));
+            Assert.Equal(new[] { "Head_Transform_Up", "Head_Transform_Down", "Transform_Up" }, s.SoundsWithout("FirstAidCenter_Bed_"));
         }
 
         [Fact]
         public void LiftChairLowersThenRisesOnTaps()
         {
-            var chair = Area<FirstAidCenterLiftChairSlot>("Chair", 0, 2);
+            var chair = s.Area<FirstAidCenterLiftChairSlot>("Chair", 0, 2);
             Set(chair, "upPoint", s.Add("Up", 0, 2).transform, "downPoint", s.Add("Down", 0, -1).transform);
-            Button(3, 3, chair.OnTouch);
-            var cat = Item<Animal>("Cat", -4, -3);
+            s.Button(3, 3, chair.OnTouch);
+            var cat = s.Item<Animal>("Cat", -4, -3);
             s.Start();
 
             s.Drag(V(-4, -3), V(0, 2));
@@ -152,12 +152,12 @@ namespace Town.Tests
         [Fact]
         public void ScaleShowsTheWeightOfThePatientAndWhatItHolds()
         {
-            var scale = Area<FirstAidCenterWeightingMachineSlot>("Scale", 0, 0);
+            var scale = s.Area<FirstAidCenterWeightingMachineSlot>("Scale", 0, 0);
             Transform pointer = s.Add("Pointer", 0, 2).transform;
             Set(scale, "pointer", pointer);
             Animal bear = Animal("Bear", -5, 0);
-            Set(Item<ItemDraggable>("Box", -5, -3), "size", ItemDraggableSize.ItemBig);
-            var cup = Item<ItemDraggable>("Cup", 5, -3);
+            Set(s.Item<ItemDraggable>("Box", -5, -3), "size", ItemDraggableSize.ItemBig);
+            var cup = s.Item<ItemDraggable>("Cup", 5, -3);
             s.Start();
 
             s.Drag(V(-5, -3), V(-6, 0));
@@ -177,13 +177,13 @@ namespace Town.Tests
         [Fact]
         public void PoolSinksAnimalsFloatsLightItemsAndCleansMud()
         {
-            var pool = Area<FirstAidCenterSwimmingPoolArea>("Pool", 0, 0, null, 6);
+            var pool = s.Area<FirstAidCenterSwimmingPoolArea>("Pool", 0, 0, null, 6);
             Set(pool, "floatingPoint", s.Add("Surface", 0, 2).transform, "bottomPoint", s.Add("Bottom", 0, -2).transform);
             Animal bear = Animal("Bear", -6, 2);
-            var box = Item<ItemDraggable>("Box", -6, -2);
+            var box = s.Item<ItemDraggable>("Box", -6, -2);
             Set(box, "size", ItemDraggableSize.ItemBig);
-            var duck = Item<ItemDraggable>("Duck", 6, 2);
-            var stone = Item<ItemDraggable>("Stone", 6, -2);
+            var duck = s.Item<ItemDraggable>("Duck", 6, 2);
+            var stone = s.Item<ItemDraggable>("Stone", 6, -2);
             Set(stone, "density", ItemDraggableDensity.HigherThanWater);
             s.Start();
 
@@ -207,7 +207,7 @@ namespace Town.Tests
         {
             s.Start();
             EngineHost.RegisterScene("Clinic", Clinic);
-            EngineHost.RegisterScene("Street", Street);
+            EngineHost.RegisterScene("Street", () => AddCameraAndManager());
             SceneManager.LoadScene("Clinic");
             EngineHost.Step();
 
@@ -231,7 +231,7 @@ namespace Town.Tests
             Set(head, "effect", drip, "bottle", s.Add<DPDrag2D>("Bottle", 0, 5));
             foreach (float x in new[] { -3f, 3f })
             {
-                Area<ActionAreaForTreatment>("Arm", x, -1, Item<Animal>("Patient", x, -2).transform, 1);
+                s.Area<ActionAreaForTreatment>("Arm", x, -1, s.Item<Animal>("Patient", x, -2).transform, 1);
             }
             s.Start();
 
@@ -251,15 +251,15 @@ namespace Town.Tests
         public void FishBonesReleaseTheHiddenItemWhenAllAreIn()
         {
             var frame = s.Add<FirstAidCenterFishBonesFrame>("Frame", 0, 2);
-            var hidden = Area<ActionAreaAttach>("Hidden", 0, 4, frame.transform);
-            var jumpOut = Area<ActionAreaAttach>("Floor", 4, -2);
-            var slots = new List<ActionAreaAttachSlot> { Area<ActionAreaAttachSlot>("Slot", -2, 1, frame.transform), Area<ActionAreaAttachSlot>("Slot", 1, 1, frame.transform) };
+            var hidden = s.Area<ActionAreaAttach>("Hidden", 0, 4, frame.transform);
+            var jumpOut = s.Area<ActionAreaAttach>("Floor", 4, -2);
+            var slots = new List<ActionAreaAttachSlot> { s.Area<ActionAreaAttachSlot>("Slot", -2, 1, frame.transform), s.Area<ActionAreaAttachSlot>("Slot", 1, 1, frame.transform) };
             var effect = s.Add<EffectController>("Sparkle");
             Set(frame, "hiddenArea", hidden, "jumpOutArea", jumpOut, "boneSlots", slots, "effect", effect, "jumpOutPoint", jumpOut.transform);
-            var fish = Item<ItemDraggable>("Fish", 0, 4);
+            var fish = s.Item<ItemDraggable>("Fish", 0, 4);
             Set(hidden, "possessedObjects", new List<SaveableObject> { fish });
-            Set(slots[0], "possessedObjects", new List<SaveableObject> { Item<ItemDraggable>("Bone1", -4, -3) });
-            Item<ItemDraggable>("Bone2", 2, -3);
+            Set(slots[0], "possessedObjects", new List<SaveableObject> { s.Item<ItemDraggable>("Bone1", -4, -3) });
+            s.Item<ItemDraggable>("Bone2", 2, -3);
             s.Start();
 
             Assert.False(slots[0].IsSlotTaken());
@@ -286,7 +286,7 @@ namespace Town.Tests
 
             s.Tap(V(0, 2));
             Assert.True(light.activeSelf);
-            Press(V(0, 2));
+            s.Press(V(0, 2));
             s.Wait(0.5f);
             EngineHost.LiftFinger(0);
             s.Wait(0.1f);
@@ -308,11 +308,11 @@ namespace Town.Tests
             DPInput.Instance.OnTouchUp += arm.OnRelease;
             s.Start();
 
-            Press(V(0, 2));
-            Move(V(1.5f, -2));
+            s.Press(V(0, 2));
+            s.Move(V(1.5f, -2));
             s.Wait(0.5f);
             Assert.InRange(middle.localEulerAngles.z, 341.5f, 342f);
-            Move(V(0.5f, 2.5f));
+            s.Move(V(0.5f, 2.5f));
             s.Wait(0.5f);
             Assert.InRange(middle.localEulerAngles.z, 339.5f, 340.5f);
             Assert.InRange(top.eulerAngles.z, 1.5f, 2.5f);
@@ -332,12 +332,12 @@ namespace Town.Tests
             DPInput.Instance.OnTouchUp += shade.OnRelease;
             s.Start();
 
-            Press(V(0, 2));
-            Move(V(2, 0));
+            s.Press(V(0, 2));
+            s.Move(V(2, 0));
             s.Wait(1f);
             float angle = pivot.eulerAngles.z;
             Assert.InRange(angle, 20f, 26.6f);
-            Move(V(4, 4));
+            s.Move(V(4, 4));
             s.Wait(0.5f);
             Assert.Equal(angle, pivot.eulerAngles.z);
             EngineHost.LiftFinger(0);
@@ -350,15 +350,14 @@ namespace Town.Tests
         public void DraggedObjectDrawsInFrontThenGoesBack()
         {
             Transform shelf = s.Add("Shelf").transform, plane = s.Add("FrontPlane").transform;
-            var jar = s.Add<DPDrag2D>("Jar", 2, 0, shelf);
-            Collider(jar, 1, 1);
+            var jar = s.Area<DPDrag2D>("Jar", 2, 0, shelf, 1);
             Set(jar.gameObject.AddComponent<FirstAidCenterDragInFrontPlane>(), "drag2D", jar, "frontPlane", plane);
             s.Start();
 
             s.Tap(V(2, 0));
             Assert.Same(shelf, jar.transform.parent);
-            Press(V(2, 0));
-            Move(V(-2, 1));
+            s.Press(V(2, 0));
+            s.Move(V(-2, 1));
             Assert.Same(plane, jar.transform.parent);
             Assert.Equal("FrontPlan", jar.GetComponent<SortingGroup>().sortingLayerName);
             EngineHost.LiftFinger(0);
@@ -373,7 +372,7 @@ namespace Town.Tests
         /// </summary>
         private static void Clinic()
         {
-            Street();
+            AddCameraAndManager();
             FirstAidCenterTransfuseBottle stand = new GameObject("Stand").AddComponent<FirstAidCenterTransfuseBottle>();
             DPDrag2D drag = new GameObject("Bottle").AddComponent<DPDrag2D>();
             Collider(drag, 1, 1);
@@ -386,23 +385,14 @@ namespace Town.Tests
         }
 
         /// <summary>
-        /// A scene with a camera and a manager only.
-        /// </summary>
-        private static void Street()
-        {
-            new GameObject("Main Camera").AddComponent<Camera>().transform.position = V(0, 0, -10);
-            new GameObject("LocalSceneManager").AddComponent<LocalSceneManager>();
-        }
-
-        /// <summary>
         /// A lift bed at the origin, its sections lowered.
         /// </summary>
         private FirstAidCenterLiftBed Bed()
         {
-            var bed = Area<FirstAidCenterLiftBed>("Bed", 0, 0, null, 3);
+            var bed = s.Area<FirstAidCenterLiftBed>("Bed", 0, 0, null, 3);
             Transform mattress = s.Add("Mattress", 0, 0, bed.transform).transform;
-            head = Anim("Head", -3, 3);
-            StreetSVGAnimator foot = Anim("Foot", 3, 3);
+            head = Animator(s.Add("Head", -3, 3), 3);
+            StreetSVGAnimator foot = Animator(s.Add("Foot", 3, 3), 3);
             head.direction = foot.direction = false;
             footOpened = s.Add("FootOpened");
             Set(bed, "headAnimator", head, "footAnimator", foot, "itemParent", mattress,
@@ -417,16 +407,16 @@ namespace Town.Tests
         /// </summary>
         private Animal Animal(string name, float x, float y)
         {
-            var animal = Item<Animal>(name, x, y);
+            var animal = s.Item<Animal>(name, x, y);
             Set(animal, "size", ItemDraggableSize.Animal, "animalVisual", animal.gameObject.AddComponent<AnimalVisual>(),
-                "leftHandArea", Area<ActionAreaAnimalHandSlot>("LeftHand", x - 1, y, animal.transform, 0.8f),
-                "rightHandArea", Area<ActionAreaAnimalHandSlot>("RightHand", x + 1, y, animal.transform, 0.8f), "mudVisual", s.Add("Mud", x, y, animal.transform));
+                "leftHandArea", s.Area<ActionAreaAnimalHandSlot>("LeftHand", x - 1, y, animal.transform, 0.8f),
+                "rightHandArea", s.Area<ActionAreaAnimalHandSlot>("RightHand", x + 1, y, animal.transform, 0.8f), "mudVisual", s.Add("Mud", x, y, animal.transform));
             return animal;
         }
 
         private ItemPet Pet(string name, float x, float y, ItemPetType type)
         {
-            var pet = Item<ItemPet>(name, x, y);
+            var pet = s.Item<ItemPet>(name, x, y);
             Set(pet, "petVisual", pet.gameObject.AddComponent<ItemPetVisual>());
             Set(pet.PetVisual, "petType", type);
             return pet;
@@ -447,76 +437,9 @@ namespace Town.Tests
         /// </summary>
         private static DPRaycastReceiver Wire(Component c, Action<DPRaycastHit> touch)
         {
-            Collider(c, 1, 1);
-            DPRaycastReceiver receiver = c.gameObject.AddComponent<DPRaycastReceiver>();
+            DPRaycastReceiver receiver = Touch<DPRaycastReceiver>(c, 1, 1);
             receiver.OnTouch += touch;
             return receiver;
-        }
-
-        /// <summary>
-        /// A tap area at (x, y) wired to the action as the scene does.
-        /// </summary>
-        private void Button(float x, float y, Action action)
-        {
-            var checker = s.Add<DPTapChecker>("Button", x, y);
-            Collider(checker, 1, 1);
-            checker.OnTap += tap => action();
-        }
-
-        private StreetSVGAnimator Anim(string name, float x, float y)
-        {
-            var animator = s.Add<StreetSVGAnimator>(name, x, y);
-            animator.gameObject.AddComponent<SVGRenderer>();
-            Set(animator, "frames", Arts(3));
-            return animator;
-        }
-
-        private T Area<T>(string name, float x, float y, Transform parent = null, float size = 2) where T : Component
-        {
-            var area = s.Add<T>(name, x, y, parent);
-            Collider(area, size, size);
-            return area;
-        }
-
-        private T Item<T>(string name, float x, float y) where T : ItemDraggable
-        {
-            var item = Area<T>(name, x, y, null, 1);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
-        private static SVGAsset[] Arts(int count)
-        {
-            return Array.ConvertAll(new int[count], i => ScriptableObject.CreateInstance<SVGAsset>());
-        }
-
-        /// <summary>
-        /// Sets serialized fields given as name, value pairs.
-        /// </summary>
-        private static void Set(object target, params object[] fields)
-        {
-            for (int i = 0; i < fields.Length; i += 2)
-            {
-                TownScene.Set(target, (string)fields[i], fields[i + 1]);
-            }
-        }
-
-        private static void Press(Vector3 world)
-        {
-            EngineHost.PressFinger(0, Camera.main.WorldToScreenPoint(world));
-            EngineHost.Step();
-        }
-
-        private static void Move(Vector3 world)
-        {
-            EngineHost.MoveFinger(0, Camera.main.WorldToScreenPoint(world));
-            EngineHost.Step();
-        }
-
-        private static Vector3 V(float x, float y, float z = 0)
-        {
-            return new Vector3(x, y, z);
         }
     }
 }

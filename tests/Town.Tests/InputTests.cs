@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using SVGImporter;
 using UnityEngine;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -77,14 +78,14 @@ namespace Town.Tests
             EngineHost.MoveFinger(0, ToScreen(new Vector3(3.4f, 2f, 0f)));
             EngineHost.Step();
             Assert.Equal(new[] { "start 0.0" }, events);
-            AssertNear(new Vector3(3f, 2f, 2f), drag.transform.position);
+            Near(new Vector3(3f, 2f, 2f), drag.transform.position);
 
             EngineHost.MoveFinger(0, ToScreen(new Vector3(-2f, -1f, 0f)));
             EngineHost.Step();
             EngineHost.LiftFinger(0);
             EngineHost.Step();
             Assert.Equal(new[] { "start 0.0", "end" }, events);
-            AssertNear(new Vector3(-2.4f, -1f, 2f), drag.transform.position);
+            Near(new Vector3(-2.4f, -1f, 2f), drag.transform.position);
         }
 
         [Fact]
@@ -162,11 +163,6 @@ namespace Town.Tests
         private static Vector2 ToScreen(Vector3 world)
         {
             return Camera.main.WorldToScreenPoint(world);
-        }
-
-        private static void AssertNear(Vector3 expected, Vector3 actual)
-        {
-            Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
         }
     }
 }

@@ -9,6 +9,7 @@ using DRATEREX.Town.Pets;
 using SVGImporter;
 using UnityEngine;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -29,25 +30,19 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetResortCakeOven oven = s.Add<PetResortCakeOven>("Oven");
-            PetResortOvenBakeCakeArea slot = Area<PetResortOvenBakeCakeArea>(s, 0, 0, 3, oven.transform);
-            TownScene.Set(slot, "maxItems", 2);
-            TownScene.Set(slot, "itemSortingOrder", 5);
-            ActionAreaAttach bigPool = Area<ActionAreaAttach>(s, 6, 3, 1);
-            ActionAreaAttach cupPool = Area<ActionAreaAttach>(s, 6, -3, 1);
+            PetResortOvenBakeCakeArea slot = s.Area<PetResortOvenBakeCakeArea>(null, 0, 0, oven.transform, 3);
+            Set(slot, "maxItems", 2, "itemSortingOrder", 5);
+            ActionAreaAttach bigPool = s.Area<ActionAreaAttach>(null, 6, 3, null, 1);
+            ActionAreaAttach cupPool = s.Area<ActionAreaAttach>(null, 6, -3, null, 1);
             ItemConsumable cake = Food(s, bigPool);
             ItemConsumable cupcake = Food(s, cupPool);
-            DPRaycastReceiver button = s.Add<DPRaycastReceiver>("Bake", 0, -3);
-            TownScene.Collider(button, 1, 1);
+            DPRaycastReceiver button = s.Area<DPRaycastReceiver>("Bake", 0, -3, null, 1);
             DoorMechanism door = s.Add<DoorMechanism>("Door", 0, 2);
-            BoxCollider2D doorCollider = TownScene.Collider(door, 1, 1);
+            BoxCollider2D doorCollider = Collider(door, 1, 1);
             SVGRenderer fire = s.Add<SVGRenderer>("Fire", 0, 1);
             fire.enabled = false;
-            object[] fields = { "bakeAreaSlot", slot, "bigCakePoolArea", bigPool, "cupCakePoolArea", cupPool, "bakeButton", button,
-                "ovenDoor", door, "bakeingSVG", fire, "openOvenDoorCollider", doorCollider };
-            for (int i = 0; i < fields.Length; i += 2)
-            {
-                TownScene.Set(oven, (string)fields[i], fields[i + 1]);
-            }
+            Set(oven, "bakeAreaSlot", slot, "bigCakePoolArea", bigPool, "cupCakePoolArea", cupPool, "bakeButton", button,
+                "ovenDoor", door, "bakeingSVG", fire, "openOvenDoorCollider", doorCollider);
             ActionAreaAttach cakeSpot, cupSpot, fullSpot;
             ItemDraggable mould = Mould<PetsResortCakeMoldTool>(s, -6, 0, CakeToolTypeEnum.CakeMold, out cakeSpot);
             ItemDraggable cup = Mould<PetsResortCupcakeMoldTool>(s, -4, 0, CakeToolTypeEnum.CupcakeMole, out cupSpot);
@@ -87,11 +82,11 @@ namespace Town.Tests
             StreetSVGAnimator[] anims = new StreetSVGAnimator[names.Length];
             for (int i = 0; i < names.Length; i++)
             {
-                anims[i] = Animator(s, names[i], tree.transform);
-                TownScene.Set(tree, names[i], anims[i]);
+                anims[i] = s.Animator(names[i], 6, tree.transform, "art");
+                Set(tree, names[i], anims[i]);
             }
             SVGRenderer normal = s.Add<SVGRenderer>("Normal", 0, 0, tree.transform);
-            TownScene.Set(tree, "normalSVG", normal);
+            Set(tree, "normalSVG", normal);
             s.Start();
             Assert.True(normal.enabled);
             Assert.False(Array.Exists(anims, a => a.SvgRender.enabled));
@@ -119,20 +114,16 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetResortMudPool mudPool = s.Add<PetResortMudPool>("MudPool", -3, -2);
-            MudFloor floor = Area<MudFloor>(s, -3, -2, 3, mudPool.transform);
-            TownScene.Set(mudPool, "poolArea", floor);
-            PetResortJumpToMudPoolArea board = Area<PetResortJumpToMudPoolArea>(s, 3, 2, 2);
+            MudFloor floor = s.Area<MudFloor>(null, -3, -2, mudPool.transform, 3);
+            Set(mudPool, "poolArea", floor);
+            PetResortJumpToMudPoolArea board = s.Area<PetResortJumpToMudPoolArea>(null, 3, 2);
             Transform root = s.Add("JumpRoot", 3, 2, board.transform).transform;
-            Animation jump = s.Add<Animation>("Jumper", -3, -2, root);
-            jump.playAutomatically = false;
-            jump.AddClip(new AnimationClip("MudPoolJump", 2f), "MudPoolJump");
-            StreetSVGAnimator boardWobble = Animator(s, "Board", board.transform);
-            TownScene.Set(board, "jumpRoot", root);
-            TownScene.Set(board, "jumpAnimation", jump);
-            TownScene.Set(board, "boardAnimation", boardWobble);
+            Animation jump = Clips(s.Add("Jumper", -3, -2, root), 2f, "MudPoolJump");
+            StreetSVGAnimator boardWobble = Animator(s.Add("Board", 0, 0, board.transform), 6, "art");
+            Set(board, "jumpRoot", root, "jumpAnimation", jump, "boardAnimation", boardWobble);
             ItemPet pet = Pet(s, "Pet", 6, -2);
             ItemPet other = Pet(s, "Other", 6, -4);
-            ItemDraggable toy = Item<ItemDraggable>(s, "Toy", 6, 4);
+            ItemDraggable toy = s.Item<ItemDraggable>("Toy", 6, 4);
             s.Start();
 
             s.Drag(V(6, -4), V(3, 2));
@@ -162,13 +153,12 @@ namespace Town.Tests
         public void PetInTheLitterBoxPoopsWhileAToyJustSitsThere()
         {
             TownScene s = new TownScene();
-            PetResortLitterBoxArea box = Area<PetResortLitterBoxArea>(s, 0, 0, 2);
+            PetResortLitterBoxArea box = s.Area<PetResortLitterBoxArea>(null, 0, 0);
             ItemPet pet = Pet(s, "Pet", 4, 0);
-            ItemDraggable poop = Item<ItemDraggable>(s, "Poop", 0, -4);
+            ItemDraggable poop = s.Item<ItemDraggable>("Poop", 0, -4);
             poop.gameObject.SetActive(false);
-            TownScene.Set(pet, "poopPrefab", poop);
-            TownScene.Set(pet, "poopPoint", s.Add("PoopPoint", 4, -0.5f, pet.transform).transform);
-            ItemDraggable toy = Item<ItemDraggable>(s, "Toy", -4, 0);
+            Set(pet, "poopPrefab", poop, "poopPoint", s.Add("PoopPoint", 4, -0.5f, pet.transform).transform);
+            ItemDraggable toy = s.Item<ItemDraggable>("Toy", -4, 0);
             s.Start();
 
             s.Drag(V(-4, 0), Vector3.zero);
@@ -184,13 +174,12 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetResortPoopBagTree tree = s.Add<PetResortPoopBagTree>("Tree");
-            ActionAreaAttach pool = Area<ActionAreaAttach>(s, 6, -3, 1, tree.transform);
-            ActionAreaAttachSlot branch = Area<ActionAreaAttachSlot>(s, 0, 2, 1, tree.transform);
-            ItemDraggable first = Item<ItemDraggable>(s, "Bag1", 6, -3, pool.transform);
-            ItemDraggable second = Item<ItemDraggable>(s, "Bag2", 6, -3, pool.transform);
-            TownScene.Set(pool, "possessedObjects", new List<SaveableObject> { first, second });
-            TownScene.Set(tree, "poopBagPool", pool);
-            TownScene.Set(tree, "poopBagArea", branch);
+            ActionAreaAttach pool = s.Area<ActionAreaAttach>(null, 6, -3, tree.transform, 1);
+            ActionAreaAttachSlot branch = s.Area<ActionAreaAttachSlot>(null, 0, 2, tree.transform, 1);
+            ItemDraggable first = s.Item<ItemDraggable>("Bag1", 6, -3, pool.transform);
+            ItemDraggable second = s.Item<ItemDraggable>("Bag2", 6, -3, pool.transform);
+            Set(pool, "possessedObjects", new List<SaveableObject> { first, second });
+            Set(tree, "poopBagPool", pool, "poopBagArea", branch);
             s.Start();
             Assert.Equal(new SaveableObject[] { first }, branch.PossessedObjects);
 
@@ -209,15 +198,13 @@ namespace Town.Tests
             TownScene s = new TownScene();
             PetResortSwimmingPool pool = s.Add<PetResortSwimmingPool>("Pool");
             pool.gameObject.AddComponent<SVGRenderer>().sortingOrder = 3;
-            ActionAreaAttach water = Area<ActionAreaAttach>(s, 0, 0, 4, pool.transform);
+            ActionAreaAttach water = s.Area<ActionAreaAttach>(null, 0, 0, pool.transform, 4);
             HolidaySplashEffect splasher = s.Add<HolidaySplashEffect>("Splasher");
-            TownScene.Set(splasher, "effect", s.Add<EffectController>("Splash", 8, 8));
-            TownScene.Set(splasher, "lifetime", 3f);
-            TownScene.Set(pool, "swimmingArea", new[] { water });
-            TownScene.Set(pool, "effect", splasher);
+            Set(splasher, "effect", s.Add<EffectController>("Splash", 8, 8), "lifetime", 3f);
+            Set(pool, "swimmingArea", new[] { water }, "effect", splasher);
             ItemPet pet = Pet(s, "Pet", 5, 0);
             pet.LetItemMud();
-            ItemDraggable toy = Item<ItemDraggable>(s, "Toy", 5, 3);
+            ItemDraggable toy = s.Item<ItemDraggable>("Toy", 5, 3);
             s.Start();
 
             s.Drag(V(5, 3), V(1.5f, 1.8f));
@@ -238,11 +225,10 @@ namespace Town.Tests
             TownScene s = new TownScene();
             PetsCafeFloorBlock tile = s.Add<PetsCafeFloorBlock>("Tile");
             SVGRenderer light = s.Add<SVGRenderer>("Light", 0, 0, tile.transform);
-            Tapper(s, 0, 0, tile.transform);
-            ActionAreaLink link = Area<ActionAreaLink>(s, 4, 0, 2);
-            ItemDraggable toy = Item<ItemDraggable>(s, "Toy", 4, 4);
-            TownScene.Set(tile, "lightRender", light);
-            TownScene.Set(tile, "linkToTrigger", link);
+            s.Area<DPTapChecker>("Tap", 0, 0, tile.transform, 1);
+            ActionAreaLink link = s.Area<ActionAreaLink>(null, 4, 0);
+            ItemDraggable toy = s.Item<ItemDraggable>("Toy", 4, 4);
+            Set(tile, "lightRender", light, "linkToTrigger", link);
             s.Start();
             Assert.Equal(0f, light.color.a);
 
@@ -265,11 +251,10 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetsCafeLeaves bush = s.Add<PetsCafeLeaves>("Bush");
-            Tapper(s, 0, 0, bush.transform);
-            Animation rustle = Clip(bush, 1f);
+            s.Area<DPTapChecker>("Tap", 0, 0, bush.transform, 1);
+            Animation rustle = Clips(bush.gameObject, 1f, "Clip");
             EffectController leaves = s.Add<EffectController>("Leaves", 0, 0, bush.transform);
-            TownScene.Set(bush, "leavesAnimation", rustle);
-            TownScene.Set(bush, "leavesPartilce", leaves);
+            Set(bush, "leavesAnimation", rustle, "leavesPartilce", leaves);
             s.Start();
 
             s.Tap(Vector3.zero);
@@ -286,15 +271,14 @@ namespace Town.Tests
         public void MagicPoolGlowsWhileItHoldsItemsAndWashesMudOff()
         {
             TownScene s = new TownScene();
-            PetsCafeMagicPool pool = Area<PetsCafeMagicPool>(s, 0, 0, 3);
+            PetsCafeMagicPool pool = s.Area<PetsCafeMagicPool>(null, 0, 0, null, 3);
             EffectController sparkles = s.Add<EffectController>("Sparkles", 0, 0, pool.transform);
             SVGRenderer glow = s.Add<SVGRenderer>("Glow", 0, 0, pool.transform);
             glow.enabled = false;
-            TownScene.Set(pool, "effects", new[] { sparkles });
-            TownScene.Set(pool, "svgs", new[] { glow });
+            Set(pool, "effects", new[] { sparkles }, "svgs", new[] { glow });
             ItemPet pet = Pet(s, "Pet", 5, 0);
             pet.LetItemMud();
-            ItemDraggable toy = Item<ItemDraggable>(s, "Toy", 5, 3);
+            ItemDraggable toy = s.Item<ItemDraggable>("Toy", 5, 3);
             s.Start();
 
             s.Drag(V(5, 0), V(-0.5f, 0));
@@ -314,12 +298,11 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetsCafeMashroom mushroom = s.Add<PetsCafeMashroom>("Mushroom", 0, -1);
-            TownScene.Collider(mushroom, 2, 1);
-            mushroom.gameObject.AddComponent<DPTapChecker>();
-            Animation wobble = Clip(mushroom, 1f);
-            TownScene.Set(mushroom, "animation", wobble);
-            TownBounceSlot cap = Area<TownBounceSlot>(s, 0, 1, 2, mushroom.transform);
-            ItemDraggable toy = Item<ItemDraggable>(s, "Toy", -4, 1);
+            Touch<DPTapChecker>(mushroom, 2, 1);
+            Animation wobble = Clips(mushroom.gameObject, 1f, "Clip");
+            Set(mushroom, "animation", wobble);
+            TownBounceSlot cap = s.Area<TownBounceSlot>(null, 0, 1, mushroom.transform);
+            ItemDraggable toy = s.Item<ItemDraggable>("Toy", -4, 1);
             s.Start();
 
             s.Tap(V(0, -1.2f));
@@ -338,13 +321,11 @@ namespace Town.Tests
         {
             TownScene s = new TownScene();
             PetsCafeSyrupFlower flower = s.Add<PetsCafeSyrupFlower>("Flower");
-            TownScene.Collider(s.Add<TownTrigger>("Trigger", 0, 0, flower.transform), 1, 1);
-            Tapper(s, 0, 2, flower.transform);
-            Animation squeeze = Clip(flower, 2f);
+            s.Area<TownTrigger>("Trigger", 0, 0, flower.transform, 1);
+            s.Area<DPTapChecker>("Tap", 0, 2, flower.transform, 1);
+            Animation squeeze = Clips(flower.gameObject, 2f, "Clip");
             EffectController drops = s.Add<EffectController>("Drops", 0, 0, flower.transform);
-            TownScene.Set(flower, "flaovr", SyrupFlavor.Chocolate);
-            TownScene.Set(flower, "squeezeAnimation", squeeze);
-            TownScene.Set(flower, "effect", drops);
+            Set(flower, "flaovr", SyrupFlavor.Chocolate, "squeezeAnimation", squeeze, "effect", drops);
             CafeIcecreamBall ball = Ball(s, -4, -3, false);
             CafeIcecreamBall wrapped = Ball(s, -4, 0, true);
             s.Start();
@@ -365,31 +346,15 @@ namespace Town.Tests
             Assert.Equal(new[] { "General_Bubble_Pop" }, s.Sounds);
         }
 
-        private static T Item<T>(TownScene s, string name, float x, float y, Transform parent = null) where T : ItemDraggable
-        {
-            T item = s.Add<T>(name, x, y, parent);
-            TownScene.Collider(item, 1, 1);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
-        private static T Area<T>(TownScene s, float x, float y, float size, Transform parent = null) where T : ActionArea
-        {
-            T area = s.Add<T>(typeof(T).Name, x, y, parent);
-            TownScene.Collider(area, size, size);
-            return area;
-        }
-
         /// <summary>
         /// A pet with its hidden mud art (child "Mud").
         /// </summary>
         private static ItemPet Pet(TownScene s, string name, float x, float y)
         {
-            ItemPet pet = Item<ItemPet>(s, name, x, y);
+            ItemPet pet = s.Item<ItemPet>(name, x, y);
             GameObject mud = s.Add("Mud", x, y, pet.transform);
             mud.SetActive(false);
-            TownScene.Set(pet, "mudVisual", mud);
+            Set(pet, "mudVisual", mud);
             return pet;
         }
 
@@ -399,10 +364,9 @@ namespace Town.Tests
         private static ItemConsumable Food(TownScene s, ActionAreaAttach holder)
         {
             Vector3 at = holder.transform.position;
-            ItemConsumable food = Item<ItemConsumable>(s, "Food", at.x, at.y, holder.transform);
-            TownScene.Set(food, "foodRender", food.GetComponent<SVGRenderer>());
-            TownScene.Set(food, "foodSVGs", Arts(4));
-            TownScene.Set(holder, "possessedObjects", new List<SaveableObject> { food });
+            ItemConsumable food = s.Item<ItemConsumable>("Food", at.x, at.y, holder.transform);
+            Set(food, "foodRender", food.GetComponent<SVGRenderer>(), "foodSVGs", Arts(4, "art"));
+            Set(holder, "possessedObjects", new List<SaveableObject> { food });
             return food;
         }
 
@@ -411,68 +375,22 @@ namespace Town.Tests
         /// </summary>
         private static T Mould<T>(TownScene s, float x, float y, CakeToolTypeEnum type, out ActionAreaAttach spot) where T : PetsResortCakeTools
         {
-            T tool = Item<T>(s, type.ToString(), x, y);
-            TownScene.Set(tool, "cakeToolType", type);
+            T tool = s.Item<T>(type.ToString(), x, y);
+            Set(tool, "cakeToolType", type);
             bool cake = type == CakeToolTypeEnum.CakeMold;
-            spot = Area<ActionAreaAttach>(s, cake ? x + 0.3f : x - 0.3f, y + 0.3f, 0.4f, tool.transform);
-            TownScene.Set(tool, "CakeArea", cake ? new[] { spot } : (object)spot);
+            spot = s.Area<ActionAreaAttach>(null, cake ? x + 0.3f : x - 0.3f, y + 0.3f, tool.transform, 0.4f);
+            Set(tool, "CakeArea", cake ? new[] { spot } : (object)spot);
             return tool;
         }
 
         private static CafeIcecreamBall Ball(TownScene s, float x, float y, bool wrapped)
         {
-            CafeIcecreamBall ball = Item<CafeIcecreamBall>(s, "Ball", x, y);
-            TownScene.Collider(s.Add<TownTrigger>("Trigger", x, y, ball.transform), 0.5f, 0.5f);
+            CafeIcecreamBall ball = s.Item<CafeIcecreamBall>("Ball", x, y);
+            s.Area<TownTrigger>("Trigger", x, y, ball.transform, 0.5f);
             SVGRenderer syrup = s.Add<SVGRenderer>("Syrup", x, y, ball.transform);
             syrup.gameObject.SetActive(false);
-            TownScene.Set(ball, "syrupRender", syrup);
-            TownScene.Set(ball, "syrupArts", Arts(5));
-            TownScene.Set(ball, "isWrapped", wrapped);
+            Set(ball, "syrupRender", syrup, "syrupArts", Arts(5, "art"), "isWrapped", wrapped);
             return ball;
-        }
-
-        private static void Tapper(TownScene s, float x, float y, Transform parent)
-        {
-            TownScene.Collider(s.Add<DPTapChecker>("Tap", x, y, parent), 1, 1);
-        }
-
-        /// <summary>
-        /// A legacy animation on the component's object with one clip that does not play by itself.
-        /// </summary>
-        private static Animation Clip(Component c, float length)
-        {
-            Animation animation = c.gameObject.AddComponent<Animation>();
-            animation.playAutomatically = false;
-            animation.clip = new AnimationClip("Clip", length);
-            return animation;
-        }
-
-        private static StreetSVGAnimator Animator(TownScene s, string name, Transform parent)
-        {
-            StreetSVGAnimator animator = s.Add<SVGRenderer>(name, 0, 0, parent).gameObject.AddComponent<StreetSVGAnimator>();
-            TownScene.Set(animator, "frames", Arts(6));
-            return animator;
-        }
-
-        private static SVGAsset[] Arts(int count)
-        {
-            SVGAsset[] arts = new SVGAsset[count];
-            for (int i = 0; i < count; i++)
-            {
-                arts[i] = ScriptableObject.CreateInstance<SVGAsset>();
-                arts[i].name = "art" + i;
-            }
-            return arts;
-        }
-
-        private static Vector3 V(float x, float y)
-        {
-            return new Vector3(x, y, 0f);
-        }
-
-        private static void Near(Vector3 expected, Vector3 actual)
-        {
-            Assert.True(Vector3.Distance(expected, actual) < 0.01f);
         }
 
         private static bool Muddy(ItemPet pet)

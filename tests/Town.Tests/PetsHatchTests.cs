@@ -25,9 +25,9 @@ namespace Town.Tests
             int recycled = 0;
             Flower(null, 3, 0).AddRecycleListener(() => recycled++);
             var egg = Egg("Egg", -3, 0);
-            var ball = Item<ItemDraggable>("Ball", -3, 3);
-            var unicorn = Item<ItemPet>("Unicorn", -3, -3);
-            Set(unicorn, "petVisual", Make<ItemPetVisual>("Look", 0, 0, unicorn));
+            var ball = scene.Item<ItemDraggable>("Ball", -3, 3);
+            var unicorn = scene.Item<ItemPet>("Unicorn", -3, -3);
+            Set(unicorn, "petVisual", scene.Add<ItemPetVisual>("Look", 0, 0, unicorn.transform));
             scene.Start();
             var fly = Find<EffectController>("flyEffect");
 
@@ -35,7 +35,7 @@ namespace Town.Tests
             scene.Wait(2.5f);
             Assert.True(!egg && recycled == 1);
             Assert.True(fly.isPlaying() && fly.transform.position.y > 3f);
-            Assert.Equal(new[] { "Flower_Open", "Flower_Spit", "Flower_Close" }, Heard());
+            Assert.Equal(new[] { "Flower_Open", "Flower_Spit", "Flower_Close" }, scene.SoundsWithout("EnchantedCafe_"));
 
             scene.Drag(V(-3, 3), V(3, 0));
             Assert.False(ball.GetComponent<Collider2D>().enabled);
@@ -49,15 +49,16 @@ namespace Town.Tests
         [Fact]
         public void TreeOffersOneEggAtATimeAndRefillsAfterAGrowingCooldown()
         {
-            var tree = Make<PetsHatchEggTree>("Tree", 0, 2);
-            var area = Make<PetsHatchTreeArea>("Eggs", 0, 2, tree, 4);
+            var tree = scene.Add<PetsHatchEggTree>("Tree", 0, 2);
+            var area = scene.Area<PetsHatchTreeArea>("Eggs", 0, 2, tree.transform, 4);
             var first = Egg("First", -5, -3);
             var second = Egg("Second", -3, -3);
-            var front = Make<Transform>("Front", -1, 2, area);
+            var front = scene.Add("Front", -1, 2, area.transform).transform;
             front.localEulerAngles = new Vector3(0f, 0f, 10f);
-            Fields(area, "possessedObjects", new List<SaveableObject> { first, second },
-                "eggPositionReferences", new[] { front, Make<Transform>("Back", 1, 2, area) });
-            Fields(Make<PetsTreeHourglass>("Hourglass", 3, 2, tree), "sandAnimator", Anim(tree, 4), "turnAnimator", Anim(tree));
+            Set(area, "possessedObjects", new List<SaveableObject> { first, second },
+                "eggPositionReferences", new[] { front, scene.Add("Back", 1, 2, area.transform).transform });
+            Set(scene.Add<PetsTreeHourglass>("Hourglass", 3, 2, tree.transform), "sandAnimator", scene.Animator("Anim", 4, tree.transform),
+                "turnAnimator", scene.Animator("Anim", 6, tree.transform));
             Station(tree, "eggArea", area, "hintAnimation", Clip(tree, 2f), "hintReference", front, "minCooldown", 3f,
                 "maxCooldown", 9f, "maxTimeEggCount", 3, "curve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
             Guide(tree);
@@ -73,25 +74,25 @@ namespace Town.Tests
             Assert.Equal(V(-1, 2), second.transform.position);
             Assert.True(second.GetComponent<Collider2D>().enabled);
             Assert.Equal(new[] { "Tree_Egg", "Tree_Egg_Pop", "Egg_Glow", "Hourglass_Rotate", "Tree_Timer_Loop", "Tree_Timer_End",
-                "Tree_Egg", "Tree_Egg_Pop", "Egg_Glow" }, Heard());
+                "Tree_Egg", "Tree_Egg_Pop", "Egg_Glow" }, scene.SoundsWithout("EnchantedCafe_"));
 
             scene.Drag(V(-1, 2), V(-2, -3));
             scene.Wait(5.6f);
-            Assert.Single(Heard(), "Tree_Timer_End");
+            Assert.Single(scene.SoundsWithout("EnchantedCafe_"), "Tree_Timer_End");
             scene.Wait(0.6f);
-            Assert.Equal(2, Heard().Count(s => s == "Tree_Timer_End"));
+            Assert.Equal(2, scene.SoundsWithout("EnchantedCafe_").Count(s => s == "Tree_Timer_End"));
         }
 
         [Fact]
         public void ColorPoolOpensForAnEggAndTintsItButBouncesOthers()
         {
-            var pools = Make<PetsHatchColorPool>("Pools", 0, 0);
+            var pools = scene.Add<PetsHatchColorPool>("Pools");
             var pink = Pool(pools, -2, PetColor.Pink);
             var blue = Pool(pools, 2, PetColor.Blue);
             Station(pools, "poolAreas", new[] { pink, blue });
             Guide(pools);
             var egg = Egg("Egg", -4, -3);
-            var ball = Item<ItemDraggable>("Ball", 4, -3);
+            var ball = scene.Item<ItemDraggable>("Ball", 4, -3);
             scene.Start();
 
             scene.Drag(V(-4, -3), V(-2, 2));
@@ -103,16 +104,17 @@ namespace Town.Tests
             scene.Drag(V(4, -3), V(-2, 2));
             Assert.Empty(pink.PossessedObjects);
             Assert.Equal(V(0, 2), ball.transform.position);
-            Assert.Equal(2, Heard().Count(n => n == "Flower_Open"));
+            Assert.Equal(2, scene.SoundsWithout("EnchantedCafe_").Count(n => n == "Flower_Open"));
         }
 
         [Fact]
         public void NozzleSpraysItsPatternOnTheEggButOnlyShakesWhileBusy()
         {
-            var sprayer = Make<PetsHatchPatternSelector>("Sprayer", 0, 0);
+            var sprayer = scene.Add<PetsHatchPatternSelector>("Sprayer");
             var dots = Nozzle(sprayer, -3, 2, PetPattern.Dots);
             var stars = Nozzle(sprayer, 3, 2, PetPattern.Stars);
-            Station(sprayer, "eggArea", Make<ActionAreaAttachSlot>("EggSpot", 0, -2, sprayer, 2), "triggers", new[] { dots, stars });
+            Station(sprayer, "eggArea", scene.Area<ActionAreaAttachSlot>("EggSpot", 0, -2, sprayer.transform),
+                "triggers", new[] { dots, stars });
             Guide(sprayer);
             var pattern = Egg("Egg", -4, -3).transform.Find("Pattern").GetComponent<SVGRenderer>();
             scene.Start();
@@ -128,14 +130,14 @@ namespace Town.Tests
             scene.Tap(V(3, 2));
             scene.Wait(0.5f);
             Assert.Equal("Stars", pattern.vectorGraphics.name);
-            Assert.Equal(new[] { "Egg_Spray", "Egg_Spray" }, Heard());
+            Assert.Equal(new[] { "Egg_Spray", "Egg_Spray" }, scene.SoundsWithout("EnchantedCafe_"));
         }
 
         [Fact]
         public void NestHatchesOnceAndKeepsCountAndClockThroughASceneSwitch()
         {
-            EngineHost.RegisterScene("Test", () => { Make<LocalSceneManager>("Manager", 0, 0); BuildNest(); });
-            EngineHost.RegisterScene("Away", () => Make<LocalSceneManager>("Manager", 0, 0));
+            EngineHost.RegisterScene("Test", () => { scene.Add<LocalSceneManager>("Manager"); BuildNest(); });
+            EngineHost.RegisterScene("Away", () => scene.Add<LocalSceneManager>("Manager"));
             BuildNest();
             scene.Start();
             var first = Find<HatchableEgg>("First");
@@ -153,7 +155,7 @@ namespace Town.Tests
             TownLoader.SwitchScene("Test", new ItemDraggable[0]);
             EngineHost.Step();
             var second = Find<HatchableEgg>("Second");
-            Assert.Equal(new[] { "Egg_Hatching" }, Heard());
+            Assert.Equal(new[] { "Egg_Hatching" }, scene.SoundsWithout("EnchantedCafe_"));
             scene.Wait(left + 3f - Time.time);
             Assert.False(second.HasPet());
             scene.Wait(1.7f);
@@ -163,11 +165,12 @@ namespace Town.Tests
         [Fact]
         public void ShowerTurnsOnAndOffOnATapButIgnoresTapsMidTurn()
         {
-            var shower = Make<PetsHatchShowerFlower>("Shower", 0, 0, null, 2);
-            StreetSVGAnimator idle = Anim(shower), start = Anim(shower, 12), play = Anim(shower), end = Anim(shower, 12);
+            var shower = scene.Area<PetsHatchShowerFlower>("Shower");
+            StreetSVGAnimator idle = scene.Animator("Anim", 6, shower.transform), start = scene.Animator("Anim", 12, shower.transform),
+                play = scene.Animator("Anim", 6, shower.transform), end = scene.Animator("Anim", 12, shower.transform);
             idle.loops = play.loops = -1;
-            var water = Make<EffectController>("Water", 0, 0, shower);
-            Fields(shower, "tap", shower.gameObject.AddComponent<DPTapChecker>(), "idleAnimator", idle, "startAnimator", start,
+            var water = scene.Add<EffectController>("Water", 0, 0, shower.transform);
+            Set(shower, "tap", shower.gameObject.AddComponent<DPTapChecker>(), "idleAnimator", idle, "startAnimator", start,
                 "playAnimatior", play, "endAnimator", end, "showerParticle", water);
             scene.Start();
 
@@ -176,7 +179,7 @@ namespace Town.Tests
             Assert.True(start.SvgRender.enabled && start.isPlaying && !idle.SvgRender.enabled);
             scene.Wait(0.5f);
             Assert.True(play.SvgRender.enabled && play.isPlaying && !start.SvgRender.enabled && water.isPlaying());
-            Assert.Equal(new[] { "Flower_Shower" }, Heard());
+            Assert.Equal(new[] { "Flower_Shower" }, scene.SoundsWithout("EnchantedCafe_"));
 
             scene.Tap(V(0, 0));
             Assert.False(water.isPlaying() || scene.Manager.SoundPlayer.Records[0].IsPlaying);
@@ -188,13 +191,13 @@ namespace Town.Tests
         [Fact]
         public void BurrowCoverSlidesOnATapAndItsHoleTakesItemsOnlyWhileOpen()
         {
-            var hider = Make<PetsEggHider>("Burrow", 0, 0);
-            var cover = Make<DPTapChecker>("Cover", 0, 2, hider, 2);
-            var hole = Make<ActionAreaAttach>("Hole", -2, -2, hider, 2);
-            Fields(hider, "tapChecker", cover, "areas", new ActionArea[] { hole }, "transformToMove", cover.transform,
-                "openReference", Make<Transform>("Open", 5, 2, hider));
-            var acorn = Item<ItemDraggable>("Acorn", -5, -2);
-            var ball = Item<ItemDraggable>("Ball", -5, 0);
+            var hider = scene.Add<PetsEggHider>("Burrow");
+            var cover = scene.Area<DPTapChecker>("Cover", 0, 2, hider.transform);
+            var hole = scene.Area<ActionAreaAttach>("Hole", -2, -2, hider.transform);
+            Set(hider, "tapChecker", cover, "areas", new ActionArea[] { hole }, "transformToMove", cover.transform,
+                "openReference", scene.Add("Open", 5, 2, hider.transform).transform);
+            var acorn = scene.Item<ItemDraggable>("Acorn", -5, -2);
+            var ball = scene.Item<ItemDraggable>("Ball", -5, 0);
             scene.Start();
 
             scene.Drag(V(-5, -2), V(-2, -2));
@@ -211,7 +214,7 @@ namespace Town.Tests
             scene.Wait(1f);
             Assert.Equal(V(0, 2), cover.transform.position);
             Assert.False(acorn.GetComponent<Collider2D>().enabled);
-            Assert.Equal(new[] { "Burrow_Open", "Burrow_Close" }, Heard());
+            Assert.Equal(new[] { "Burrow_Open", "Burrow_Close" }, scene.SoundsWithout("EnchantedCafe_"));
         }
 
         [Fact]
@@ -220,12 +223,12 @@ namespace Town.Tests
             var stations = new Component[5];
             for (int i = 0; i < 4; i++)
             {
-                stations[i] = Make<PetsHatchPatternSelector>("Sprayer", 3 * i - 6, 3);
-                Station(stations[i], "eggArea", Make<ActionAreaAttach>("Spot", 0, 0, stations[i]),
+                stations[i] = scene.Add<PetsHatchPatternSelector>("Sprayer", 3 * i - 6, 3);
+                Station(stations[i], "eggArea", scene.Add<ActionAreaAttach>("Spot", 0, 0, stations[i].transform),
                     "triggers", new[] { Nozzle(stations[i], 3 * i - 6, 3, PetPattern.Dots) });
             }
-            stations[4] = Make<PetsHatchRecyclePool>("Recycling", 5, -2);
-            Flower(stations[4], 5, -2);
+            stations[4] = scene.Add<PetsHatchRecyclePool>("Recycling", 5, -2);
+            Flower(stations[4].transform, 5, -2);
             Station(stations[4]);
             var sparkle = Guide(stations).GetComponent<EffectController>();
             var egg = Egg("Egg", -5, -3);
@@ -252,147 +255,93 @@ namespace Town.Tests
         /// <summary>
         /// The nest (hatching takes 2 s, then 4 s, then 6 s) with a straw area, its guide, two eggs and a ball.
         /// </summary>
-        private static void BuildNest()
+        private void BuildNest()
         {
-            var nest = Make<PetsHatchNest>("Nest", 2, 0);
-            Make<ActionAreaAttach>("Straw", 2, -3, nest, 2);
-            Station(nest, "eggArea", Make<ActionAreaAttachSlot>("EggSpot", 2, 0, nest, 2), "eggShakeAnimation", Clip(nest, 0.5f),
-                "minHatchTime", 2f, "maxHatchTime", 6f, "maxTimeEggCount", 2, "curve", AnimationCurve.Linear(0f, 0f, 1f, 1f),
-                "hatchEffect", Make<EffectController>("Hatching", 2, 0, nest), "changeEffect", Make<EffectController>("Change", 2, 0, nest));
+            var nest = scene.Add<PetsHatchNest>("Nest", 2, 0);
+            scene.Area<ActionAreaAttach>("Straw", 2, -3, nest.transform);
+            Station(nest, "eggArea", scene.Area<ActionAreaAttachSlot>("EggSpot", 2, 0, nest.transform),
+                "eggShakeAnimation", Clip(nest, 0.5f), "minHatchTime", 2f, "maxHatchTime", 6f, "maxTimeEggCount", 2,
+                "curve", AnimationCurve.Linear(0f, 0f, 1f, 1f),
+                "hatchEffect", scene.Add<EffectController>("Hatching", 2, 0, nest.transform),
+                "changeEffect", scene.Add<EffectController>("Change", 2, 0, nest.transform));
             Guide(nest);
             Egg("First", -4, 3);
             Egg("Second", -4, 0);
-            Item<ItemDraggable>("Ball", -4, -3);
+            scene.Item<ItemDraggable>("Ball", -4, -3);
         }
 
         /// <summary>
         /// A guide station (its own spot is the guide's target) with its glow and the given fields.
         /// </summary>
-        private static void Station(Component station, params object[] fields)
+        private void Station(Component station, params object[] fields)
         {
             if (!(station is PetsHatchColorPool))
             {
                 Set(station, "guideReference", station.transform);
             }
-            var glow = Make<PetsCafeGlow>("Glow", 0, 0, station);
-            Fields(station, "glow", Fields(glow, "glowRenders", new[] { glow.gameObject.AddComponent<SVGRenderer>() }));
-            Fields(station, fields);
+            var glow = scene.Add<PetsCafeGlow>("Glow", 0, 0, station.transform);
+            Set(station, "glow", Set(glow, "glowRenders", new[] { glow.gameObject.AddComponent<SVGRenderer>() }));
+            Set(station, fields);
         }
 
-        private static PetsEggGiudeHelper Guide(params Component[] stations)
+        private PetsEggGiudeHelper Guide(params Component[] stations)
         {
-            var guide = Make<PetsEggGiudeHelper>("Guide", 0, 0);
-            return Fields(guide, "interactObjects", Array.ConvertAll(stations, s => s.gameObject),
+            var guide = scene.Add<PetsEggGiudeHelper>("Guide");
+            return Set(guide, "interactObjects", Array.ConvertAll(stations, s => s.gameObject),
                 "effect", guide.gameObject.AddComponent<EffectController>(), "effectParent", guide.transform);
         }
 
-        private static PetsEggFlowerSlot Flower(Component parent, float x, float y)
+        private PetsEggFlowerSlot Flower(Transform parent, float x, float y)
         {
-            var flower = Make<PetsEggFlowerSlot>("Flower", x, y, parent, 2);
-            Fields(flower, "recycleArea", Make<PetsEggRecycleArea>("Recycle", x, y - 3, parent),
-                "flyTarget", Make<Transform>("Target", x + 4, y, flower));
+            var flower = scene.Area<PetsEggFlowerSlot>("Flower", x, y, parent);
+            Set(flower, "recycleArea", scene.Add<PetsEggRecycleArea>("Recycle", x, y - 3, parent),
+                "flyTarget", scene.Add("Target", x + 4, y, flower.transform).transform);
             foreach (string name in ("attachFinishEffect idleEffect getItemEffect flyEffect openIdleEffect"
                 + " openAnimators idleAnimators attachAnimators endAnimators").Split(' '))
             {
-                Set(flower, name, name.EndsWith("s") ? new[] { Anim(flower) } : (object)Make<EffectController>(name, x, y, flower));
+                Set(flower, name, name.EndsWith("s") ? new[] { scene.Animator("Anim", 6, flower.transform) }
+                    : (object)scene.Add<EffectController>(name, x, y, flower.transform));
             }
             return flower;
         }
 
-        private static PetsHatchColorPoolArea Pool(Component parent, float x, PetColor color)
+        private PetsHatchColorPoolArea Pool(Component parent, float x, PetColor color)
         {
-            var pool = Make<PetsHatchColorPoolArea>(color + "Pool", x, 2, parent, 2);
-            return Fields(pool, "color", color, "openAnimators", new[] { Anim(pool) },
-                "attachAnimator", Anim(pool), "glowEffet", Make<EffectController>(color + "Glow", x, 2, pool),
-                "attachEffect", Make<EffectController>("Splash", x, 2, pool));
+            var pool = scene.Area<PetsHatchColorPoolArea>(color + "Pool", x, 2, parent.transform);
+            return Set(pool, "color", color, "openAnimators", new[] { scene.Animator("Anim", 6, pool.transform) },
+                "attachAnimator", scene.Animator("Anim", 6, pool.transform),
+                "glowEffet", scene.Add<EffectController>(color + "Glow", x, 2, pool.transform),
+                "attachEffect", scene.Add<EffectController>("Splash", x, 2, pool.transform));
         }
 
-        private static PetsHatchPatternTrigger Nozzle(Component parent, float x, float y, PetPattern pattern)
+        private PetsHatchPatternTrigger Nozzle(Component parent, float x, float y, PetPattern pattern)
         {
-            var nozzle = Make<PetsHatchPatternTrigger>(pattern + "Nozzle", x, y, parent, 1);
+            var nozzle = scene.Area<PetsHatchPatternTrigger>(pattern + "Nozzle", x, y, parent.transform, 1);
             nozzle.gameObject.AddComponent<DPRaycastReceiver>();
-            return Fields(nozzle, "busyAnimation", Clip(nozzle, 0.5f), "pattern", pattern, "animator", Anim(nozzle, 24),
-                "effect", Make<EffectController>("Spray", x, y, nozzle));
+            return Set(nozzle, "busyAnimation", Clip(nozzle, 0.5f), "pattern", pattern,
+                "animator", scene.Animator("Anim", 24, nozzle.transform),
+                "effect", scene.Add<EffectController>("Spray", x, y, nozzle.transform));
         }
 
         /// <summary>
         /// An egg a finger can drag: its own renderer takes the colour, the child "Pattern" the pattern.
         /// </summary>
-        private static HatchableEgg Egg(string name, float x, float y)
+        private HatchableEgg Egg(string name, float x, float y)
         {
-            var egg = Item<HatchableEgg>(name, x, y);
-            Make<Transform>("Pet", x, y, egg).gameObject.SetActive(false);
-            return Fields(egg, "eggVisual", Make<Transform>("Shell", x, y, egg).gameObject, "petVisual", egg.transform.Find("Pet").gameObject,
-                "colorRenders", new[] { egg.GetComponent<SVGRenderer>() }, "patternRenders", new[] { Make<SVGRenderer>("Pattern", x, y, egg) },
-                "patternArts", Enum.GetNames(typeof(PetPattern)).Select(Art).ToArray());
-        }
-
-        private static T Item<T>(string name, float x, float y) where T : ItemDraggable
-        {
-            var item = Make<T>(name, x, y, null, 1);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
-        private static StreetSVGAnimator Anim(Component parent, int frames = 6)
-        {
-            StreetSVGAnimator animator = Make<SVGRenderer>("Anim", 0, 0, parent).gameObject.AddComponent<StreetSVGAnimator>();
-            return Fields(animator, "frames", Enumerable.Range(0, frames).Select(i => Art("Frame" + i)).ToArray());
-        }
-
-        private static Animation Clip(Component parent, float length)
-        {
-            var animation = Make<Animation>("Clip", 0, 0, parent);
-            animation.playAutomatically = false;
-            animation.clip = new AnimationClip("Clip", length);
-            return animation;
-        }
-
-        private static SVGAsset Art(string name)
-        {
-            SVGAsset art = ScriptableObject.CreateInstance<SVGAsset>();
-            art.name = name;
-            return art;
+            var egg = scene.Item<HatchableEgg>(name, x, y);
+            scene.Add("Pet", x, y, egg.transform).SetActive(false);
+            return Set(egg, "eggVisual", scene.Add("Shell", x, y, egg.transform), "petVisual", egg.transform.Find("Pet").gameObject,
+                "colorRenders", new[] { egg.GetComponent<SVGRenderer>() },
+                "patternRenders", new[] { scene.Add<SVGRenderer>("Pattern", x, y, egg.transform) },
+                "patternArts", Arts(Enum.GetNames(typeof(PetPattern))));
         }
 
         /// <summary>
-        /// A new object at world (x, y) under parent, with a T and, given a size, a square collider.
+        /// A legacy animation on a child "Clip" of the parent, with one clip that waits to be played.
         /// </summary>
-        private static T Make<T>(string name, float x, float y, Component parent = null, float size = 0f) where T : Component
+        private Animation Clip(Component parent, float length)
         {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent ? parent.transform : null, false);
-            go.transform.position = V(x, y);
-            if (size > 0f)
-            {
-                Collider(go.transform, size, size);
-            }
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
-        }
-
-        private static T Fields<T>(T target, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                Set(target, (string)pairs[i], pairs[i + 1]);
-            }
-            return target;
-        }
-
-        private static T Find<T>(string name) where T : Component
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
-        }
-
-        private static List<string> Heard()
-        {
-            return LocalSceneManager.Instance.SoundPlayer.Records.ConvertAll(r => r.Name.Replace("EnchantedCafe_", ""));
-        }
-
-        private static Vector3 V(float x, float y)
-        {
-            return new Vector3(x, y, 0f);
+            return Clips(scene.Add("Clip", 0, 0, parent.transform), length, "Clip");
         }
     }
 }

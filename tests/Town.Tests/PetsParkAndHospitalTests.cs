@@ -5,6 +5,7 @@ using SVGImporter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -19,17 +20,17 @@ namespace Town.Tests
         [Fact]
         public void TicketsOpenTheGateUntilThreeSecondsAfterTheLast()
         {
-            PetsParkGateTicketArea machine = Box<PetsParkGateTicketArea>("Machine", 3, 0);
+            PetsParkGateTicketArea machine = scene.Area<PetsParkGateTicketArea>("Machine", 3, 0);
             Set(machine, "insertPosition", scene.Add("Insert", 3, 1, machine.transform).transform);
             PetsParkGate gate = scene.Add<PetsParkGate>("Gate", 0, 4);
-            StreetSVGAnimator swing = Animator("Swing", gate.transform);
+            StreetSVGAnimator swing = Animator(scene.Add("Swing", 0, 0, gate.transform), 4);
             SVGRenderer open = scene.Add<SVGRenderer>("Open");
             SVGRenderer closed = scene.Add<SVGRenderer>("Closed");
             open.enabled = false;
             Set(gate, "animator", swing, "openRenders", new[] { open }, "closedRenders", new[] { closed });
             Set(machine, "gate", gate);
-            ItemDraggable first = Item<ItemDraggable>("Ticket1", -3, 0);
-            ItemDraggable second = Item<ItemDraggable>("Ticket2", -3, -2);
+            ItemDraggable first = scene.Item<ItemDraggable>("Ticket1", -3, 0);
+            ItemDraggable second = scene.Item<ItemDraggable>("Ticket2", -3, -2);
             scene.Start();
 
             scene.Drag(V(-3, 0), V(3, 0));
@@ -65,7 +66,7 @@ namespace Town.Tests
             scene.Start();
 
             // The reference follows the finger 2 degrees a frame across 0/360; the wheel coasts on.
-            Pull(null);
+            scene.Press(V(0, -4));
             for (int i = 1; i <= 7; i++)
             {
                 EngineHost.Step();
@@ -119,7 +120,8 @@ namespace Town.Tests
             Assert.Equal(new[] { "General_Lever_Off", "AmusementPark_RockingBoat_On", "General_Lever_Off" }, scene.Sounds.FindAll(n => !n.Contains("Running")));
             Assert.Equal("normal", Face(cat));
 
-            Pull(V(6, -4));
+            scene.Press(V(0, -4));
+            scene.Move(V(6, -4));
             Assert.Equal(10f, hull.localEulerAngles.z, 3);
             EngineHost.LiftFinger(0);
             float lowest = 0;
@@ -167,7 +169,8 @@ namespace Town.Tests
             Assert.Equal("normal", Face(cat));
 
             // Pulled down by the finger and let go: the same bounces, and the seated pet smiles.
-            Pull(V(0, -8));
+            scene.Press(V(0, -4));
+            scene.Move(V(0, -8));
             Assert.Equal(-2f, cabin.position.y, 3);
             EngineHost.LiftFinger(0);
             EngineHost.Step();
@@ -184,13 +187,11 @@ namespace Town.Tests
             {
                 scene = new TownScene("Park");
                 EngineHost.RegisterScene("Fair", () => scene.Add<Camera>("Camera").gameObject.AddComponent<LocalSceneManager>());
-                Animation ride = scene.Add<Animation>("Ride");
-                ride.playAutomatically = false;
-                ride.clip = new AnimationClip("In", 3f);
+                Animation ride = Clips(scene.Add("Ride"), 3f, "In");
                 PetsParkTrainDoor train = scene.Add<PetsParkTrainDoor>("Train");
                 Set(train, "targetScene", "Fair", "trainAnimation", ride, "train", scene.Add<TownVehicle>("Engine"),
-                    "doorCollider", Button(), "trainSeats", new[] { Box<ActionAreaAttachSlot>("Seat1", 2, 0, train.transform),
-                    Box<ActionAreaAttachSlot>("Seat2", 5, 0, train.transform) });
+                    "doorCollider", Button(), "trainSeats", new[] { scene.Area<ActionAreaAttachSlot>("Seat1", 2, 0, train.transform),
+                    scene.Area<ActionAreaAttachSlot>("Seat2", 5, 0, train.transform) });
                 Animal cat = Pet("Cat", -3, -3);
                 Animal dog = Pet("Dog", 3, -3);
                 scene.Start();
@@ -219,10 +220,10 @@ namespace Town.Tests
         {
             PetsParkMechworkBlue blue = scene.Add<PetsParkMechworkBlue>("Blue");
             Transform board = scene.Add("Board", 0, 0, blue.transform).transform;
-            ActionAreaAttach area = Box<ActionAreaAttach>("BoardArea", 0, 0, board);
+            ActionAreaAttach area = scene.Area<ActionAreaAttach>("BoardArea", 0, 0, board);
             Set(area, "maxItems", 1);
             ItemGenerator generator = scene.Add<ItemGenerator>("Generator", 0, -5);
-            ItemDraggable gift = Item<ItemDraggable>("Gift", 6, 6);
+            ItemDraggable gift = scene.Item<ItemDraggable>("Gift", 6, 6);
             gift.gameObject.SetActive(false);
             Set(generator, "templates", new[] { gift });
             PetsParkHint hint = Hint();
@@ -258,10 +259,10 @@ namespace Town.Tests
         {
             PetsParkMechworkGreen green = scene.Add<PetsParkMechworkGreen>("Green");
             Transform board = scene.Add("Board", 0, 0, green.transform).transform;
-            Box<TownBounceSlot>("Spring", 0, 0, board);
+            scene.Area<TownBounceSlot>("Spring", 0, 0, board);
             PetsParkHint hint = Hint();
             Set(green, "bounceBoard", board, "hint", hint, "tapChecker", Button());
-            ItemDraggable ball = Item<ItemDraggable>("Ball", -3, -3);
+            ItemDraggable ball = scene.Item<ItemDraggable>("Ball", -3, -3);
             scene.Start();
 
             scene.Tap(V(-4, 3));
@@ -280,16 +281,16 @@ namespace Town.Tests
         public void YellowDoorStartsOpenOnItsAnimalAndTouchesHideOrShowIt()
         {
             PetsParkMechworkYellow yellow = scene.Add<PetsParkMechworkYellow>("Yellow");
-            StreetSVGAnimator door = Animator("Door", yellow.transform);
+            StreetSVGAnimator door = scene.Animator("Door", 4, yellow.transform);
             door.SvgRender.sortingOrder = 10;
-            ActionAreaAttach nook = Box<ActionAreaAttach>("Nook", 0, 0, yellow.transform);
+            ActionAreaAttach nook = scene.Area<ActionAreaAttach>("Nook", 0, 0, yellow.transform);
             Animal owl = Pet("Owl", 0, 0);
             owl.transform.SetParent(nook.transform);
             nook.PossessedObjects.Add(owl);
             Set(yellow, "doorAnimator", door, "area", nook, "hint", Hint(),
-                "closedReceiver", Box<DPRaycastReceiver>("Closed", -4, 3, yellow.transform),
-                "openReceiver", Box<DPRaycastReceiver>("Open", -4, 3, yellow.transform));
-            ItemDraggable ball = Item<ItemDraggable>("Ball", 4, 0);
+                "closedReceiver", scene.Area<DPRaycastReceiver>("Closed", -4, 3, yellow.transform),
+                "openReceiver", scene.Area<DPRaycastReceiver>("Open", -4, 3, yellow.transform));
+            ItemDraggable ball = scene.Item<ItemDraggable>("Ball", 4, 0);
             scene.Start();
 
             Assert.Equal(1f, door.progress);
@@ -314,9 +315,9 @@ namespace Town.Tests
         public void RattanBushRollsDownByItselfAndUpAgainOnOneTouch()
         {
             PetsParkTreeRattan bush = scene.Add<PetsParkTreeRattan>("Bush");
-            StreetSVGAnimator idle = Animator("Idle", bush.transform);
-            StreetSVGAnimator roll = Animator("Roll", bush.transform);
-            Box<DPRaycastReceiver>("Touch", 0, 0, bush.transform);
+            StreetSVGAnimator idle = scene.Animator("Idle", 4, bush.transform);
+            StreetSVGAnimator roll = scene.Animator("Roll", 4, bush.transform);
+            scene.Area<DPRaycastReceiver>("Touch", 0, 0, bush.transform);
             Set(bush, "idleAnimator", idle, "tapAnimator", roll,
                 "effect", scene.Add<EffectController>("Leaves", 0, 0, bush.transform));
             scene.Start();
@@ -370,8 +371,8 @@ namespace Town.Tests
             PetsHospitalCabinetArea drawer = Drawer("Drawer", 0);
             PetsHospitalCabinetArea upper = Drawer("Upper", 4);
             Set(drawer, "upperDrawer", upper);
-            ItemDraggable ball = Item<ItemDraggable>("Ball", 4, 0);
-            Item<ItemDraggable>("Cup", 4, -3);
+            ItemDraggable ball = scene.Item<ItemDraggable>("Ball", 4, 0);
+            scene.Item<ItemDraggable>("Cup", 4, -3);
             scene.Start();
 
             scene.Drag(V(4, 0), Vector3.zero);
@@ -394,10 +395,10 @@ namespace Town.Tests
         [Fact]
         public void SwingRocksWhileTakenThenLowerUntilItStops()
         {
-            PetsHospitalSwingSlot swing = Box<PetsHospitalSwingSlot>("Swing", 0, 0);
+            PetsHospitalSwingSlot swing = scene.Area<PetsHospitalSwingSlot>("Swing", 0, 0);
             Transform pivot = scene.Add("Pivot", 0, 3).transform;
             Set(swing, "pivot", pivot);
-            Item<ItemDraggable>("Bear", 4, 0);
+            scene.Item<ItemDraggable>("Bear", 4, 0);
             scene.Start();
 
             Assert.Equal(0f, Peak(pivot, 2));
@@ -415,7 +416,7 @@ namespace Town.Tests
             Transform cabin = scene.Add("Cabin", 3, 0, wheel.transform).transform;
             Set(wheel, "rotateTransform", wheel.transform, "cabins", new[] { cabin });
             PetsParkFireBalloon balloon = scene.Add<PetsParkFireBalloon>("Balloon");
-            Set(balloon, "moveArea", TownScene.Collider(scene.Add<SVGRenderer>("Sky", 0, 2), 10, 6), "speed", 2f);
+            Set(balloon, "moveArea", Collider(scene.Add<SVGRenderer>("Sky", 0, 2), 10, 6), "speed", 2f);
             PetsHospitalLED led = scene.Add<PetsHospitalLED>("LED");
             SVGRenderer[] digits = { scene.Add<SVGRenderer>("D"), scene.Add<SVGRenderer>("D"), scene.Add<SVGRenderer>("D") };
             SVGRenderer animal = scene.Add<SVGRenderer>("Animal", 0, 0, led.transform);
@@ -424,8 +425,8 @@ namespace Town.Tests
                 "stopPoint", scene.Add("Stop", 0).transform,
                 "outPoint", scene.Add("Out", 6).transform, "numberRenders", digits,
                 "animalRender", animal,
-                "numberAssets", System.Array.ConvertAll("0123456789".ToCharArray(), c => Asset(c.ToString())),
-                "animalAssets", new[] { Asset("cat"), Asset("dog"), Asset("owl") });
+                "numberAssets", Arts(10),
+                "animalAssets", Arts("cat", "dog", "owl"));
             scene.Start();
             Vector3 from = balloon.transform.position;
 
@@ -446,40 +447,19 @@ namespace Town.Tests
         }
 
         /// <summary>
-        /// A T on an object with a 2 x 2 collider.
-        /// </summary>
-        private T Box<T>(string name, float x, float y, Transform parent = null) where T : Component
-        {
-            T box = scene.Add<T>(name, x, y, parent);
-            TownScene.Collider(box, 2f, 2f);
-            return box;
-        }
-
-        /// <summary>
-        /// A draggable item of type T: collider, renderer and DPDrag2D.
-        /// </summary>
-        private T Item<T>(string name, float x, float y) where T : ItemDraggable
-        {
-            GameObject go = scene.Add(name, x, y);
-            TownScene.Collider(go.AddComponent<SVGRenderer>(), 1f, 1f);
-            go.AddComponent<DPDrag2D>();
-            return go.AddComponent<T>();
-        }
-
-        /// <summary>
         /// The machine's lever at (5, -3) and its body's touch area at (0, -4).
         /// </summary>
         private void Lever(PetsParkMachine machine)
         {
             PetsParkMachineButton button = scene.Add<PetsParkMachineButton>("Button", 0, 0, machine.transform);
-            DPRaycastReceiver lever = Box<DPRaycastReceiver>("Lever", 5, -3, button.transform);
-            Set(button, "buttonReceiver", lever, "machineReceiver", Box<DPRaycastReceiver>("Body", 0, -4, button.transform),
+            DPRaycastReceiver lever = scene.Area<DPRaycastReceiver>("Lever", 5, -3, button.transform);
+            Set(button, "buttonReceiver", lever, "machineReceiver", scene.Area<DPRaycastReceiver>("Body", 0, -4, button.transform),
                 "buttonRender", lever.gameObject.AddComponent<SVGRenderer>(), "joystick", lever.transform);
         }
 
         private PetsParkMachineSeat Seat(string name, float x, float y, Transform parent)
         {
-            PetsParkMachineSeat seat = Box<PetsParkMachineSeat>(name, x, y, parent);
+            PetsParkMachineSeat seat = scene.Area<PetsParkMachineSeat>(name, x, y, parent);
             scene.Add<EffectController>("Sparkle", x, y, seat.transform);
             return seat;
         }
@@ -494,11 +474,12 @@ namespace Town.Tests
         /// </summary>
         private Animal Pet(string name, float x, float y)
         {
-            Animal pet = Item<Animal>(name, x, y);
+            Animal pet = scene.Item<Animal>(name, x, y);
             SVGRenderer face = pet.GetComponent<SVGRenderer>();
-            face.vectorGraphics = Asset("normal");
+            SVGAsset[] faces = Arts("normal", "happy");
+            face.vectorGraphics = faces[0];
             Set(pet, "animalVisual", pet.gameObject.AddComponent<AnimalVisual>());
-            Set(pet.AnimalVisual, "faceRender", face, "faces", new[] { face.vectorGraphics, Asset("happy") });
+            Set(pet.AnimalVisual, "faceRender", face, "faces", faces);
             return pet;
         }
 
@@ -509,9 +490,9 @@ namespace Town.Tests
 
         private PetsHospitalCabinetArea Drawer(string name, float y)
         {
-            PetsHospitalCabinetArea drawer = Box<PetsHospitalCabinetArea>(name, 0, y);
+            PetsHospitalCabinetArea drawer = scene.Area<PetsHospitalCabinetArea>(name, 0, y);
             Set(drawer, "cover", scene.Add("Cover", 0, y + 1, drawer.transform).transform,
-                "linker", TownScene.Collider(scene.Add<SVGRenderer>("Linker", 0, y, drawer.transform), 1, 1));
+                "linker", Collider(scene.Add<SVGRenderer>("Linker", 0, y, drawer.transform), 1, 1));
             return drawer;
         }
 
@@ -529,61 +510,14 @@ namespace Town.Tests
             return peak;
         }
 
-        /// <summary>
-        /// Presses finger 0 on a ride's body at (0, -4) and, given a point, moves it there.
-        /// </summary>
-        private static void Pull(Vector3? to)
-        {
-            EngineHost.PressFinger(0, Camera.main.WorldToScreenPoint(V(0, -4)));
-            EngineHost.Step();
-            if (to.HasValue)
-            {
-                EngineHost.MoveFinger(0, Camera.main.WorldToScreenPoint(to.Value));
-                EngineHost.Step();
-            }
-        }
-
         private DPTapChecker Button()
         {
-            return Box<DPRaycastReceiver>("Button", -4, 3).gameObject.AddComponent<DPTapChecker>();
+            return scene.Area<DPRaycastReceiver>("Button", -4, 3).gameObject.AddComponent<DPTapChecker>();
         }
 
         private PetsParkHint Hint()
         {
             return scene.Add<SVGRenderer>("Hint", 0, 2).gameObject.AddComponent<PetsParkHint>();
-        }
-
-        /// <summary>
-        /// Sets fields given as name, value pairs, as a loaded scene would.
-        /// </summary>
-        private static void Set(object target, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                TownScene.Set(target, (string)pairs[i], pairs[i + 1]);
-            }
-        }
-
-        private static Vector3 V(float x, float y)
-        {
-            return new Vector3(x, y);
-        }
-
-        /// <summary>
-        /// A four-frame animator at 24 frames per second with its own renderer.
-        /// </summary>
-        private StreetSVGAnimator Animator(string name, Transform parent = null)
-        {
-            StreetSVGAnimator animator = scene.Add<SVGRenderer>(name, 0, 0, parent).gameObject.AddComponent<StreetSVGAnimator>();
-            Set(animator, "frames", new[] { Asset("a"), Asset("b"), Asset("c"), Asset("d") });
-            return animator;
-        }
-
-        private static SVGAsset Asset(string name)
-        {
-            SVGAsset asset = ScriptableObject.CreateInstance<SVGAsset>();
-            asset.name = name;
-            return asset;
         }
     }
 }

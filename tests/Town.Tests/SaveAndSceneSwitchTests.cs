@@ -4,6 +4,7 @@ using SVGImporter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Town.Tests.TownScene;
 
 namespace Town.Tests
 {
@@ -146,7 +147,7 @@ namespace Town.Tests
             AddLamp("Lamp2", 2f);
             ActionAreaAttach basket = new GameObject("Basket").AddComponent<ActionAreaAttach>();
             basket.transform.position = new Vector3(-3f, 0f, 0f);
-            TownScene.Collider(basket, 2f, 2f);
+            Collider(basket, 2f, 2f);
             new GameObject("Ball").AddComponent<ItemDraggable>().transform.position = new Vector3(0f, -3f, 0f);
             new GameObject("Pet").AddComponent<ItemDraggable>().transform.position = new Vector3(0f, 3f, 0f);
             AddDoor("Street", -5f);
@@ -156,13 +157,6 @@ namespace Town.Tests
         {
             AddCameraAndManager();
             AddDoor("Town", 5f);
-        }
-
-        private static void AddCameraAndManager()
-        {
-            Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            TownScene.Set(new GameObject("LocalSceneManager").AddComponent<LocalSceneManager>(), "mainCamera", camera);
         }
 
         private static void AddLamp(string name, float x)
@@ -177,19 +171,7 @@ namespace Town.Tests
         {
             TestDoor door = new GameObject("Door").AddComponent<TestDoor>();
             door.transform.position = new Vector3(x, 0f, 0f);
-            TownScene.Set(door, "targetScene", target);
-        }
-
-        private static T Find<T>(string name) where T : Component
-        {
-            foreach (T found in Object.FindObjectsOfType<T>())
-            {
-                if (found.name == name)
-                {
-                    return found;
-                }
-            }
-            return null;
+            Set(door, "targetScene", target);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DPCommon;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
 using SVGImporter;
@@ -20,17 +19,13 @@ namespace Town.Tests
         [Fact]
         public void CupboardOpensOnTapsAndShowsItemsUntilShut()
         {
-            var cupboard = s.Add<ActionAreaWithDoor>("Cupboard");
-            Collider(cupboard, 3, 3);
-            var door = s.Add<StreetSVGAnimator>("Door");
-            door.gameObject.AddComponent<SVGRenderer>();
-            Set(door, "frames", new[] { Art(), Art(), Art() });
-            Set(cupboard, "doorAnimator", door);
-            Set(cupboard, "openedCollider", Button(cupboard));
-            Set(cupboard, "closedCollider", Button(cupboard));
-            ItemDraggable cup = Item("Cup", -1, 0), jar = Item("Jar", 1, 0);
+            var cupboard = s.Area<ActionAreaWithDoor>("Cupboard", 0, 0, null, 3);
+            Set(cupboard, "doorAnimator", s.Animator("Door", 3),
+                "openedCollider", s.Button(3, 2, cupboard.OnTouch, "DoorTap").gameObject,
+                "closedCollider", s.Button(3, 2, cupboard.OnTouch, "DoorTap").gameObject);
+            ItemDraggable cup = s.Item<ItemDraggable>("Cup", -1, 0), jar = s.Item<ItemDraggable>("Jar", 1, 0);
             Set(cupboard, "possessedObjects", new List<SaveableObject> { cup, jar });
-            var plate = Item("Plate", 5, -3);
+            var plate = s.Item<ItemDraggable>("Plate", 5, -3);
             s.Start();
 
             Assert.False(cup.GetComponent<SVGRenderer>().enabled);
@@ -53,11 +48,10 @@ namespace Town.Tests
         [Fact]
         public void MonsterRisesWhileTheCameraIsNear()
         {
-            var hole = s.Add<MonsterHideArea>("Hole", 3, -2);
-            Collider(hole, 2, 2);
+            var hole = s.Area<MonsterHideArea>("Hole", 3, -2);
             Transform lift = s.Add("Lift", 3, -2, hole.transform).transform;
             Set(hole, "itemParent", lift);
-            var monster = Item("Monster", 3, -2);
+            var monster = s.Item<ItemDraggable>("Monster", 3, -2);
             monster.transform.SetParent(lift);
             Set(hole, "possessedObjects", new List<SaveableObject> { monster });
             s.Start();
@@ -103,36 +97,6 @@ namespace Town.Tests
 
             Assert.True(props[0].isPlaying && props[1].isPlaying);
             Assert.NotEqual(props[0]["Sway"].time, props[1]["Sway"].time, 2);
-        }
-
-        /// <summary>
-        /// A door tap area at (3, 2) wired to the cupboard as the scene does.
-        /// </summary>
-        private GameObject Button(ActionAreaWithDoor cupboard)
-        {
-            var checker = s.Add<DPTapChecker>("DoorTap", 3, 2);
-            Collider(checker, 1, 1);
-            checker.OnTap += tap => cupboard.OnTouch();
-            return checker.gameObject;
-        }
-
-        private ItemDraggable Item(string name, float x, float y)
-        {
-            var item = s.Add<ItemDraggable>(name, x, y);
-            Collider(item, 1, 1);
-            item.gameObject.AddComponent<SVGRenderer>();
-            item.gameObject.AddComponent<DPDrag2D>();
-            return item;
-        }
-
-        private static Vector3 V(float x, float y, float z = 0)
-        {
-            return new Vector3(x, y, z);
-        }
-
-        private static SVGAsset Art()
-        {
-            return ScriptableObject.CreateInstance<SVGAsset>();
         }
     }
 }

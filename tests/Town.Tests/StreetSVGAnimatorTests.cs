@@ -3,6 +3,7 @@ using DRATEREX.Town.Core;
 using SVGImporter;
 using UnityEngine;
 using Xunit;
+using static Town.Tests.TownScene;
 using WrapMode = DRATEREX.Town.Core.WrapMode;
 
 namespace Town.Tests
@@ -21,22 +22,12 @@ namespace Town.Tests
             EngineHost.Reset();
             EngineHost.BeginBuild();
             GameObject door = new GameObject("door");
-            SVGRenderer render = door.AddComponent<SVGRenderer>();
-            animator = door.AddComponent<StreetSVGAnimator>();
-            EngineHost.SetField(animator, "frames", new[] { new SVGAsset { name = "f0" }, new SVGAsset { name = "f1" }, new SVGAsset { name = "f2" } });
-            EngineHost.SetField(animator, "framePerSecond", 4f);
+            animator = Set(Animator(door, 3, "f"), "framePerSecond", 4f);
+            SVGRenderer render = door.GetComponent<SVGRenderer>();
             EngineHost.EndBuild();
             // Each frame change logs the asset the renderer shows and the index reported.
             animator.OnFrameChange.AddListener((a, index) => log.Add(render.vectorGraphics.name + "#" + index));
             animator.OnComplete.AddListener(a => log.Add("end"));
-        }
-
-        private void Steps(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                EngineHost.Step(0.25f);
-            }
         }
 
         [Fact]
@@ -45,13 +36,13 @@ namespace Town.Tests
             Build();
 
             animator.Restart();
-            Steps(2);
+            Steps(2, 0.25f);
             Assert.True(animator.isPlaying);
-            Steps(1);
+            Steps(1, 0.25f);
             Assert.False(animator.isPlaying);
             animator.direction = false;
             animator.Restart();
-            Steps(3);
+            Steps(3, 0.25f);
 
             Assert.Equal(new[] { "f0#0", "f1#1", "f2#2", "end", "f2#2", "f1#1", "f0#0", "end" }, log);
             Assert.Equal(0.75f, animator.Duration);
@@ -65,19 +56,19 @@ namespace Town.Tests
             animator.wrapMode = WrapMode.PING_PONG;
             animator.loops = 2;
             animator.Restart();
-            Steps(9);
+            Steps(9, 0.25f);
             Assert.Equal(new[] { "f0#0", "f1#1", "f2#2", "f1#1", "f0#0", "f1#1", "f2#2", "f1#1", "f0#0", "end" }, log);
 
             log.Clear();
             animator.wrapMode = WrapMode.ONCE;
             animator.Restart();
-            Steps(6);
+            Steps(6, 0.25f);
             Assert.Equal(new[] { "f0#0", "f1#1", "f2#2", "f0#0", "f1#1", "f2#2", "end" }, log);
 
             log.Clear();
             animator.loops = -1;
             animator.Restart();
-            Steps(20);
+            Steps(20, 0.25f);
             Assert.True(animator.isPlaying);
             Assert.DoesNotContain("end", log);
             animator.Stop();
