@@ -259,6 +259,7 @@ namespace Town.Tests
 
             vending.DropItem();
             vending.DropItem();
+            Assert.False(cloud.isPlaying());
             s.Wait(0.9f);
             Assert.True(cloud.isPlaying());
             s.Wait(1f);
