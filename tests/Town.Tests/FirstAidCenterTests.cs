@@ -108,8 +108,13 @@ namespace Town.Tests
             s.Button(3, 3, bed.OnFootAreaTouch);
             s.Button(0, -3, bed.OnBodyAreaTouch);
             var cat = s.Item<Animal>("Cat", -6, -3);
+            var blot = s.Item<ItemBlot>("Blot", 6, -3);
             s.Start();
 
+            // A blot lies where it is dropped, and is taken off again.
+            s.Drag(V(6, -3), V(1, -0.5f));
+            Near(V(1, -0.5f), blot.transform.position);
+            s.Drag(V(1, -0.5f), V(6, -3));
             s.Wait(0.6f);
             Assert.Same(head.Frames[1], head.SvgRender.vectorGraphics);
             s.Wait(0.5f);

@@ -8,7 +8,7 @@ namespace DRATEREX.Town.Core
     public class ActionAreaAttachSlot : ActionAreaAttach
     {
         /// <summary>
-        /// The spot held items go to; without it, the desired position or the area itself.
+        /// The spot held items go to; without it, the area itself.
         /// </summary>
         [SerializeField]
         protected Transform slotAttachPoint;
@@ -26,7 +26,7 @@ namespace DRATEREX.Town.Core
         protected override void PositionItem(ItemDraggable itemDraggable, bool useTween, Vector2? desiredPosition = null)
         {
             itemDraggable.transform.SetParent(ItemParent);
-            Vector2 target = slotAttachPoint != null ? (Vector2)slotAttachPoint.position : desiredPosition ?? (Vector2)transform.position;
+            Vector2 target = slotAttachPoint != null ? slotAttachPoint.position : transform.position;
             target += GetAnimalTargetPositionOffset(itemDraggable);
             SortInArea(itemDraggable, target);
             if (useTween)

@@ -110,10 +110,13 @@ namespace DRATEREX.Town.Core
             }
         }
 
+        /// <summary>
+        /// Released: the item is offered to the areas where it was dropped.
+        /// </summary>
         private void HandleDragEnd(DPDrag dragged)
         {
             isDragged = false;
-            TryToAttach(null, null, true);
+            TryToAttach(null, transform.position, true);
         }
 
         /// <summary>
