@@ -58,6 +58,8 @@ namespace DRATEREX.Town.Pets
 
         private float hatchProgress;
         private bool hasPet;
+        private PetColor color;
+        private PetPattern pattern;
 
         /// <summary>
         /// How far the egg has hatched, 0 to 1.
@@ -72,6 +74,32 @@ namespace DRATEREX.Town.Pets
             base.Start();
             OnItemDragStart += HandleDragStart;
             GetComponent<DPDrag2D>().OnDragEnd += HandleDragEnd;
+        }
+
+        /// <summary>
+        /// Takes back its hatch progress, colour and pattern, and the pet once it has hatched.
+        /// </summary>
+        public override void ApplySaveData(SaveData data)
+        {
+            base.ApplySaveData(data);
+            HatchableEggSaveData eggSaveData = (HatchableEggSaveData)data;
+            SetColor(eggSaveData.Color);
+            SetPattern(eggSaveData.Pattern);
+            SetHatchProgress(eggSaveData.HatchProgress);
+            if (eggSaveData.HasPet)
+            {
+                ChangeToPet();
+            }
+        }
+
+        public override SaveData GetSaveData()
+        {
+            HatchableEggSaveData eggSaveData = new HatchableEggSaveData(base.GetSaveData());
+            eggSaveData.HatchProgress = hatchProgress;
+            eggSaveData.HasPet = hasPet;
+            eggSaveData.Color = color;
+            eggSaveData.Pattern = pattern;
+            return eggSaveData;
         }
 
         public void SetHatchProgress(float progress)
@@ -100,6 +128,7 @@ namespace DRATEREX.Town.Pets
 
         public void SetColor(PetColor color)
         {
+            this.color = color;
             foreach (SVGRenderer render in colorRenders)
             {
                 render.color = colors[(int)color];
@@ -108,6 +137,7 @@ namespace DRATEREX.Town.Pets
 
         public void SetPattern(PetPattern pattern)
         {
+            this.pattern = pattern;
             foreach (SVGRenderer render in patternRenders)
             {
                 render.vectorGraphics = patternArts[(int)pattern];

@@ -148,17 +148,24 @@ namespace Town.Tests
             Assert.True(first.HasPet() && first.transform.Find("Pet").gameObject.activeSelf);
             scene.Drag(V(2, 0), V(-2, 3));
 
+            first.SetColor(PetColor.Pink);
             scene.Drag(V(-4, 0), V(2, 0));
-            float left = Time.time;
+            scene.Wait(1f);
+            float progress = Find<HatchableEgg>("Second").HatchProgress;
             TownLoader.SwitchScene("Away", new ItemDraggable[0]);
             scene.Wait(1f);
             TownLoader.SwitchScene("Test", new ItemDraggable[0]);
             EngineHost.Step();
             var second = Find<HatchableEgg>("Second");
+            first = Find<HatchableEgg>("First");
             Assert.Equal(new[] { "Egg_Hatching" }, scene.SoundsWithout("EnchantedCafe_"));
-            scene.Wait(left + 3f - Time.time);
+            // The second egg goes on from its own progress, with the time away (a quarter of its 4 s) added.
+            Assert.InRange(second.HatchProgress, progress + 0.24f, progress + 0.26f);
+            Assert.True(first.HasPet() && first.transform.Find("Pet").gameObject.activeSelf && !first.transform.Find("Shell").gameObject.activeSelf);
+            Assert.Equal(new Color(1f, 0.6f, 0.8f, 1f), first.GetComponent<SVGRenderer>().color);
+            scene.Wait(0.8f);
             Assert.False(second.HasPet());
-            scene.Wait(1.7f);
+            scene.Wait(1f);
             Assert.True(second.HasPet());
         }
 

@@ -10,7 +10,8 @@ namespace Town.Tests
 {
     /// <summary>
     /// The scene start (Initialize in hierarchy order, OnSceneInitialized once) and the town's memory:
-    /// leaving through a door and coming back gives each object its own saved data.
+    /// leaving through a door and coming back gives each object its own saved data, items that
+    /// arrived included.
     /// </summary>
     public class SaveAndSceneSwitchTests
     {
@@ -119,6 +120,7 @@ namespace Town.Tests
             Assert.False(first);
             Assert.Equal(new Vector3(5f, 0f, 0f), pet.transform.position);
             Assert.Contains(pet.gameObject, SceneManager.GetActiveScene().GetRootGameObjects());
+            Find<ActionAreaAttach>("Bench").ForceTriggerAction(pet, new Vector2(6f, 2f));
 
             Find<TestDoor>("Door").Go(null);
             EngineHost.Step();
@@ -138,6 +140,12 @@ namespace Town.Tests
             Assert.Single(basket.PossessedObjects);
             // The pet went to the street: the town's own copy of it is not brought back.
             Assert.Null(Find<ItemDraggable>("Pet"));
+
+            // It stayed in the street: going there again finds it on the bench where it was left.
+            Find<TestDoor>("Door").Go(null);
+            EngineHost.Step();
+            Assert.Same(Find<ActionAreaAttach>("Bench"), Find<ItemDraggable>("Pet").CurrentArea);
+            Assert.Equal(new Vector3(6f, 2f, 0f), Find<ItemDraggable>("Pet").transform.position);
         }
 
         private static void BuildTown()
@@ -157,6 +165,7 @@ namespace Town.Tests
         {
             AddCameraAndManager();
             AddDoor("Town", 5f);
+            Collider(new GameObject("Bench").AddComponent<ActionAreaAttach>(), 2f, 2f).transform.position = new Vector3(6f, 2f, 0f);
         }
 
         private static void AddLamp(string name, float x)

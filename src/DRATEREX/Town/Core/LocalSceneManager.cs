@@ -28,9 +28,18 @@ namespace DRATEREX.Town.Core
         private static LocalSceneManager instance;
 
         /// <summary>
-        /// Key of each saveable object and area of the scene: its hierarchy path when the scene started.
+        /// Key of each saveable object and area of the scene: its hierarchy path when the scene started,
+        /// or, for one it did not start with, its path under a "+" root given when the scene is saved.
         /// </summary>
         private readonly Dictionary<Component, string> keys = new Dictionary<Component, string>();
+
+        /// <summary>
+        /// Keyed objects and areas the scene did not start with (arrived or made during play), and the
+        /// items used up, which the scene no longer keeps.
+        /// </summary>
+        private readonly HashSet<Component> added = new HashSet<Component>();
+        private readonly HashSet<Component> usedUp = new HashSet<Component>();
+        private static int addedCount;
 
         private CameraController cameraController;
 
@@ -93,6 +102,7 @@ namespace DRATEREX.Town.Core
             else
             {
                 keys.Remove(item);
+                usedUp.Add(item);
             }
         }
 
@@ -112,7 +122,7 @@ namespace DRATEREX.Town.Core
         }
 
         /// <summary>
-        /// The key of a saveable object or area of the scene; null for one the scene did not start with.
+        /// The key of a saveable object or area of the scene; null for one not keyed.
         /// </summary>
         internal string KeyOf(Component component)
         {
@@ -137,6 +147,28 @@ namespace DRATEREX.Town.Core
             return found;
         }
 
+        /// <summary>
+        /// Keys the saveable objects the scene did not start with (arrived, made during play), each
+        /// with all under it, anew; returns the topmost of them with their key paths.
+        /// </summary>
+        internal Dictionary<Transform, string> KeyAddedObjects()
+        {
+            Dictionary<Transform, string> roots = new Dictionary<Transform, string>();
+            foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+            {
+                FindAdded(root.transform, roots);
+            }
+            return roots;
+        }
+
+        /// <summary>
+        /// Gives an object the town kept while the scene was away, and all under it, its keys again.
+        /// </summary>
+        internal void AddKeptObject(Transform root, string path)
+        {
+            AddKeys(root, path, true);
+        }
+
         internal void PrepareSave()
         {
             if (OnScenePreparingSave != null)
@@ -156,7 +188,7 @@ namespace DRATEREX.Town.Core
             Dictionary<string, int> rootNames = new Dictionary<string, int>();
             foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
             {
-                AddKeys(root.transform, NextKey(rootNames, root.name));
+                AddKeys(root.transform, NextKey(rootNames, root.name), false);
                 initializeables.AddRange(root.GetComponentsInChildren<IInitializeable>(true));
             }
             Started = true;
@@ -173,21 +205,44 @@ namespace DRATEREX.Town.Core
 
         /// <summary>
         /// Keys the saveable objects and areas under t by hierarchy path (a name with its count among
-        /// same-named siblings, so objects added later do not shift it).
+        /// same-named siblings, so objects added later do not shift it); isAdded marks them as objects
+        /// the scene did not start with. Used-up items are left out.
         /// </summary>
-        private void AddKeys(Transform t, string path)
+        private void AddKeys(Transform t, string path, bool isAdded)
         {
             foreach (Component c in t.GetComponents<Component>())
             {
-                if (c is SaveableObject || c is ActionArea)
+                if ((c is SaveableObject || c is ActionArea) && !usedUp.Contains(c))
                 {
                     keys[c] = path + ":" + c.GetType().Name;
+                    if (isAdded)
+                    {
+                        added.Add(c);
+                    }
                 }
             }
             Dictionary<string, int> names = new Dictionary<string, int>();
             foreach (Transform child in t)
             {
-                AddKeys(child, path + "/" + NextKey(names, child.name));
+                AddKeys(child, path + "/" + NextKey(names, child.name), isAdded);
+            }
+        }
+
+        /// <summary>
+        /// Finds, from t down, the topmost saveable objects that are new or added, and keys each anew.
+        /// </summary>
+        private void FindAdded(Transform t, Dictionary<Transform, string> roots)
+        {
+            SaveableObject saveable = t.GetComponent<SaveableObject>();
+            if (saveable != null && !usedUp.Contains(saveable) && (!keys.ContainsKey(saveable) || added.Contains(saveable)))
+            {
+                roots[t] = "+" + addedCount++;
+                AddKeys(t, roots[t], true);
+                return;
+            }
+            foreach (Transform child in t)
+            {
+                FindAdded(child, roots);
             }
         }
 

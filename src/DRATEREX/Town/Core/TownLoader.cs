@@ -8,12 +8,14 @@ namespace DRATEREX.Town.Core
     /// <summary>
     /// The town's scene switching and its memory for the run. Leaving a scene saves the data of its
     /// saveable objects (keyed per scene and object); entering it again gives each object its own
-    /// data back. Items can travel along: they are kept through the load and set down in the new
-    /// scene. While it switches, it shows a loading animation of the left scene's TownLoaderAnimation.
+    /// data back; the items it did not start with are kept, hidden, until it is entered again. Items
+    /// can travel along: they are kept through the load and set down in the new scene. While it
+    /// switches, it shows a loading animation of the left scene's TownLoaderAnimation.
     /// </summary>
     public static class TownLoader
     {
         private static readonly Dictionary<string, Dictionary<string, SaveData>> savedScenes = new Dictionary<string, Dictionary<string, SaveData>>();
+        private static readonly Dictionary<string, Dictionary<Transform, string>> keptObjects = new Dictionary<string, Dictionary<Transform, string>>();
         private static readonly List<ItemDraggable> travellers = new List<ItemDraggable>();
 
         /// <summary>
@@ -58,21 +60,40 @@ namespace DRATEREX.Town.Core
                 travellers.Add(item);
             }
             leftScene = SceneManager.GetActiveScene().name;
+            Dictionary<Transform, string> added = manager.KeyAddedObjects();
             savedScenes[leftScene] = Save(manager);
+            foreach (Transform root in added.Keys)
+            {
+                root.SetParent(null, true);
+                Object.DontDestroyOnLoad(root.gameObject);
+                root.gameObject.SetActive(false);
+            }
+            keptObjects[leftScene] = added;
             ShowLoader(manager.LoaderAnimation);
             SceneManager.LoadScene(sceneName);
         }
 
         /// <summary>
-        /// Called by the scene's LocalSceneManager after the scene's Initialize calls: applies the
-        /// scene's saved data (an object the saved scene no longer had is removed), then sets down
-        /// the items that travelled here.
+        /// Called by the scene's LocalSceneManager after the scene's Initialize calls: brings back the
+        /// objects kept for the scene, applies the scene's saved data (an object the saved scene no
+        /// longer had is removed), then sets down the items that travelled here.
         /// </summary>
         internal static void EnterScene(LocalSceneManager manager)
         {
             CheckRun();
+            string sceneName = SceneManager.GetActiveScene().name;
+            Dictionary<Transform, string> kept;
+            if (keptObjects.TryGetValue(sceneName, out kept))
+            {
+                foreach (KeyValuePair<Transform, string> root in kept)
+                {
+                    SceneManager.MoveGameObjectToScene(root.Key.gameObject, SceneManager.GetActiveScene());
+                    manager.AddKeptObject(root.Key, root.Value);
+                }
+                keptObjects.Remove(sceneName);
+            }
             Dictionary<string, SaveData> saved;
-            if (savedScenes.TryGetValue(SceneManager.GetActiveScene().name, out saved))
+            if (savedScenes.TryGetValue(sceneName, out saved))
             {
                 loading = true;
                 foreach (KeyValuePair<SaveableObject, string> pair in manager.SaveableObjects())
@@ -187,6 +208,7 @@ namespace DRATEREX.Town.Core
                 return;
             }
             savedScenes.Clear();
+            keptObjects.Clear();
             travellers.Clear();
             switching = false;
             runMarker = new GameObject("TownLoader");
