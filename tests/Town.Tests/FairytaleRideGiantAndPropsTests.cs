@@ -222,7 +222,7 @@ namespace Town.Tests
                 "giantArea", area, "tapChecker", Touch<DPTapChecker>(body, 4, 4), "spellBook", book, "harp", harp,
                 "mouthArea", s.Area<FairytaleRideGiantMouthArea>("Mouth", 0, 3, body), "hideMonsterArea", hideout,
                 "giantRoot", body.gameObject, "hideMonsterFallPoint", s.Add("Fall", 6, -2).transform,
-                "appearMonterEffect", s.Add<EffectController>("Shrink"), "animalHolder", holder);
+                "appearMonterEffect", Set(s.Add<EffectController>("Shrink"), "duration", 1f), "animalHolder", holder);
             cake = s.Item<FairytaleRideBigCake>("Cake", -4, -3);
             s.Item<FairytaleRideBigCakePiece>("Piece", 4, -3);
         }
@@ -244,7 +244,7 @@ namespace Town.Tests
             Set(stalk, "beanstalkMask", mask, "maskDrag", mask.gameObject.AddComponent<DPDrag2D>(), "growEffect", s.Add<EffectController>("Grow", 0, 0, t),
                 "dragCollider", Collider(mask, 2, 4), "cutHover", s.Area<ActionAreaAttachHover>("Cut", 3, 0, t),
                 "cutBeanStalk", cut.transform, "cutBeanStalkSVG", new[] { cut }, "minPitch", 1f, "maxPitch", 2f,
-                "cutEffect", s.Add<EffectController>("Chop", 0, 0, t), "treasureBoxAnimation", fly, "treasureBox", box);
+                "cutEffect", Set(s.Add<EffectController>("Chop", 0, 0, t), "duration", 1f), "treasureBoxAnimation", fly, "treasureBox", box);
             s.Item<FairytaleRideGiantAxeItem>("Axe", 6, -3);
         }
 

@@ -268,7 +268,7 @@ namespace Town.Tests
         {
             var box = scene.Area<FairytaleRideWoodBoxArea>("Box", 4f, 0f);
             var shelf = scene.Area<ActionAreaAttach>("Shelf", -4f, 0f);
-            var effect = scene.Add<EffectController>("Sparkle");
+            var effect = Set(scene.Add<EffectController>("Sparkle"), "duration", 5f);
             Set(box, "itemArea", shelf, "effect", effect);
             var jam = scene.Item<ItemDraggable>("Jam", -4f, -4f);
             var key = scene.Item<ItemDraggable>("Key", 0f, -4f);

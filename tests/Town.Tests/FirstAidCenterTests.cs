@@ -259,7 +259,7 @@ namespace Town.Tests
             var hidden = s.Area<ActionAreaAttach>("Hidden", 0, 4, frame.transform);
             var jumpOut = s.Area<ActionAreaAttach>("Floor", 4, -2);
             var slots = new List<ActionAreaAttachSlot> { s.Area<ActionAreaAttachSlot>("Slot", -2, 1, frame.transform), s.Area<ActionAreaAttachSlot>("Slot", 1, 1, frame.transform) };
-            var effect = s.Add<EffectController>("Sparkle");
+            var effect = Set(s.Add<EffectController>("Sparkle"), "duration", 2f);
             Set(frame, "hiddenArea", hidden, "jumpOutArea", jumpOut, "boneSlots", slots, "effect", effect, "jumpOutPoint", jumpOut.transform);
             var fish = s.Item<ItemDraggable>("Fish", 0, 4);
             Set(hidden, "possessedObjects", new List<SaveableObject> { fish });

@@ -245,7 +245,7 @@ namespace Town.Tests
             var vending = s.Area<StreetParkVendingMachineArea>("Vending", 3, 0);
             Transform v = vending.transform;
             var tray = s.Area<ActionAreaAttachSlot>("Tray", 3, -3);
-            var cloud = s.Add<EffectController>("Cloud", 3, -2, v);
+            var cloud = Set(s.Add<EffectController>("Cloud", 3, -2, v), "duration", 2f);
             Transform[] points = { s.Add("P0", 2.5f, 0.5f, v).transform, s.Add("P1", 3.5f, 0.5f, v).transform };
             ItemDraggable cola = s.Item<ItemDraggable>("Cola", 3, 0, v), juice = s.Item<ItemDraggable>("Juice", -3, 0);
             Set(vending, "duration", 1f, "targetActionArea", tray, "exitPoint", s.Add("Exit", 3, -2, v).transform,
@@ -259,9 +259,9 @@ namespace Town.Tests
 
             vending.DropItem();
             vending.DropItem();
-            Assert.False(cloud.isPlaying());
-            s.Wait(0.9f);
             Assert.True(cloud.isPlaying());
+            s.Wait(0.9f);
+            Assert.True(!cloud.isPlaying() && tray.PossessedObjects.Count == 0);
             s.Wait(1f);
             Assert.Equal(new SaveableObject[] { cola }, tray.PossessedObjects);
             Assert.Equal(V(3, -3), cola.transform.position);

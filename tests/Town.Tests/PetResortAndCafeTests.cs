@@ -200,7 +200,7 @@ namespace Town.Tests
             pool.gameObject.AddComponent<SVGRenderer>().sortingOrder = 3;
             ActionAreaAttach water = s.Area<ActionAreaAttach>(null, 0, 0, pool.transform, 4);
             HolidaySplashEffect splasher = s.Add<HolidaySplashEffect>("Splasher");
-            Set(splasher, "effect", s.Add<EffectController>("Splash", 8, 8), "lifetime", 3f);
+            Set(splasher, "effect", Set(s.Add<EffectController>("Splash", 8, 8), "duration", 2f), "lifetime", 3f);
             Set(pool, "swimmingArea", new[] { water }, "effect", splasher);
             ItemPet pet = Pet(s, "Pet", 5, 0);
             pet.LetItemMud();
@@ -253,7 +253,7 @@ namespace Town.Tests
             PetsCafeLeaves bush = s.Add<PetsCafeLeaves>("Bush");
             s.Area<DPTapChecker>("Tap", 0, 0, bush.transform, 1);
             Animation rustle = Clips(bush.gameObject, 1f, "Clip");
-            EffectController leaves = s.Add<EffectController>("Leaves", 0, 0, bush.transform);
+            EffectController leaves = Set(s.Add<EffectController>("Leaves", 0, 0, bush.transform), "duration", 1f);
             Set(bush, "leavesAnimation", rustle, "leavesPartilce", leaves);
             s.Start();
 
@@ -324,10 +324,10 @@ namespace Town.Tests
             s.Area<TownTrigger>("Trigger", 0, 0, flower.transform, 1);
             s.Area<DPTapChecker>("Tap", 0, 2, flower.transform, 1);
             Animation squeeze = Clips(flower.gameObject, 2f, "Clip");
-            EffectController drops = s.Add<EffectController>("Drops", 0, 0, flower.transform);
+            EffectController drops = Set(s.Add<EffectController>("Drops", 0, 0, flower.transform), "duration", 2f);
             Set(flower, "flaovr", SyrupFlavor.Chocolate, "squeezeAnimation", squeeze, "effect", drops);
             CafeIcecreamBall ball = Ball(s, -4, -3, false);
-            CafeIcecreamBall wrapped = Ball(s, -4, 0, true);
+            CafeIcecreamBall wrapped = Ball(s, -4, 0, true), second = Ball(s, -4, 3, false);
             s.Start();
 
             s.Tap(V(0, 2));
@@ -344,6 +344,11 @@ namespace Town.Tests
             SVGRenderer syrup = ball.transform.Find("Syrup").GetComponent<SVGRenderer>();
             Assert.True(syrup.gameObject.activeSelf && syrup.vectorGraphics.name == "art1");
             Assert.Equal(new[] { "General_Bubble_Pop" }, s.Sounds);
+
+            s.Wait(2f);
+            s.Drag(V(-4, 3), V(0, -0.3f));
+            Assert.True(drops.isPlaying() && second.transform.Find("Syrup").gameObject.activeSelf);
+            Assert.Equal(new[] { "General_Bubble_Pop", "General_Bubble_Pop" }, s.Sounds);
         }
 
         /// <summary>

@@ -263,7 +263,7 @@ namespace Town.Tests
                 "eggShakeAnimation", Clip(nest, 0.5f), "minHatchTime", 2f, "maxHatchTime", 6f, "maxTimeEggCount", 2,
                 "curve", AnimationCurve.Linear(0f, 0f, 1f, 1f),
                 "hatchEffect", scene.Add<EffectController>("Hatching", 2, 0, nest.transform),
-                "changeEffect", scene.Add<EffectController>("Change", 2, 0, nest.transform));
+                "changeEffect", Set(scene.Add<EffectController>("Change", 2, 0, nest.transform), "duration", 1f));
             Guide(nest);
             Egg("First", -4, 3);
             Egg("Second", -4, 0);
@@ -299,8 +299,10 @@ namespace Town.Tests
             foreach (string name in ("attachFinishEffect idleEffect getItemEffect flyEffect openIdleEffect"
                 + " openAnimators idleAnimators attachAnimators endAnimators").Split(' '))
             {
+                // The attach and get-item bursts end by themselves; the idle effects and the flight loop.
                 Set(flower, name, name.EndsWith("s") ? new[] { scene.Animator("Anim", 6, flower.transform) }
-                    : (object)scene.Add<EffectController>(name, x, y, flower.transform));
+                    : (object)Set(scene.Add<EffectController>(name, x, y, flower.transform),
+                        "duration", name == "attachFinishEffect" || name == "getItemEffect" ? 1f : 0f));
             }
             return flower;
         }
@@ -311,7 +313,7 @@ namespace Town.Tests
             return Set(pool, "color", color, "openAnimators", new[] { scene.Animator("Anim", 6, pool.transform) },
                 "attachAnimator", scene.Animator("Anim", 6, pool.transform),
                 "glowEffet", scene.Add<EffectController>(color + "Glow", x, 2, pool.transform),
-                "attachEffect", scene.Add<EffectController>("Splash", x, 2, pool.transform));
+                "attachEffect", Set(scene.Add<EffectController>("Splash", x, 2, pool.transform), "duration", 1f));
         }
 
         private PetsHatchPatternTrigger Nozzle(Component parent, float x, float y, PetPattern pattern)
@@ -320,7 +322,7 @@ namespace Town.Tests
             nozzle.gameObject.AddComponent<DPRaycastReceiver>();
             return Set(nozzle, "busyAnimation", Clip(nozzle, 0.5f), "pattern", pattern,
                 "animator", scene.Animator("Anim", 24, nozzle.transform),
-                "effect", scene.Add<EffectController>("Spray", x, y, nozzle.transform));
+                "effect", Set(scene.Add<EffectController>("Spray", x, y, nozzle.transform), "duration", 1f));
         }
 
         /// <summary>

@@ -319,7 +319,7 @@ namespace Town.Tests
             StreetSVGAnimator roll = scene.Animator("Roll", 4, bush.transform);
             scene.Area<DPRaycastReceiver>("Touch", 0, 0, bush.transform);
             Set(bush, "idleAnimator", idle, "tapAnimator", roll,
-                "effect", scene.Add<EffectController>("Leaves", 0, 0, bush.transform));
+                "effect", Set(scene.Add<EffectController>("Leaves", 0, 0, bush.transform), "duration", 1f));
             scene.Start();
 
             scene.Tap(Vector3.zero);

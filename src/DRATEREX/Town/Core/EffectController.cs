@@ -3,12 +3,19 @@ using UnityEngine;
 namespace DRATEREX.Town.Core
 {
     /// <summary>
-    /// A particle effect (particles are not drawn): plays, after a delay if given, until stopped, in its colour.
+    /// A particle effect (particles are not drawn), in its colour: a play lasts the seconds given,
+    /// else the effect's own length (0: it loops until stopped).
     /// </summary>
     public class EffectController : MonoBehaviour
     {
+        /// <summary>
+        /// How long one play lasts, in seconds, as a particle system's duration; 0 loops until Stop().
+        /// </summary>
+        [SerializeField]
+        private float duration;
+
         private bool playing;
-        private float startTime;
+        private float endTime;
 
         /// <summary>
         /// The colour of the particles.
@@ -16,12 +23,13 @@ namespace DRATEREX.Town.Core
         public Color ParticleColor { get; private set; }
 
         /// <summary>
-        /// Starts the effect; it is playing once delay seconds have passed.
+        /// Starts the effect now; it plays for seconds when they are above 0, else for its own length.
         /// </summary>
-        public void Play(float delay = 0f)
+        public void Play(float seconds = 0f)
         {
+            float length = seconds > 0f ? seconds : duration;
             playing = true;
-            startTime = Time.time + delay;
+            endTime = length > 0f ? Time.time + length : float.PositiveInfinity;
         }
 
         public void Play(Color color)
@@ -35,9 +43,12 @@ namespace DRATEREX.Town.Core
             playing = false;
         }
 
+        /// <summary>
+        /// Whether it has started and neither ended nor been stopped.
+        /// </summary>
         public bool isPlaying()
         {
-            return playing && Time.time >= startTime;
+            return playing && Time.time < endTime;
         }
 
         public void SetColor(Color color)
