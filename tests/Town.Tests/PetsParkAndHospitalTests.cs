@@ -56,29 +56,25 @@ namespace Town.Tests
             PetsParkFerrisWheel wheel = scene.Add<PetsParkFerrisWheel>("Wheel");
             Transform rim = scene.Add("Rim", 0, 0, wheel.transform).transform;
             Transform reference = scene.Add("Reference", 0, 0, wheel.transform).transform;
-            rim.localEulerAngles = reference.localEulerAngles = new Vector3(0, 0, 350);
+            rim.localEulerAngles = new Vector3(0, 0, 350);
             Set(wheel, "rotateTransform", rim, "dragReference", reference, "playDuration", 2f, "rotateSpeed", 180f,
                 "rotateAcceleration", 90f);
-            Lever(wheel);
+            reference.gameObject.AddComponent<DPDragRotate2D>().Settings.raycastReceivers = new[] { Lever(wheel) };
             PetsParkMachineSeat left = Seat("Left", -3, 0, rim);
             PetsParkMachineSeat right = Seat("Right", 3, 0, rim);
             Animal cat = Pet("Cat", -3, -3);
             scene.Start();
 
-            // The reference follows the finger 2 degrees a frame across 0/360; the wheel coasts on.
-            scene.Press(V(0, -4));
-            for (int i = 1; i <= 7; i++)
-            {
-                EngineHost.Step();
-                reference.localEulerAngles = new Vector3(0, 0, 350 + 2 * i);
-            }
+            // A finger on the body, moved round the wheel 2 degrees a frame, turns it across 0/360; it coasts on.
+            Arc(2);
+            Assert.Equal(4f, rim.localEulerAngles.z, 2);
             EngineHost.LiftFinger(0);
             EngineHost.Step();
             float angle = rim.localEulerAngles.z;
             EngineHost.Step();
             Assert.Equal(1.95f, Mathf.DeltaAngle(angle, rim.localEulerAngles.z), 2);
             scene.Wait(2f);
-            Assert.Equal(91f, Mathf.DeltaAngle(350, rim.localEulerAngles.z), 0);
+            Assert.Equal(93f, Mathf.DeltaAngle(350, rim.localEulerAngles.z), 0);
 
             scene.Drag(V(-3, -3), left.transform.position);
             Assert.Equal("normal", Face(cat));
@@ -91,6 +87,11 @@ namespace Town.Tests
             // A pet pulled off mid-ride stops smiling.
             scene.Drag(cat.transform.position, V(-3, -3));
             Assert.False(Face(cat) == "happy" || Effect(left).isPlaying());
+            // The ride turns on forward under a finger moved back round it.
+            angle = rim.localEulerAngles.z;
+            Arc(-10);
+            Assert.InRange(Mathf.DeltaAngle(angle, rim.localEulerAngles.z), 5f, 20f);
+            EngineHost.LiftFinger(0);
             scene.Wait(4f);
             Assert.Equal("General_Lever_Off", scene.Sounds[4]);
             angle = rim.localEulerAngles.z;
@@ -449,12 +450,27 @@ namespace Town.Tests
         /// <summary>
         /// The machine's lever at (5, -3) and its body's touch area at (0, -4).
         /// </summary>
-        private void Lever(PetsParkMachine machine)
+        private DPRaycastReceiver Lever(PetsParkMachine machine)
         {
             PetsParkMachineButton button = scene.Add<PetsParkMachineButton>("Button", 0, 0, machine.transform);
             DPRaycastReceiver lever = scene.Area<DPRaycastReceiver>("Lever", 5, -3, button.transform);
-            Set(button, "buttonReceiver", lever, "machineReceiver", scene.Area<DPRaycastReceiver>("Body", 0, -4, button.transform),
+            DPRaycastReceiver body = scene.Area<DPRaycastReceiver>("Body", 0, -4, button.transform);
+            Set(button, "buttonReceiver", lever, "machineReceiver", body,
                 "buttonRender", lever.gameObject.AddComponent<SVGRenderer>(), "joystick", lever.transform);
+            return body;
+        }
+
+        /// <summary>
+        /// Presses the body at (0, -4) and moves the finger round the origin by the step (degrees) a frame
+        /// for 7 frames, keeping it down.
+        /// </summary>
+        private void Arc(float step)
+        {
+            scene.Press(V(0, -4));
+            for (int i = 1; i <= 7; i++)
+            {
+                scene.Move(Quaternion.Euler(0, 0, step * i) * V(0, -4));
+            }
         }
 
         private PetsParkMachineSeat Seat(string name, float x, float y, Transform parent)

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace DPCommon
+{
+    /// <summary>
+    /// Turns its object about its own position with a finger that pressed one of its receivers
+    /// (Settings.raycastReceivers and the one on its own object, if any): while the finger is down, the
+    /// object's z turns by the change in the finger's angle about the object's position, across 0/360.
+    /// It updates before the behaviours that read its angle, so they see this frame's turn.
+    /// </summary>
+    [DefaultExecutionOrder(-100)]
+    public class DPDragRotate2D : DPDrag
+    {
+        private DPTouch touch;
+        private float? fingerAngle;
+
+        // Start, not Awake: the receivers may be set after the component was added.
+        private void Start()
+        {
+            List<DPRaycastReceiver> receivers = new List<DPRaycastReceiver>(Settings.raycastReceivers ?? new DPRaycastReceiver[0]);
+            receivers.Add(GetComponent<DPRaycastReceiver>());
+            foreach (DPRaycastReceiver receiver in receivers.Where(r => r != null).Distinct())
+            {
+                receiver.OnTouch += Press;
+            }
+        }
+
+        private void Press(DPRaycastHit hit)
+        {
+            if (touch != null || !enabled)
+            {
+                return;
+            }
+            touch = hit.touch;
+            fingerAngle = FingerAngle();
+        }
+
+        private void Update()
+        {
+            if (touch == null)
+            {
+                return;
+            }
+            if (DPInput.GetTouch(touch.fingerId) != touch)
+            {
+                touch = null;
+                return;
+            }
+            float? angle = FingerAngle();
+            if (angle.HasValue && fingerAngle.HasValue)
+            {
+                transform.Rotate(0, 0, Mathf.DeltaAngle(fingerAngle.Value, angle.Value));
+            }
+            fingerAngle = angle ?? fingerAngle;
+        }
+
+        /// <summary>
+        /// The finger's angle in degrees about the object's position; null while the finger is on that
+        /// position, where it has none.
+        /// </summary>
+        private float? FingerAngle()
+        {
+            Camera camera = Settings.raycastCamera ? Settings.raycastCamera : Camera.main;
+            Vector3 offset = camera.ScreenToWorldPoint(touch.touchPosition) - transform.position;
+            if (offset.x * offset.x + offset.y * offset.y < 0.0001f)
+            {
+                return null;
+            }
+            return Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
+        }
+    }
+}
