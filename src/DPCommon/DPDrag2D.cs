@@ -8,8 +8,8 @@ namespace DPCommon
     /// <summary>
     /// Moves its object in x and y with a finger that pressed one of its receivers (Settings.raycastReceivers
     /// and the one on its own object) and then moved more than StartDistance pixels: OnDragStart, then the
-    /// object follows (keeping the grab offset and its z) with OnDragging each frame, and OnDragEnd when
-    /// the finger lifts or ForceStopDragging is called.
+    /// object follows (keeping the grab offset and its z, and its y when Settings.keepY) with OnDragging each
+    /// frame, and OnDragEnd when the finger lifts or ForceStopDragging is called.
     /// </summary>
     [RequireComponent(typeof(DPRaycastReceiver))]
     public class DPDrag2D : DPDrag
@@ -85,7 +85,7 @@ namespace DPCommon
                 }
             }
             Vector3 target = FingerPosition() + grabOffset;
-            transform.position = new Vector3(target.x, target.y, transform.position.z);
+            transform.position = new Vector3(target.x, Settings.keepY ? transform.position.y : target.y, transform.position.z);
             OnDragging?.Invoke(this);
         }
 

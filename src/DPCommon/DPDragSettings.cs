@@ -18,5 +18,10 @@ namespace DPCommon
         /// Receivers whose touches start the drag; when empty, the receiver on the drag's own object.
         /// </summary>
         public DPRaycastReceiver[] raycastReceivers;
+
+        /// <summary>
+        /// When set, a DPDrag2D keeps its object's y and follows the finger in x only.
+        /// </summary>
+        public bool keepY;
     }
 }

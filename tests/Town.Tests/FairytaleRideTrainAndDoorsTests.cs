@@ -39,9 +39,11 @@ namespace Town.Tests
             scene.Drag(V(-15f, 8f), V(-20f, 3f));
             Assert.Equal(new SaveableObject[] { ball }, seat.PossessedObjects);
 
-            // Dragged right, the train meets the third car, which couples.
-            DragCar(-20f, -5f);
+            // Dragged right (and down: cars keep to the rails), the train meets the third car, which couples.
+            DragCar(-20f, -5f, -4f);
             Assert.Equal(6.6f, X(2), 3);
+            Assert.All(cars, c => Assert.Equal(0f, c.transform.position.y));
+            Assert.Equal(3f, ball.transform.position.y, 3);
             Assert.True(Chain(2) && !scene.Playing.Contains(Rails));
             Assert.Equal(2, scene.Sounds.Count(n => n == "FairyTailRide_Train_Attach"));
             Assert.Equal(X(0), ball.transform.position.x, 3);
@@ -329,7 +331,9 @@ namespace Town.Tests
             for (int i = 0; i < xs.Length; i++)
             {
                 FairytaleRideTrain car = cars[i] = scene.Area<FairytaleRideTrain>("Car" + i, xs[i], 0f, null, 4f, 3f);
-                Set(car, "drag2D", car.gameObject.AddComponent<DPDrag2D>(), "slotId", i);
+                DPDrag2D drag = car.gameObject.AddComponent<DPDrag2D>();
+                drag.Settings.keepY = true;
+                Set(car, "drag2D", drag, "slotId", i);
                 Set(car, "chainObject", scene.Add("Chain", 0, 0, car.transform), "railwaySign", sign);
                 scene.Add<FairytaleRideTrainWheel>("Wheel", xs[i], -1f, car.transform);
             }
@@ -343,10 +347,10 @@ namespace Town.Tests
             return Set(target, field, target.gameObject.AddComponent<R>());
         }
 
-        /// <summary>Drags the car at fromX slowly to toX, holds it still and lets go: no coast.</summary>
-        private void DragCar(float fromX, float toX)
+        /// <summary>Drags the car at fromX slowly to toX (and toY), holds it still and lets go: no coast.</summary>
+        private void DragCar(float fromX, float toX, float toY = 0)
         {
-            scene.Hold(V(fromX, 0), V(toX, 0), 30);
+            scene.Hold(V(fromX, 0), V(toX, toY), 30);
             scene.Wait(0.3f);
             EngineHost.LiftFinger(0);
             scene.Wait(1f);
