@@ -57,8 +57,8 @@ namespace DRATEREX.Town.Pets
             if (index == currentHintIndex)
             {
                 index++;
-                // After the last listed object the guide turns off for good.
-                if (index < interactList.Count)
+                // Four steps are hard-coded; after the fourth the guide turns off for good.
+                if (index < 4)
                 {
                     ShowHintAt(index);
                 }

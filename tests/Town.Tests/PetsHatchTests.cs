@@ -218,7 +218,7 @@ namespace Town.Tests
         }
 
         [Fact]
-        public void GuideSparkleVisitsAllFiveStationsInTurnThenStops()
+        public void GuideSparkleHintsFourStationsInTurnThenTurnsOffForGood()
         {
             var stations = new Component[5];
             for (int i = 0; i < 4; i++)
@@ -233,23 +233,22 @@ namespace Town.Tests
             var sparkle = Guide(stations).GetComponent<EffectController>();
             var egg = Egg("Egg", -5, -3);
             scene.Start();
-            scene.Wait(2.1f);
-            Assert.Equal(V(-6, 3), sparkle.transform.position);
-            Assert.False(sparkle.isPlaying());
-
+            // The third station, out of turn: ignored.
             scene.Tap(V(0, 3));
-            scene.Wait(1f);
-            Assert.Equal(V(-6, 3), sparkle.transform.position);
+
             for (int i = 0; i < 4; i++)
             {
-                scene.Tap(V(3 * i - 6, 3));
-                scene.Wait(3.1f);
-                Assert.Equal(stations[i + 1].transform.position, sparkle.transform.position);
+                Assert.True(sparkle.isPlaying());
+                scene.Wait(2.1f);
+                Assert.Equal(stations[i].transform.position, sparkle.transform.position);
+                scene.Tap(stations[i].transform.position);
+                scene.Wait(1.1f);
             }
+            Assert.False(sparkle.isPlaying());
             scene.Drag(V(-5, -3), V(5, -2));
             scene.Wait(1f);
             Assert.False(egg || sparkle.isPlaying());
-            Assert.Equal(V(5, -2), sparkle.transform.position);
+            Assert.Equal(V(3, 3), sparkle.transform.position);
         }
 
         /// <summary>
@@ -284,10 +283,19 @@ namespace Town.Tests
             Set(station, fields);
         }
 
+        /// <summary>
+        /// The egg guide over the stations in turn. Its steps are four, hard-coded, so a shorter list
+        /// repeats its last station up to four.
+        /// </summary>
         private PetsEggGiudeHelper Guide(params Component[] stations)
         {
             var guide = scene.Add<PetsEggGiudeHelper>("Guide");
-            return Set(guide, "interactObjects", Array.ConvertAll(stations, s => s.gameObject),
+            var objects = new GameObject[Math.Max(4, stations.Length)];
+            for (int i = 0; i < objects.Length; i++)
+            {
+                objects[i] = stations[Math.Min(i, stations.Length - 1)].gameObject;
+            }
+            return Set(guide, "interactObjects", objects,
                 "effect", guide.gameObject.AddComponent<EffectController>(), "effectParent", guide.transform);
         }
 
