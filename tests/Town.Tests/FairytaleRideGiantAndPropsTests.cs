@@ -127,12 +127,13 @@ namespace Town.Tests
         {
             TownScene scene = new TownScene();
             var clock = scene.Add<FairytaleRideClock>("Clock");
-            Transform hour = scene.Add("Hour", 0, 0, clock.transform).transform;
+            Transform hour = scene.Add("Hour", 0, 0, clock.transform).transform, minute = scene.Add("Minute", 0, 0, clock.transform).transform;
             var rope = Clips(scene.Add("String", 0, 0, clock.transform), 0.5f, "Pull");
-            Set(clock, "hourHand", hour, "minuteHand", scene.Add("Minute", 0, 0, clock.transform).transform, "stringAnimation", rope,
+            Set(clock, "hourHand", hour, "minuteHand", minute, "stringAnimation", rope,
                 "clockBirdOpen", scene.Animator("Open", 12, clock.transform), "clockBirdClose", scene.Animator("Close", 6, clock.transform),
                 "birdTap", scene.Area<DPTapChecker>("Bird", 0, 2, clock.transform, 1));
-            // TownClock turns the hands with the wall clock: stopped here, the test turns them.
+            // TownClock sets the hands to the wall clock on the first frame, then each frame: stopped here,
+            // the test turns them.
             clock.enabled = false;
             scene.Start();
 
@@ -143,7 +144,9 @@ namespace Town.Tests
             Assert.Equal(2, scene.Sounds.Count);
             Assert.False(Shown("Open"));
 
-            hour.localEulerAngles = new Vector3(0f, 0f, -30f);
+            // An hour on from the time shown, on the full hour.
+            hour.localEulerAngles += new Vector3(0f, 0f, -30f);
+            minute.localEulerAngles = Vector3.zero;
             scene.Wait(2f);
             Assert.Equal(4, scene.Sounds.Count);
         }
