@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public bool playAutomatically { get; set; } = true;
 
-        public WrapMode wrapMode { get; set; }
-
         public bool isPlaying
         {
             get { return states.Exists(s => s.enabled); }
@@ -134,7 +132,7 @@ namespace UnityEngine
                 }
                 state.time += Time.deltaTime * state.speed;
                 bool atEnd = state.speed >= 0f ? state.time >= state.length : state.time <= 0f;
-                WrapMode mode = state.wrapMode != WrapMode.Default ? state.wrapMode : wrapMode;
+                WrapMode mode = state.wrapMode;
                 if (atEnd && mode == WrapMode.ClampForever)
                 {
                     state.time = Mathf.Clamp(state.time, 0f, state.length);

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Vector3 extents
         {
             get { return size * 0.5f; }
-            set { size = value * 2f; }
         }
 
         public Vector3 min

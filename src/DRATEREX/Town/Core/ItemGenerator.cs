@@ -3,7 +3,7 @@ using UnityEngine;
 namespace DRATEREX.Town.Core
 {
     /// <summary>
-    /// Makes new items: a copy of one of its templates, picked at random, at the spawn point.
+    /// Makes new items: a copy of one of its templates, picked at random, at its own position.
     /// </summary>
     public class ItemGenerator : MonoBehaviour
     {
@@ -12,8 +12,6 @@ namespace DRATEREX.Town.Core
         /// </summary>
         [SerializeField]
         private ItemDraggable[] templates;
-        [SerializeField]
-        private Transform spawnPoint;
 
         /// <summary>
         /// Makes an active, initialized item; false when there is no template.
@@ -26,7 +24,7 @@ namespace DRATEREX.Town.Core
                 return false;
             }
             ItemDraggable template = templates[Random.Range(0, templates.Length)];
-            item = Instantiate(template, spawnPoint != null ? spawnPoint.position : transform.position, Quaternion.identity);
+            item = Instantiate(template, transform.position, Quaternion.identity);
             item.gameObject.SetActive(true);
             item.Initialize();
             return true;

@@ -43,8 +43,6 @@ namespace DRATEREX.Town.Core
         private float framePerSecond = 24f;
         [SerializeField]
         private SVGRenderer svgRenderer;
-        [SerializeField]
-        private bool playOnAwake;
 
         private int frame;
         private float timer;
@@ -79,14 +77,6 @@ namespace DRATEREX.Town.Core
         }
 
         private int FirstFrame { get { return direction ? 0 : frames.Length - 1; } }
-
-        private void Start()
-        {
-            if (playOnAwake)
-            {
-                Restart();
-            }
-        }
 
         private void Update()
         {
