@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace DPCommon
@@ -38,15 +36,9 @@ namespace DPCommon
             }
         }
 
-        // Start, not Awake: the receivers may be set after the component was added.
         private void Start()
         {
-            List<DPRaycastReceiver> receivers = new List<DPRaycastReceiver>(Settings.raycastReceivers ?? new DPRaycastReceiver[0]);
-            receivers.Add(GetComponent<DPRaycastReceiver>());
-            foreach (DPRaycastReceiver receiver in receivers.Distinct())
-            {
-                receiver.OnTouch += Press;
-            }
+            ListenToReceivers(Press);
         }
 
         private void Press(DPRaycastHit hit)
@@ -57,7 +49,7 @@ namespace DPCommon
             }
             touch = hit.touch;
             pressPosition = touch.touchPosition;
-            grabOffset = transform.position - FingerPosition();
+            grabOffset = transform.position - FingerPosition(touch);
         }
 
         private void Update()
@@ -84,15 +76,9 @@ namespace DPCommon
                     return;
                 }
             }
-            Vector3 target = FingerPosition() + grabOffset;
+            Vector3 target = FingerPosition(touch) + grabOffset;
             transform.position = new Vector3(target.x, Settings.keepY ? transform.position.y : target.y, transform.position.z);
             OnDragging?.Invoke(this);
-        }
-
-        private Vector3 FingerPosition()
-        {
-            Camera camera = Settings.raycastCamera ? Settings.raycastCamera : Camera.main;
-            return camera.ScreenToWorldPoint(touch.touchPosition);
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace DPCommon
@@ -16,15 +14,9 @@ namespace DPCommon
         private DPTouch touch;
         private float? fingerAngle;
 
-        // Start, not Awake: the receivers may be set after the component was added.
         private void Start()
         {
-            List<DPRaycastReceiver> receivers = new List<DPRaycastReceiver>(Settings.raycastReceivers ?? new DPRaycastReceiver[0]);
-            receivers.Add(GetComponent<DPRaycastReceiver>());
-            foreach (DPRaycastReceiver receiver in receivers.Where(r => r != null).Distinct())
-            {
-                receiver.OnTouch += Press;
-            }
+            ListenToReceivers(Press);
         }
 
         private void Press(DPRaycastHit hit)
@@ -62,8 +54,7 @@ namespace DPCommon
         /// </summary>
         private float? FingerAngle()
         {
-            Camera camera = Settings.raycastCamera ? Settings.raycastCamera : Camera.main;
-            Vector3 offset = camera.ScreenToWorldPoint(touch.touchPosition) - transform.position;
+            Vector3 offset = FingerPosition(touch) - transform.position;
             if (offset.x * offset.x + offset.y * offset.y < 0.0001f)
             {
                 return null;
