@@ -14,7 +14,9 @@ namespace DRATEREX.Town.Core
         [SerializeField]
         private float duration;
 
-        private bool playing;
+        /// <summary>
+        /// When the current play ends (0: stopped, infinity: until stopped).
+        /// </summary>
         private float endTime;
 
         /// <summary>
@@ -28,7 +30,6 @@ namespace DRATEREX.Town.Core
         public void Play(float seconds = 0f)
         {
             float length = seconds > 0f ? seconds : duration;
-            playing = true;
             endTime = length > 0f ? Time.time + length : float.PositiveInfinity;
         }
 
@@ -40,7 +41,7 @@ namespace DRATEREX.Town.Core
 
         public void Stop()
         {
-            playing = false;
+            endTime = 0f;
         }
 
         /// <summary>
@@ -48,7 +49,7 @@ namespace DRATEREX.Town.Core
         /// </summary>
         public bool isPlaying()
         {
-            return playing && Time.time < endTime;
+            return Time.time < endTime;
         }
 
         public void SetColor(Color color)
