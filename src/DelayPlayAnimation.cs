@@ -10,8 +10,8 @@ namespace DRATEREX.Town.Pets
             var length = anim.clip.length;
             anim.Play();
             // Starts the clip at a random point so several copies do not play in sync; the value
-            // is drawn over the clip length in seconds, not 0-1.
-            anim[anim.clip.name].normalizedTime = UnityEngine.Random.Range(0f, length);
+            // is drawn over the clip length in seconds.
+            anim[anim.clip.name].time = UnityEngine.Random.Range(0f, length);
         }   
     }
 }

@@ -42,6 +42,7 @@ namespace DRATEREX.Town.Pets
         {
             // CheckTime is invoked by name, so renaming the method silently stops the hourly call.
             CancelInvoke("CheckTime");
+            birdTap.OnTap -= BirdTap_OnTap;
             clockBirdOpen.OnFrameChange.RemoveListener(OnFrameChange);
         }
 

@@ -172,14 +172,14 @@ namespace DRATEREX.Town.Pets
         }
 
         /// <summary>
-        /// Reaching home while the book is still open starts the next walk after 2 s; otherwise the
-        /// guard rests in Idle.
+        /// Reaching home while the book is still open starts the next walk after 2 s, if the book is
+        /// open still; otherwise the guard rests in Idle.
         /// </summary>
         private void OnCompleteBack()
         {
             if (isOpenedSpellBook)
             {
-                cacheMoveInvoke     = InvokeHelper.Invoke(()=> { GuardMove(true); }, 2f);
+                cacheMoveInvoke     = InvokeHelper.Invoke(()=> { if (isOpenedSpellBook) GuardMove(true); else currentMoveState = MoveStateEnum.Idle; }, 2f);
             }
             else
             {

@@ -30,7 +30,12 @@ namespace DRATEREX.Town.Pets
             musicParticles = GetComponentsInChildren<EffectController>();
             if (Application.isPlaying)
             {
-                OnHarpStateChange = new OnChange();
+                // Made once, so a repeated Initialize keeps the listeners already added.
+                if (OnHarpStateChange == null)
+                {
+                    OnHarpStateChange = new OnChange();
+                }
+                LocalSceneManager.Instance.OnSceneInitialized -= OnSceneInitialized;
                 LocalSceneManager.Instance.OnSceneInitialized += OnSceneInitialized;
             }
         }

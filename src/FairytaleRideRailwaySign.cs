@@ -63,8 +63,8 @@ namespace DRATEREX.Town.Pets
 
         private void OnTouchAndRelease(DPRaycastHit touch)
         {
-            // Closing is always allowed. Opening is refused while any train is within 10 units on
-            // X, so the barrier and lights stay in step.
+            // Opening is always allowed. Closing is refused while any train is within 10 units on
+            // X, so the barrier never comes down onto a train; the barrier and lights stay in step.
             if (!isOpenSign || CheckTrainForAllowOpen() == false)
             {
                 SwitchSign();

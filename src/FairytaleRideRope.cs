@@ -64,6 +64,7 @@ namespace DRATEREX.Town.Pets
             ropeTouch.OnTouch -= RopeTouch_OnTouch;
             ropeTouch.OnTouchAndRelease -= RopeTouch_OnTouchAndRelease;
             ropeTouch.OnTouching -= RopeTouch_OnTouching;
+            DPInput.Instance.OnTouchUp -= DPInput_OnTouchUp;
         }
 
         private void DPInput_OnTouchUp(DPTouch touch)

@@ -287,6 +287,8 @@ namespace DRATEREX.Town.Pets
             // Items never lifted have no stored data and are left alone.
             if (itemsOriginalPosition.TryGetValue(item, out data))
             {
+                // Back at rest, a later drag no longer takes it out of the float.
+                item.OnItemDragStart -= OnItemDragStart;
                 item.transform.DOKill();
                 item.transform.SetParent(data.parent);
                 // Only height is animated back; x and z stay wherever they are in the restored

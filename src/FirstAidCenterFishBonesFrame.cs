@@ -65,7 +65,7 @@ namespace DRATEREX.Town.Pets
         /// </summary>
         protected override void OnItemInPositionInOwnedArea(ActionAreaAttach area, ItemDraggable item)
         {
-            base.OnItemAttachedToOwnedArea(area, item);
+            base.OnItemInPositionInOwnedArea(area, item);
             if (area == hiddenArea)
             {
                 item.ToggleObject(ObjectState.InActiveAndHiding);

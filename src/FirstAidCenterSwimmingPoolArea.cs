@@ -24,7 +24,7 @@ namespace DRATEREX.Town.Pets
             //循序漸進一定要kill掉不然會出bug
             foreach (var item in PossessedObjects)
             {
-                item.DOKill();
+                item.transform.DOKill();
             }
         }
 

@@ -27,6 +27,9 @@ namespace DRATEREX.Town.Pets
             {
                 moveTween.Kill();
             }
+            bottle.OnDragStart -= HandleOnBottleDragStart;
+            if (treatedItem != null)
+                treatedItem.OnItemDragStart -= OnItemDragStart;
         }
 
         public override void Initialize()
@@ -38,7 +41,7 @@ namespace DRATEREX.Town.Pets
                 LocalSceneManager.Instance.OnSceneInitialized -= OnSceneInited;
                 LocalSceneManager.Instance.OnSceneInitialized += OnSceneInited;
 
-                // This uses += with no -=, unlike the other subscriptions here.
+                bottle.OnDragStart -= HandleOnBottleDragStart;
                 bottle.OnDragStart += HandleOnBottleDragStart;
                 // The home position is recorded at init and used whenever no treatment slot is
                 // found.

@@ -43,12 +43,15 @@ public class MonsterHideArea : ActionAreaAttachSlot
 
             cameraTransform = LocalSceneManager.Instance.CameraController.MainCamera.transform;
 
-            // The loop runs only while the slot is occupied; once empty it ends and is not started
-            // again here.
-            while (IsSlotTaken() == true)
+            // The loop polls for the scene's life and moves the monster while the slot is occupied,
+            // so a monster put in later rises and sinks too.
+            while (true)
             {
                 yield return new WaitForSeconds(0.5f);
-                ToggMonsterPosition(CameraCloseBy());
+                if (IsSlotTaken() == true)
+                {
+                    ToggMonsterPosition(CameraCloseBy());
+                }
             }
         }
 

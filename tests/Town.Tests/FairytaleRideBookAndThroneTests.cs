@@ -187,6 +187,8 @@ namespace Town.Tests
             Set(harp, "receiver", Touch<DPRaycastReceiver>(harp, 2, 3), "playAnimation", new[] { strings });
             EffectController[] notes = { s.Add<EffectController>("Notes", 2, 1, harp.transform),
                 s.Add<EffectController>("Notes", 1, 1, harp.transform) };
+            // Initialized once more by the scene: it still starts playing.
+            harp.Initialize();
             s.Start();
             Assert.Equal(new[] { "FairyTailRide_Harp_Loop" }, s.Playing);
             Assert.True(notes[0].isPlaying() && notes[1].isPlaying() && strings.isPlaying);

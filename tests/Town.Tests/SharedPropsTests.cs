@@ -61,6 +61,14 @@ namespace Town.Tests
             Camera.main.transform.position = V(20, 0, -10);
             s.Wait(2.5f);
             Assert.Equal(0f, lift.localPosition.y, 1);
+
+            // Taken out and put back, it rises again.
+            s.Drag(V(3, -2), V(10, -2));
+            s.Wait(1f);
+            Camera.main.transform.position = V(0, 0, -10);
+            s.Drag(V(10, -2), V(3, -2));
+            s.Wait(2.5f);
+            Assert.Equal(3.5f, lift.localPosition.y, 1);
         }
 
         [Fact]
