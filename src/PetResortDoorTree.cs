@@ -103,8 +103,10 @@ namespace DRATEREX.Town.Pets
             this.turnLeftAnimation.direction = true;
             this.currentTreeState = TreeStateEnum.Happy;
             this.addTime = 0;
-            this.normalSVG.enabled = false;
+            this.DisableAllSVG();
             this.PlayAnimation(this.turnLeftSVG, this.turnLeftAnimation);
+            // An idle turn-left cut short here no longer shows the normal sprite when it ends.
+            this.turnLeftAnimation.OnComplete.RemoveListener(OnCompleteTurnLeftAnimationToSetSVG);
             // The listener removes itself on completion so repeated happy triggers do not stack
             // callbacks.
             this.turnLeftAnimation.OnComplete.AddListener(OnCompleteTurnLeftAnimationToPlayNext);
@@ -113,8 +115,8 @@ namespace DRATEREX.Town.Pets
 
         private void PlayRandomIdleAnimation()
         {
-            // Range covers [0,3), giving three equally likely outcomes: plain sprite, ear twitch
-            // or turn-left ping-pong.
+            // Range covers [0,3], giving three equally likely outcomes: plain sprite, ear twitch
+            // or turn-left ping-pong (which also takes 3 itself).
             float value = UnityEngine.Random.Range(0f, 3f);
             this.DisableAllSVG();
             if (value < 1f)
@@ -125,7 +127,7 @@ namespace DRATEREX.Town.Pets
             {
                 this.PlayAnimation(this.earSVG, this.earAnimation);
             }
-            else if (value < 3f)
+            else
             {
                 // Ping-pong returns the tree to its start pose before the normal sprite is shown
                 // again.
@@ -139,6 +141,7 @@ namespace DRATEREX.Town.Pets
 		private void OnCompleteTurnLeftAnimationToPlayNext(StreetSVGAnimator avtiveAnimation)
 		{
 			this.turnLeftAnimation.OnComplete.RemoveListener(OnCompleteTurnLeftAnimationToPlayNext);
+			this.turnLeftSVG.enabled = false;
 			this.PlayAnimation(this.turnRightSVG, this.turnRightAnimation);
 		}
 		

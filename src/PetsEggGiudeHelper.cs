@@ -87,6 +87,11 @@ namespace DRATEREX.Town.Pets
             float duration = Vector3.Distance(destination, target.transform.position) / moveSpeed;
             duration = Mathf.Clamp(duration, 0.1f, 2f);
 
+            // A move still under way is dropped, so its end does not stop the effect mid-move.
+            if (currentTweener != null)
+            {
+                currentTweener.Kill();
+            }
             currentTweener = target.DOMove(destination, duration).SetEase(Ease.InOutQuad).OnComplete(() =>
             {
                 callback();

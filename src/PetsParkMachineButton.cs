@@ -139,9 +139,8 @@ namespace DRATEREX.Town.Pets
 
         void OnDestroy()
         {
-            // Kills tweens on the renderer's transform, while the lever turn animates the joystick
-            // transform.
-            this.buttonRender.transform.DOKill();
+            // Kills the lever turn, so its callback does not run after the machine is gone.
+            this.joystick.DOKill();
             KillHintTween();
         }
     }

@@ -84,9 +84,11 @@ namespace DRATEREX.Town.Pets
             animator.OnComplete.RemoveListener(OnSandAnimationFinish);
             if (AnimationFinishDelegate != null)
             {
-                AnimationFinishDelegate();
-                // Cleared after invoking so a later completion without a new start calls nothing.
+                Action finishDelegate = AnimationFinishDelegate;
+                // Cleared before invoking so a later completion without a new start calls nothing,
+                // and a callback that starts the next turn keeps its own.
                 AnimationFinishDelegate = null;
+                finishDelegate();
             }
         }
 

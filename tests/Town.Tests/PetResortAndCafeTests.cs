@@ -100,13 +100,25 @@ namespace Town.Tests
             Assert.Equal(new[] { "PetResort_CatTree_Animate" }, s.Sounds);
             Assert.True(anims[1].isPlaying && anims[1].SvgRender.enabled);
             s.Wait(0.3f);
-            Assert.True(anims[2].isPlaying && anims[2].SvgRender.enabled);
+            Assert.True(anims[2].isPlaying && anims[2].SvgRender.enabled && !anims[1].SvgRender.enabled);
             s.Wait(6f);
             Assert.True(anims[2].SvgRender.enabled);
 
             tree.SetTreeState(0);
             s.Wait(5.1f);
             Assert.False(anims[2].SvgRender.enabled);
+
+            // Made happy during an idle turn-left, then after an ear twitch: only the happy turns show.
+            s.Wait(5f);
+            Assert.True(anims[1].isPlaying);
+            tree.PlayHappyAnimation();
+            s.Wait(0.3f);
+            Assert.True(anims[2].SvgRender.enabled && !anims[1].SvgRender.enabled && !normal.enabled);
+            tree.SetTreeState(0);
+            s.Wait(5.1f);
+            Assert.True(anims[0].SvgRender.enabled);
+            tree.PlayHappyAnimation();
+            Assert.False(anims[0].SvgRender.enabled);
         }
 
         [Fact]

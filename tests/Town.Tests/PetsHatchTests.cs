@@ -81,6 +81,13 @@ namespace Town.Tests
             Assert.Single(scene.SoundsWithout("EnchantedCafe_"), "Tree_Timer_End");
             scene.Wait(0.6f);
             Assert.Equal(2, scene.SoundsWithout("EnchantedCafe_").Count(s => s == "Tree_Timer_End"));
+
+            // A finish callback that starts the next turn keeps that turn's callback.
+            var hourglass = tree.GetComponentInChildren<PetsTreeHourglass>();
+            int turns = 0;
+            hourglass.StartAnimation(1f, () => hourglass.StartAnimation(1f, () => turns++));
+            scene.Wait(6f);
+            Assert.Equal(1, turns);
         }
 
         [Fact]

@@ -48,15 +48,15 @@ namespace DRATEREX.Town.Mall
         protected override void OnItemPositioned(ItemDraggable itemDraggable)
         {
             base.OnItemPositioned(itemDraggable);
-            flowOutParticle.Play(fillColor);
-            // Timed filling begins only after scene setup, so restored cups are not refilled by
-            // the load itself.
+            // Particles, timed filling and sound begin only after scene setup, so restored cups are
+            // not refilled by the load itself and get neither particles nor sound.
             if (isInit) 
             {
+                flowOutParticle.Play(fillColor);
                 currentInvoke = InvokeHelper.Invoke(FillItem, 0.5f);
+                // Sound starts 0.1 s late so a quick pick-up cancels it before it plays.
+                Invoke("PlaySound", 0.1f);
             }
-            // Sound starts 0.1 s late so a quick pick-up cancels it before it plays.
-            Invoke("PlaySound", 0.1f);
         }
 
         protected override void OnActionInterrupted(ItemDraggable itemDraggable)
