@@ -23,7 +23,7 @@ namespace DRATEREX.Town.Pets
             // look identical.
             for (int i = 0; i < bubblesAnimation.Length; i++)
             {
-                bubblesAnimation[i].transform.localScale = Vector3.one * UnityEngine.Random.Range(0.5f, 1f);
+                bubblesAnimation[i].transform.localScale = Vector3.one * Random.Range(0.5f, 1f);
             }
             
             // The listener is added only at runtime, because OnBookStateChange is created only

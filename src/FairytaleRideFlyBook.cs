@@ -50,7 +50,14 @@ namespace DRATEREX.Town.Pets
             // Any running flight tween is killed first so an old OnComplete cannot restart flying
             // after the book closes.
             transform.DOKill();
-            (isOpen ? ((Action)Fly) : Idle)();
+            if (isOpen)
+            {
+                Fly();
+            }
+            else
+            {
+                Idle();
+            }
         }
 
         protected void GetNewPosition(ref Vector2 targetPosition)

@@ -26,7 +26,7 @@ namespace DRATEREX.Town.Pets
         {
             if ((index + 1) % 9 == 0)
             {
-                Core.LocalSceneManager.Instance.SoundPlayer.Play("FairyTailRide_Giant_Eat_Chew", transform);
+                LocalSceneManager.Instance.SoundPlayer.Play("FairyTailRide_Giant_Eat_Chew", transform);
             }
         }
     }

@@ -31,11 +31,11 @@ namespace DRATEREX.Town.Pets
         {
             if (index == snoreInFrameIndex)
             {
-                Core.LocalSceneManager.Instance.SoundPlayer.Play("FairyTailRide_Giant_Snore_in", transform);
+                LocalSceneManager.Instance.SoundPlayer.Play("FairyTailRide_Giant_Snore_in", transform);
             }
             else if (index == snoreOutFrameIndex)
             {
-                Core.LocalSceneManager.Instance.SoundPlayer.Play("FairyTailRide_Giant_Snore_out", transform);
+                LocalSceneManager.Instance.SoundPlayer.Play("FairyTailRide_Giant_Snore_out", transform);
             }
         }
     }

@@ -55,7 +55,7 @@ namespace DRATEREX.Town.Pets
             float time = Random.Range(3f, 4f);
             float delayTime = Random.Range(0f, 0.5f);
 
-            model.transform.eulerAngles = new Vector3(0, 0, angle);
+            model.eulerAngles = new Vector3(0, 0, angle);
 
             // Yoyo with loop count -1 swings between angle and minus angle forever, each half
             // taking 3 to 4 seconds.

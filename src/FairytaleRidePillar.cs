@@ -102,7 +102,7 @@ namespace DRATEREX.Town.Pets
 
         private Tweener MoveStone(float moveY)
         {
-            return ShortcutExtensions.DOMoveY(stone.transform, moveY, 2.0f);
+            return stone.transform.DOMoveY(moveY, 2.0f);
         }
 
         private void SetCatState()

@@ -65,20 +65,20 @@ namespace DRATEREX.Town.Pets
         {
             // Opening is always allowed. Closing is refused while any train is within 10 units on
             // X, so the barrier never comes down onto a train; the barrier and lights stay in step.
-            if (!isOpenSign || CheckTrainForAllowOpen() == false)
+            if (!isOpenSign || IsTrainNearSign() == false)
             {
                 SwitchSign();
                 railwayLight.SwitchSignalLight();
             }
         }
 
-        private bool CheckTrainForAllowOpen()
+        private bool IsTrainNearSign()
         {
             for (int i = 0; i < trainTrack.LittleTains.Length; ++i)
             {
                 Vector3 signPosition = transform.position;
 
-                // Only the X distance counts, so a sign at x=50 blocks opening for any train with
+                // Only the X distance counts, so a sign at x=50 blocks closing for any train with
                 // x between 40 and 60.
                 if (Mathf.Abs(signPosition.x - trainTrack.LittleTains[i].transform.position.x) < 10f)
                 {

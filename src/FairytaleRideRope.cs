@@ -72,8 +72,7 @@ namespace DRATEREX.Town.Pets
             if (touch.fingerId == fingerId)
             {
                 // Passes an empty hit; the release handler never reads it.
-                DPRaycastHit hit = new DPRaycastHit();
-                RopeTouch_OnTouchAndRelease(hit);
+                RopeTouch_OnTouchAndRelease(new DPRaycastHit());
             }
         }
 

@@ -76,8 +76,7 @@ namespace DRATEREX.Town.Pets
             {
                 // Outside play mode the door is toggled once so the closed frame shows, then both
                 // animations are stopped where they are.
-                DPRaycastHit testHit = new DPRaycastHit();
-                TouchEvent_OnTouch(testHit);
+                TouchEvent_OnTouch(new DPRaycastHit());
 
                 for (int i = 0; i < turnOnAnimation.Length; ++i)
                 {
@@ -133,9 +132,9 @@ namespace DRATEREX.Town.Pets
             }
 
             areaAttach.gameObject.SetActive(false);
-            // Pushes the standing item 90 sorting orders lower (70 + 0x14 = 90), so it is drawn
+            // Pushes the standing item 90 sorting orders lower (70 + 20 = 90), so it is drawn
             // behind the door.
-            ChangeAreaItemOrder(orderValue - 70 - 0x14);
+            ChangeAreaItemOrder(orderValue - 70 - 20);
         }
 
         private void AreaAttach_OnItemInPosition(ActionAreaAttach area, ItemDraggable item)
@@ -208,7 +207,7 @@ namespace DRATEREX.Town.Pets
             // at load.
             if (index == 6)
             {
-                ChangeAreaItemOrder(orderValue - 70 - 0x14); 
+                ChangeAreaItemOrder(orderValue - 70 - 20); 
             }
         }
 

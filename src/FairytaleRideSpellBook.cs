@@ -162,7 +162,7 @@ namespace DRATEREX.Town.Pets
             if (defaultPosition != null)
             {
                 Vector3 position = defaultPosition.Value.position;
-                movebackSequence = DG.Tweening.DOTween.Sequence();
+                movebackSequence = DOTween.Sequence();
                 movebackSequence.Append(transform.DOMove(position, 0.5f));
             }
         }
@@ -208,7 +208,7 @@ namespace DRATEREX.Town.Pets
         {
             // Animals and pets never float; they are kept out of the list on both attach and
             // detach.
-            if (item is Animal || item is Mall.ItemPet)
+            if (item is Animal || item is ItemPet)
             {
                 return;
             }
@@ -222,7 +222,7 @@ namespace DRATEREX.Town.Pets
         }
         private void OnItemDetached(ActionAreaAttach area, ItemDraggable item)
         {
-            if (item is Animal || item is Mall.ItemPet)
+            if (item is Animal || item is ItemPet)
             {
                 return;
             }
@@ -267,16 +267,16 @@ namespace DRATEREX.Town.Pets
 
             // The rise of 1.5–5.5 units is measured in floatParentTransform's space after
             // reparenting.
-            float heightTarget = item.transform.localPosition.y + UnityEngine.Random.Range(1.5f, 5.5f);
-            float time = UnityEngine.Random.Range(0.5f, 2f);
+            float heightTarget = item.transform.localPosition.y + Random.Range(1.5f, 5.5f);
+            float time = Random.Range(0.5f, 2f);
             item.transform.DOLocalMoveY(heightTarget, time).OnComplete(() => PlayFloatAnimation(item));
             item.OnItemDragStart += OnItemDragStart;
         }
 
         private void PlayFloatAnimation(ItemDraggable item)
         {
-            float heightTarget = item.transform.localPosition.y + UnityEngine.Random.Range(-1f, 1.5f);
-            float time = UnityEngine.Random.Range(1.5f, 3.5f);
+            float heightTarget = item.transform.localPosition.y + Random.Range(-1f, 1.5f);
+            float time = Random.Range(1.5f, 3.5f);
             // Endless yoyo bobbing, stopped only by DOKill on close, drag or destroy.
             item.transform.DOLocalMoveY(heightTarget, time).SetLoops(-1, LoopType.Yoyo);
         }

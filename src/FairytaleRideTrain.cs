@@ -126,11 +126,11 @@ namespace DRATEREX.Town.Pets
         {
             // This reads nextTrain before the null check below, so a null nextTrain throws here.
             // The track wires the cars in a ring, so every car gets a next car.
-            bool tempFlag = Mathf.Abs(transform.position.x - nextTrain.transform.position.x) <= MinDistance;
+            bool isNextTrainClose = Mathf.Abs(transform.position.x - nextTrain.transform.position.x) <= MinDistance;
             if (nextTrain != null)
             {
                 
-                if (tempFlag && !currentParent.TouchItemList.Contains(nextTrain))
+                if (isNextTrainClose && !currentParent.TouchItemList.Contains(nextTrain))
                 {
                     currentParent.ChildrenItemList.Remove(nextTrain);
                     needMoveItem.Add(nextTrain);
@@ -192,8 +192,7 @@ namespace DRATEREX.Town.Pets
                 currentParent.TouchItemList.Remove(this);
             if (nextTrain == null)
                 return;
-            bool tempFlag = Mathf.Abs(transform.position.x - nextTrain.transform.position.x) <= MinDistance;
-            if (tempFlag)
+            if (Mathf.Abs(transform.position.x - nextTrain.transform.position.x) <= MinDistance)
             {
                 nextTrain.StopNextTrainDrag();
             }
@@ -438,8 +437,8 @@ namespace DRATEREX.Town.Pets
         {
             if (!railwaySign.IsSignOpen)
             {
-                int countIndex = currentParent.transform.childCount;
-                for (int i = 0; i < countIndex; i++)
+                int childCount = currentParent.transform.childCount;
+                for (int i = 0; i < childCount; i++)
                 {
                     if (Mathf.Abs(railwaySign.transform.position.x - currentParent.transform.GetChild(i).position.x)< distance)
                     {
@@ -459,32 +458,32 @@ namespace DRATEREX.Town.Pets
             // If both cars already share a root by name, there is nothing to merge.
             if (transform.parent.gameObject.name == prevTrain.transform.parent.name)
                 return;
-            var destroyObject = transform.parent.gameObject;
+            var oldRootObject = transform.parent.gameObject;
             currentParent.SetRealParent(prevTrain.transform.parent,this);
 
-            FairytaleRideTrainRoot tempRoot = destroyObject.GetComponent<FairytaleRideTrainRoot>();
+            FairytaleRideTrainRoot oldRoot = oldRootObject.GetComponent<FairytaleRideTrainRoot>();
             // The old root's sound is stopped before the root goes back to the pool.
             currentParent.StopSound();
             SetParent(prevTrain.transform.parent, null);
-            for (int i = 0; i < tempRoot.TouchItemList.Count; i++)
+            for (int i = 0; i < oldRoot.TouchItemList.Count; i++)
             {
-                if (!currentParent.TouchItemList.Contains(tempRoot.TouchItemList[i]))
+                if (!currentParent.TouchItemList.Contains(oldRoot.TouchItemList[i]))
                 {
-                    currentParent.TouchItemList.Add(tempRoot.TouchItemList[i]);
+                    currentParent.TouchItemList.Add(oldRoot.TouchItemList[i]);
                 }
             }
-            tempRoot.TouchItemList.Clear();
+            oldRoot.TouchItemList.Clear();
             // A coasting train carries its speed into the merged train, unless the merged train is
             // being dragged.
-            if (tempRoot.trainState == TrainStateEnum.Slip&& currentParent.trainState!=TrainStateEnum.Drag)
+            if (oldRoot.trainState == TrainStateEnum.Slip&& currentParent.trainState!=TrainStateEnum.Drag)
             {
-                currentParent.SetSlipState(tempRoot.trainState);
+                currentParent.SetSlipState(oldRoot.trainState);
                 Vector3 originalPosition = currentParent.transform.localPosition;
-                currentParent.SetSlipInfo(tempRoot.moveDirection, tempRoot.moveSpeed, originalPosition);
+                currentParent.SetSlipInfo(oldRoot.moveDirection, oldRoot.moveSpeed, originalPosition);
             }
             // The emptied root returns to the pool only after its touches and coast state have
             // been copied.
-            currentRootPool.PushPool(destroyObject);
+            currentRootPool.PushPool(oldRootObject);
         }
     }
 }

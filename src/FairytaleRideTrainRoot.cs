@@ -116,13 +116,13 @@ namespace DRATEREX.Town.Pets
                 }
                 // The middle child stands for the train in the bound checks. For example, 5
                 // children use index 2.
-                Transform realItem = ChildrenItemList[Mathf.FloorToInt(count * 0.5f)].transform;
+                Transform middleItem = ChildrenItemList[Mathf.FloorToInt(count * 0.5f)].transform;
                 // Past a bound and still heading outward, the train wraps to the opposite bound.
-                if (realItem.position.x < leftPosition.position.x && Vector3.Dot((realItem.position - leftPosition.position).normalized, moveDirection) > 0)
+                if (middleItem.position.x < leftPosition.position.x && Vector3.Dot((middleItem.position - leftPosition.position).normalized, moveDirection) > 0)
                 {
                     SetNextMovePosition(rightPosition.localPosition);
                 }
-                else if (realItem.position.x > rightPosition.position.x && Vector3.Dot((realItem.position - rightPosition.position).normalized, moveDirection) > 0)
+                else if (middleItem.position.x > rightPosition.position.x && Vector3.Dot((middleItem.position - rightPosition.position).normalized, moveDirection) > 0)
                 {
                     SetNextMovePosition(leftPosition.localPosition);
                 }
@@ -195,8 +195,8 @@ namespace DRATEREX.Town.Pets
             {
                 return false;
             }
-            Transform realItem = ChildrenItemList[Mathf.FloorToInt(count * 0.5f)].transform;
-            return Mathf.Abs(leftPosition.position.x - realItem.position.x) > 30 && Mathf.Abs(rightPosition.position.x - realItem.position.x) > 30;
+            Transform middleItem = ChildrenItemList[Mathf.FloorToInt(count * 0.5f)].transform;
+            return Mathf.Abs(leftPosition.position.x - middleItem.position.x) > 30 && Mathf.Abs(rightPosition.position.x - middleItem.position.x) > 30;
         }
     }
 }

@@ -36,10 +36,10 @@ namespace DRATEREX.Town.Pets
             {
                 // The neighbour links wrap around. The first car's previous car is the last car,
                 // and the last car's next car is the first.
-                int priceIndex = i - 1 >= 0 ? i - 1 : littleTains.Length - 1;
+                int prevIndex = i - 1 >= 0 ? i - 1 : littleTains.Length - 1;
                 int nextIndex = i + 1 < littleTains.Length ? i + 1 : 0;
                 littleTains[i].SetLimitPosition(leftPoint, rightPoint);
-                littleTains[i].SetAdjacentTrain(littleTains[nextIndex], littleTains[priceIndex]);
+                littleTains[i].SetAdjacentTrain(littleTains[nextIndex], littleTains[prevIndex]);
                 littleTains[i].SetCacheRoot(rootCachePool,transform);
                 littleTains[i].SetDragCamera(LocalSceneManager.Instance.CameraController.MainCamera);
             }
