@@ -15,7 +15,7 @@ namespace DRATEREX.Town.Pets
         /// <summary>
         /// Counter used only to name newly created instances in creation order.
         /// </summary>
-        private int i = 0;
+        private int createdCount = 0;
 
         public void PushPool(GameObject obj)
         {
@@ -28,9 +28,7 @@ namespace DRATEREX.Town.Pets
         {
             GameObject obj = PopPool();
             // Returns null when the pooled object has no component of type T.
-            T t = obj.GetComponent<T>();
-
-            return t;
+            return obj.GetComponent<T>();
         }
 
         public GameObject PopPool()
@@ -40,15 +38,15 @@ namespace DRATEREX.Town.Pets
             if (prefabPoolList.Count <= 0)
             {
                 obj = Instantiate(prefab, transform);
-                obj.name = (i++).ToString();
+                obj.name = (createdCount++).ToString();
             }
             else
             {
                 // Picks a random pooled object rather than the last one, so reuse order is not
                 // predictable.
-                int r = Random.Range(0, prefabPoolList.Count);
-                obj = prefabPoolList[r];
-                prefabPoolList.RemoveAt(r);
+                int index = Random.Range(0, prefabPoolList.Count);
+                obj = prefabPoolList[index];
+                prefabPoolList.RemoveAt(index);
             }
 
             return obj;

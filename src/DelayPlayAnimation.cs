@@ -11,7 +11,7 @@ namespace DRATEREX.Town.Pets
             anim.Play();
             // Starts the clip at a random point so several copies do not play in sync; the value
             // is drawn over the clip length in seconds.
-            anim[anim.clip.name].time = UnityEngine.Random.Range(0f, length);
+            anim[anim.clip.name].time = Random.Range(0f, length);
         }   
     }
 }

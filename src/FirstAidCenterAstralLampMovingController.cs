@@ -80,7 +80,7 @@ namespace DRATEREX.Town.Pets
             // Angles come from GetAngle relative to straight down from topRoot; the target and
             // middle joint are clamped to maxAngle, the light to 360, so it is effectively
             // unclamped.
-            float nowAngle = GetAngle(targetPosition, maxAngle);
+            float targetAngle = GetAngle(targetPosition, maxAngle);
 
             float middleAngle = GetAngle(middleRoot.position, maxAngle);
 
@@ -88,11 +88,11 @@ namespace DRATEREX.Town.Pets
 
             // Rotation happens only when the target differs from both joints by more than one
             // frame's step (speed × deltaTime).
-            if(Mathf.Abs(nowAngle - middleAngle) > speed * Time.deltaTime
-                && Mathf.Abs(nowAngle - lightAngle) > speed * Time.deltaTime)
+            if(Mathf.Abs(targetAngle - middleAngle) > speed * Time.deltaTime
+                && Mathf.Abs(targetAngle - lightAngle) > speed * Time.deltaTime)
             {
                 var dir = 1;
-                if(nowAngle > middleAngle)
+                if(targetAngle > middleAngle)
                 {
                     var checkPoint = middleRootCheckPoint.position;
                     if(checkPoint.y <= rotateRoot.position.y)
@@ -115,15 +115,15 @@ namespace DRATEREX.Town.Pets
         {
             // Distances are in 2D; a gap of more than 0.5 units between target and light reach
             // bends the middle joint.
-            float distance = Vector2.Distance(targetPosition, topRoot.position);
-            float distanceMiddle = Vector2.Distance(lightRoot.position, topRoot.position);
+            float targetDistance = Vector2.Distance(targetPosition, topRoot.position);
+            float lightDistance = Vector2.Distance(lightRoot.position, topRoot.position);
 
-            if(Mathf.Abs(distance - distanceMiddle) > 0.5f)
+            if(Mathf.Abs(targetDistance - lightDistance) > 0.5f)
             {
                 var targetDir = (Vector2)(targetPosition - topRoot.position);
                 var middleDir = (Vector2)(middleRoot.position - topRoot.position);
 
-                if(distance > distanceMiddle)
+                if(targetDistance > lightDistance)
                 {
                     // The arm extends only while the local z angle is in [180, 360), and snaps
                     // back to zero once it leaves that range, so it never overshoots straight.
@@ -155,7 +155,7 @@ namespace DRATEREX.Town.Pets
                 {
                     if(soundID == -1 || !LocalSceneManager.Instance.SoundPlayer.IsSoundPlaying(soundID))
                     {
-                        soundID = LocalSceneManager.Instance.SoundPlayer.Play("FirstAidCenter_AstralLamp_Arm_01", middleRoot.transform);                    
+                        soundID = LocalSceneManager.Instance.SoundPlayer.Play("FirstAidCenter_AstralLamp_Arm_01", middleRoot);                    
                     }
                 }
             }
@@ -165,18 +165,18 @@ namespace DRATEREX.Town.Pets
         {
             // Unsigned angle from down is clamped to maxValue, then negated for targets left of
             // topRoot, so left is negative.
-            float nowAngle = Vector2.Angle(Vector2.down, (Vector2)(targetPosition - topRoot.position));
-            if(nowAngle > maxValue)
+            float angle = Vector2.Angle(Vector2.down, targetPosition - topRoot.position);
+            if(angle > maxValue)
             { 
-                nowAngle = maxValue;
+                angle = maxValue;
             }
 
             if(targetPosition.x < topRoot.position.x)
             {
-                nowAngle = -nowAngle;
+                angle = -angle;
             }
 
-            return nowAngle;
+            return angle;
         }
     }
 }

@@ -66,8 +66,8 @@ namespace DRATEREX.Town.Pets
         void UpdateLightAngle(Vector3 targetPosition)
         {
             var dir = (Vector2)(targetPosition - rotateRoot.position);
-            float nowAngle = Vector2.Angle(Vector2.down, dir);
-            if(nowAngle > maxAngle)
+            float targetAngle = Vector2.Angle(Vector2.down, dir);
+            if(targetAngle > maxAngle)
             { 
                 // Targets beyond maxAngle are ignored, not clamped, so the lamp holds its last
                 // angle.
@@ -76,19 +76,19 @@ namespace DRATEREX.Town.Pets
 
             if(targetPosition.x < rotateRoot.position.x)
             {
-                nowAngle = -nowAngle;
+                targetAngle = -targetAngle;
             }
             
-            float angle = rotateRoot.eulerAngles.z;
+            float currentAngle = rotateRoot.eulerAngles.z;
             // Euler z is 0–360; this maps it to -180..180 so it compares with the signed target
             // angle.
-            if(angle > 180)
+            if(currentAngle > 180)
             {
-                angle = angle - 360;
+                currentAngle = currentAngle - 360;
             }
 
             // The sound plays only for gaps above 10°, so small adjustments stay silent.
-            if(Mathf.Abs(angle - nowAngle) > 10)
+            if(Mathf.Abs(currentAngle - targetAngle) > 10)
             {
                 if(soundID == -1 || !LocalSceneManager.Instance.SoundPlayer.IsSoundPlaying(soundID))
                 {
@@ -98,9 +98,9 @@ namespace DRATEREX.Town.Pets
 
             // Eases toward the target; at speed 2 and 60 fps it closes about 3% of the gap each
             // frame.
-            nowAngle = Mathf.Lerp(angle, nowAngle, speed * Time.deltaTime);
+            targetAngle = Mathf.Lerp(currentAngle, targetAngle, speed * Time.deltaTime);
 
-            rotateRoot.eulerAngles = new Vector3(0,0,nowAngle);
+            rotateRoot.eulerAngles = new Vector3(0,0,targetAngle);
         }
     }
 }

@@ -134,30 +134,30 @@ namespace DRATEREX.Town.Pets
 
                     // Matches on lower-cased type names, so any name containing "bird", "toto" and
                     // so on counts; first match wins in this order.
-                    var type = pet.PetVisual.GetPetType().ToString().ToLower();
+                    var petTypeName = pet.PetVisual.GetPetType().ToString().ToLower();
 
-                    if (type.Contains("bird"))
+                    if (petTypeName.Contains("bird"))
                     {
                         filmType = FilmType.Bird;
                     }
-                    else if (type.Contains("chicken"))
+                    else if (petTypeName.Contains("chicken"))
                     {
                         filmType = FilmType.Chicken;
                     }
-                    else if (type.Contains("toto")
-                             || type.Contains("unicorn"))
+                    else if (petTypeName.Contains("toto")
+                             || petTypeName.Contains("unicorn"))
                     {
                         filmType = FilmType.Unicorn;
                     }
-                    else if (type.Contains("dragon"))
+                    else if (petTypeName.Contains("dragon"))
                     {
                         filmType = FilmType.Dragon;
                     }
-                    else if (type.Contains("snake"))
+                    else if (petTypeName.Contains("snake"))
                     {
                         filmType = FilmType.Snake; 
                     }
-                    else if (type.Contains("crab"))
+                    else if (petTypeName.Contains("crab"))
                     {
                         filmType = FilmType.Crab;
                     }

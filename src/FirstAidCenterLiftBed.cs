@@ -74,7 +74,7 @@ namespace DRATEREX.Town.Pets
         protected override void PositionItem(ItemDraggable itemDraggable, bool useTween, Vector2? desiredPosition = null)
         {
             Transform itemTransform = itemDraggable.transform;
-            itemTransform.parent = this.itemParent != null ? this.itemParent : base.transform;
+            itemTransform.parent = itemParent != null ? itemParent : transform;
             // Z is zeroed after reparenting so the item lies on the bed's plane.
             itemTransform.localPosition = itemTransform.localPosition.CopyChangeZ(0);
             Vector2 targetPosition = Vector2.zero;

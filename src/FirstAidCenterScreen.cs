@@ -66,21 +66,21 @@ namespace DRATEREX.Town.Pets
         /// </summary>
         private void ShowPic(bool isShow, bool isAnimal)
         {
-            animalPic.SetActive(isShow == false ? false : isAnimal);
+            animalPic.SetActive(isShow && isAnimal);
             petPic.SetActive(isShow == true && !isAnimal);
         }
 
         private void ToggleAnimator(bool isEnable)
         {
-            foreach (var item in animatorList)
+            foreach (var animator in animatorList)
             {
                 if (isEnable == true)
                 {
-                    item.Play();
+                    animator.Play();
                 }
                 else
                 {
-                    item.Pause();
+                    animator.Pause();
                 }
             }
         }

@@ -50,7 +50,7 @@ namespace DRATEREX.Town.Pets
             }
             // Old tweens are killed so a new reading doesn't fight the last one.
             TryToKillTweens();
-            transform.DOMoveY(originalY - 0.1f * (weight), 0.5f);
+            transform.DOMoveY(originalY - 0.1f * weight, 0.5f);
             pointer.DOLocalRotate(new Vector3(0,0, angleList[weight]), 0.5f);
         }
 
@@ -117,20 +117,20 @@ namespace DRATEREX.Town.Pets
         /// </summary>
         private List<SaveableObject> GetAllChildItems(SaveableObject item)
         {
-            List<SaveableObject> tempItems = new List<SaveableObject>();
+            List<SaveableObject> childItems = new List<SaveableObject>();
             var areaList = item.GetSaveableAreas();
             foreach (var area in areaList)
             {
                 if (area.PossessedObjects.Count > 0)
                 {
-                    tempItems.AddRange(area.PossessedObjects);
+                    childItems.AddRange(area.PossessedObjects);
                     foreach (var childItem in area.PossessedObjects)
                     {
-                        tempItems.AddRange(GetAllChildItems(childItem));
+                        childItems.AddRange(GetAllChildItems(childItem));
                     }
                 }
             }
-            return tempItems;
+            return childItems;
         }
 
         private void TryToKillTweens()

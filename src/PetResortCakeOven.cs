@@ -95,9 +95,9 @@ namespace DRATEREX.Town.Pets
                 bool resultHasCake = false;
                 for (int i = 0; i < this.cacheCakeToolsList.Count; ++i)
                 {
-                    // Every mould is baked even after one succeeds; the ternary only keeps the
-                    // flag true once it has become true.
-                    resultHasCake = this.BakeCakes(this.cacheCakeToolsList[i]) ? true : resultHasCake;
+                    // Every mould is baked even after one succeeds; |= does not short-circuit and
+                    // only keeps the flag true once it has become true.
+                    resultHasCake |= this.BakeCakes(this.cacheCakeToolsList[i]);
                 }
                 if (resultHasCake)
                 {

@@ -32,7 +32,7 @@ namespace DRATEREX.Town.Pets
 		private void OnItemInPosition(ActionAreaAttach area, ItemDraggable item)
 		{
 			// Splash detection starts on every entry, separately from mud cleaning.
-			base.StartCoroutine (this.StartCheckHeight (item, area.transform));
+			StartCoroutine (this.StartCheckHeight (item, area.transform));
             IMudVisual mudVisual = item as IMudVisual;
             if (mudVisual != null)
             {

@@ -80,7 +80,7 @@ namespace DRATEREX.Town.Pets
 			{
 				// With blink the renderers stay on even when turning off, so the fade-out stays
 				// visible.
-				glowRenders[i].enabled = (on || blink == true ? 1 : 0) == 1;
+				glowRenders[i].enabled = on || blink;
 			}
 			
 			if(blink)

@@ -32,11 +32,11 @@ namespace DRATEREX.Town.Pets
 		protected override void OnItemPositioned(ItemDraggable itemDraggable)
 		{
 			base.OnItemPositioned(itemDraggable);
-			IMudVisual egg = itemDraggable as IMudVisual;
-			if(egg != null)
+			IMudVisual mudVisual = itemDraggable as IMudVisual;
+			if(mudVisual != null)
 			{
 				// Any item with mud is cleaned as soon as it settles in the pool.
-				egg.CleanItemMud();
+				mudVisual.CleanItemMud();
 			}
 		}
 		

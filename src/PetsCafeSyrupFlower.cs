@@ -37,7 +37,7 @@ namespace DRATEREX.Town.Pets
 			
 		}
 
-		void OnTap(DRATEREX.Town.Core.TapInfo info)
+		void OnTap(TapInfo info)
 		{
 			PlayAnimation();
 		}

@@ -84,7 +84,7 @@ namespace DRATEREX.Town.Pets
         {
             // Duration follows distance over speed, clamped to 0.1–2 s; for example 6 units at
             // speed 1 gives 6 s, clamped to 2 s.
-            float duration = Vector3.Distance(destination, target.transform.position) / moveSpeed;
+            float duration = Vector3.Distance(destination, target.position) / moveSpeed;
             duration = Mathf.Clamp(duration, 0.1f, 2f);
 
             // A move still under way is dropped, so its end does not stop the effect mid-move.

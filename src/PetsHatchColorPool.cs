@@ -60,7 +60,7 @@ namespace DRATEREX.Town.Pets
         {
             // Calls the callback set by ListenToInteract; it must be registered before an egg
             // enters an area.
-            InteractDelegate((IEggGuideInteract)this);
+            InteractDelegate(this);
         }
 
         protected override void OnItemAttachedToOwnedArea(ActionAreaAttach area, ItemDraggable item)

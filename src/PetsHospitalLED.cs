@@ -78,9 +78,9 @@ namespace DRATEREX.Town.Pets
 
             // Digits are hundreds, tens and ones, e.g. 427 shows 4, 2, 7; numberAssets needs ten
             // entries indexed 0-9.
-            numberRenders[0].vectorGraphics = numberAssets[currentCount / (1 * 100)];
-            numberRenders[1].vectorGraphics = numberAssets[(currentCount % (1 * 100)) / (1 * 10)];
-            numberRenders[2].vectorGraphics = numberAssets[currentCount % (1 * 10)];
+            numberRenders[0].vectorGraphics = numberAssets[currentCount / 100];
+            numberRenders[1].vectorGraphics = numberAssets[(currentCount % 100) / 10];
+            numberRenders[2].vectorGraphics = numberAssets[currentCount % 10];
 
             int randomIndex = -1;
             // Rerolls until the animal differs from the last one; with a single asset the loop

@@ -164,7 +164,7 @@ namespace DRATEREX.Town.Pets
 				animator.Play();
 			}
 			
-			string soundName = "EnchantedCafe_Flower_" + (!open == true ? "Close" : "Open");
+			string soundName = "EnchantedCafe_Flower_" + (!open ? "Close" : "Open");
 			LocalSceneManager.Instance.SoundPlayer.Play(soundName, transform);
 		}
 

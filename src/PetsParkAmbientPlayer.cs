@@ -34,18 +34,18 @@ namespace DRATEREX.Town.Pets
 
         void ToggleAmbient(bool open)
         {
-            var elapsedTime = 0f;
+            var normalizedTime = 0f;
 
             // Read the normalized time of the old loop before stopping it, so the new loop resumes
             // at the same point, e.g. 0.4 stays 0.4.
             if (soundId != -1){
-                elapsedTime = LocalSceneManager.Instance.SoundPlayer.GetNormalizedTime(soundId);
+                normalizedTime = LocalSceneManager.Instance.SoundPlayer.GetNormalizedTime(soundId);
                 LocalSceneManager.Instance.SoundPlayer.Stop(soundId);
             }
 
             var sound = !open ? ambientCloseDoor : ambientOpenDoor;
             this.soundId = LocalSceneManager.Instance.SoundPlayer.Play(sound, transform);
-            LocalSceneManager.Instance.SoundPlayer.SetNormalizedTime(soundId, Mathf.Clamp01(elapsedTime));
+            LocalSceneManager.Instance.SoundPlayer.SetNormalizedTime(soundId, Mathf.Clamp01(normalizedTime));
         }
     }
 }

@@ -122,7 +122,7 @@ namespace DRATEREX.Town.Pets
             }
         }
 
-        void HandleOnDrag(DPCommon.DPRaycastHit hit)
+        void HandleOnDrag(DPRaycastHit hit)
         {
             // Only the first finger starts a drag; others are ignored until it lifts.
             if (!fingerId.HasValue){

@@ -92,9 +92,9 @@ namespace DRATEREX.Town.Pets
                 pet.PetVisual.SetFace(on ? ItemPetFaceType.Happy : ItemPetFaceType.Normal, 0f);
             }
 
-            var petPass = this.PossessedObjects[0] as Animal;
-            if (petPass != null){
-                petPass.AnimalVisual.SetFace(on ? AnimalFaceType.Happy : AnimalFaceType.Normal, 0f);
+            var animal = this.PossessedObjects[0] as Animal;
+            if (animal != null){
+                animal.AnimalVisual.SetFace(on ? AnimalFaceType.Happy : AnimalFaceType.Normal, 0f);
             }
         }
     }

@@ -147,8 +147,8 @@ namespace DRATEREX.Town.Pets
         #region Play sound
         private void PlayRockingSound()
         {
-            string name = "AmusementPark_RockingBoat_Running_" + (currentAngle > 0 ? "01" : "02");
-            int sound = LocalSceneManager.Instance.SoundPlayer.Play(name, transform);
+            string soundName = "AmusementPark_RockingBoat_Running_" + (currentAngle > 0 ? "01" : "02");
+            int sound = LocalSceneManager.Instance.SoundPlayer.Play(soundName, transform);
             // Volume follows amplitude, so a swing at half of maxRotateAngle plays at 0.5.
             LocalSceneManager.Instance.SoundPlayer.SetVolume(sound, Mathf.Abs(currentAngle) / maxRotateAngle);
         }

@@ -58,7 +58,7 @@ namespace DRATEREX.Town.Pets
                 // points later does not update the oscillation.
                 middleHeight = (bottomPoint.position.y + topPoint.position.y) / 2f;
                 heightOffset = topPoint.position.y - middleHeight;
-                tempPosition = cabin.transform.position;
+                tempPosition = cabin.position;
             }
         }
 
