@@ -12,7 +12,7 @@ namespace DPCommon
     public class DPDragRotate2D : DPDrag
     {
         private DPTouch touch;
-        private float? fingerAngle;
+        private float? lastFingerAngle;
 
         private void Start()
         {
@@ -26,7 +26,7 @@ namespace DPCommon
                 return;
             }
             touch = hit.touch;
-            fingerAngle = FingerAngle();
+            lastFingerAngle = FingerAngle();
         }
 
         private void Update()
@@ -41,11 +41,11 @@ namespace DPCommon
                 return;
             }
             float? angle = FingerAngle();
-            if (angle.HasValue && fingerAngle.HasValue)
+            if (angle.HasValue && lastFingerAngle.HasValue)
             {
-                transform.Rotate(0, 0, Mathf.DeltaAngle(fingerAngle.Value, angle.Value));
+                transform.Rotate(0, 0, Mathf.DeltaAngle(lastFingerAngle.Value, angle.Value));
             }
-            fingerAngle = angle ?? fingerAngle;
+            lastFingerAngle = angle ?? lastFingerAngle;
         }
 
         /// <summary>

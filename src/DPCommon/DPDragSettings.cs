@@ -4,7 +4,7 @@ using UnityEngine;
 namespace DPCommon
 {
     /// <summary>
-    /// How a DPDrag hears and follows the finger. Name invented: only reached as DPDrag.Settings.
+    /// How a DPDrag hears and follows the finger.
     /// </summary>
     [Serializable]
     public class DPDragSettings

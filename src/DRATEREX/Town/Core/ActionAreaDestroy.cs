@@ -34,7 +34,7 @@ namespace DRATEREX.Town.Core
             {
                 foreach (SaveableObject held in area.PossessedObjects)
                 {
-                    if (held is ItemDraggable && ContainsNonDestroyables((ItemDraggable)held))
+                    if (held is ItemDraggable heldItem && ContainsNonDestroyables(heldItem))
                     {
                         return true;
                     }

@@ -1,3 +1,4 @@
+using SVGImporter;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core
@@ -7,8 +8,8 @@ namespace DRATEREX.Town.Core
     /// </summary>
     public class LoaderAnimationData
     {
-        public SVGImporter.SVGAsset[] MainAnimation;
-        public SVGImporter.SVGAsset[] SecondryAnimation;
+        public SVGAsset[] MainAnimation;
+        public SVGAsset[] SecondryAnimation;
         public AnimationClip Clip;
     }
 }

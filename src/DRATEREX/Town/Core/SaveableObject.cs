@@ -206,9 +206,9 @@ namespace DRATEREX.Town.Core
 
         private static void SetEnabled(Component part, bool on)
         {
-            if (part is Behaviour)
+            if (part is Behaviour behaviour)
             {
-                ((Behaviour)part).enabled = on;
+                behaviour.enabled = on;
             }
             else
             {

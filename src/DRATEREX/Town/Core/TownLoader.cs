@@ -114,8 +114,8 @@ namespace DRATEREX.Town.Core
             switching = false;
             if (loaderView)
             {
-                Animation clip = loaderView.GetComponent<Animation>();
-                Object.Destroy(loaderView, clip.clip ? clip.clip.length : 0f);
+                Animation animation = loaderView.GetComponent<Animation>();
+                Object.Destroy(loaderView, animation.clip ? animation.clip.length : 0f);
                 loaderView = null;
             }
         }
@@ -152,11 +152,17 @@ namespace DRATEREX.Town.Core
             Transform entrance = null;
             foreach (SceneDoorBase door in Object.FindObjectsOfType<SceneDoorBase>())
             {
-                entrance = door.TargetScene == leftScene ? door.transform : entrance;
+                if (door.TargetScene == leftScene)
+                {
+                    entrance = door.transform;
+                }
             }
             foreach (ScenePortal portal in Object.FindObjectsOfType<ScenePortal>())
             {
-                entrance = portal.TargetScene == leftScene ? portal.transform : entrance;
+                if (portal.TargetScene == leftScene)
+                {
+                    entrance = portal.transform;
+                }
             }
             foreach (ItemDraggable item in travellers)
             {

@@ -47,7 +47,7 @@ namespace DRATEREX.Town.Mall
             this.StartBoardLightAnimation();
         }
 
-        public void HandleOnTouch(DPCommon.DPRaycastHit touch)
+        public void HandleOnTouch(DPRaycastHit touch)
         {
             this.ToggleMachine();
         }

@@ -40,7 +40,7 @@ namespace DRATEREX.Town.Mall
             // particles or sound.
             if (PossessedObjects.Count > 0)
             {
-                ((PossessedObjects[0] as ItemDrinkable)).Fill(fillColor, false);
+                (PossessedObjects[0] as ItemDrinkable).Fill(fillColor, false);
             }
             isInit = true;
         }
@@ -78,7 +78,7 @@ namespace DRATEREX.Town.Mall
         {
             if (PossessedObjects.Count > 0)
             {
-                ((PossessedObjects[0] as ItemDrinkable)).Fill(fillColor, true);
+                (PossessedObjects[0] as ItemDrinkable).Fill(fillColor, true);
             }
         }
 

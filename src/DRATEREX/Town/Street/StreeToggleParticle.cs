@@ -1,13 +1,14 @@
 using DRATEREX.Town.Core;
+using UnityEngine;
 
 namespace DRATEREX.Town.Street
 {
     /// <summary>
     /// Switches its particle effect on or off at each Toggle.
     /// </summary>
-    public class StreeToggleParticle : UnityEngine.MonoBehaviour
+    public class StreeToggleParticle : MonoBehaviour
     {
-        [UnityEngine.SerializeField]
+        [SerializeField]
         private EffectController effect;
 
         public void Toggle()

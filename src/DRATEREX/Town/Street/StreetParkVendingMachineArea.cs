@@ -59,7 +59,7 @@ namespace DRATEREX.Town.Street
 			}
 			this.isTweening = true;
 			ItemDraggable item = this.possessedObjects[0] as ItemDraggable;
-            _ = item.transform.DOMove(this.exitPoint.position, this.duration).OnComplete(() => {
+            item.transform.DOMove(this.exitPoint.position, this.duration).OnComplete(() => {
                 this.isTweening = false; 
                 item.ToggleObject(ObjectState.Active, true);
                 // If the target refuses the item it stays owned by the machine at the exit point
