@@ -17,7 +17,7 @@ namespace UnityEngine
         internal const double TimeEpsilon = 1e-5;
 
         internal static readonly List<Transform> roots = new List<Transform>();
-        private static readonly List<Component> sleeping = new List<Component>();
+        private static readonly List<Behaviour> sleeping = new List<Behaviour>();
         private static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         private static int buildDepth;
@@ -93,9 +93,9 @@ namespace UnityEngine
         public static void Reset()
         {
             buildDepth = 0;
-            foreach (Component c in sleeping)
+            foreach (Behaviour c in sleeping)
             {
-                ((Behaviour)c).asleep = false;
+                c.asleep = false;
             }
             sleeping.Clear();
             foreach (Transform root in roots.ToArray())
@@ -153,13 +153,13 @@ namespace UnityEngine
                 return;
             }
             buildDepth = 0;
-            Component[] woken = sleeping.ToArray();
+            Behaviour[] woken = sleeping.ToArray();
             sleeping.Clear();
-            foreach (Component c in woken)
+            foreach (Behaviour c in woken)
             {
-                ((Behaviour)c).asleep = false;
+                c.asleep = false;
             }
-            foreach (Component c in woken)
+            foreach (Behaviour c in woken)
             {
                 c.Refresh();
             }
@@ -210,7 +210,7 @@ namespace UnityEngine
             if (buildDepth > 0 && component is Behaviour b)
             {
                 b.asleep = true;
-                sleeping.Add(component);
+                sleeping.Add(b);
             }
             else
             {

@@ -38,23 +38,23 @@ namespace UnityEngine
         /// <summary>Calls every due invocation once; repeating ones are rescheduled, others dropped.</summary>
         internal static void RunDue()
         {
-            foreach (Invocation i in pending.ToArray())
+            foreach (Invocation invocation in pending.ToArray())
             {
-                if (!pending.Contains(i) || i.due > EngineHost.clock + EngineHost.TimeEpsilon)
+                if (!pending.Contains(invocation) || invocation.due > EngineHost.clock + EngineHost.TimeEpsilon)
                 {
                     continue;
                 }
-                if (i.owner.destroyed || i.repeatRate <= 0f)
+                if (invocation.owner.destroyed || invocation.repeatRate <= 0f)
                 {
-                    pending.Remove(i);
+                    pending.Remove(invocation);
                 }
                 else
                 {
-                    i.due += i.repeatRate;
+                    invocation.due += invocation.repeatRate;
                 }
-                if (!i.owner.destroyed)
+                if (!invocation.owner.destroyed)
                 {
-                    i.owner.Send(i.methodName);
+                    invocation.owner.Send(invocation.methodName);
                 }
             }
         }

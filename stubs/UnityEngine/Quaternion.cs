@@ -39,11 +39,11 @@ namespace UnityEngine
                 }
                 else
                 {
-                    ex = m12 < 0f ? (float)Math.PI / 2f : -(float)Math.PI / 2f;
+                    ex = m12 < 0f ? Mathf.PI / 2f : -Mathf.PI / 2f;
                     ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
                     ez = 0f;
                 }
-                return new Vector3(Normalize(ex * Mathf.Rad2Deg), Normalize(ey * Mathf.Rad2Deg), Normalize(ez * Mathf.Rad2Deg));
+                return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
             }
             set
             {
@@ -51,7 +51,7 @@ namespace UnityEngine
             }
         }
 
-        private static float Normalize(float degrees)
+        private static float WrapDegrees(float degrees)
         {
             float d = degrees % 360f + 0f;
             if (d < 0f)
