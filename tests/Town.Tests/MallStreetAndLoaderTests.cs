@@ -141,18 +141,18 @@ namespace Town.Tests
             var light = s.Add<MallLight>("Switch");
             GameObject lamp = s.Add("Lamp"), moon = s.Add("Moon");
             var glow = s.Add<EffectController>("Glow");
-            var scene = s.Add<LightController>("Light");
+            var lightController = s.Add<LightController>("Light");
             Set(light, "onList", new List<GameObject> { lamp }, "offList", new List<GameObject> { moon },
-                "effectList", new List<EffectController> { glow }, "light", scene);
+                "effectList", new List<EffectController> { glow }, "light", lightController);
             s.Start();
             Assert.True(lamp.activeSelf && glow.isPlaying() && !moon.activeSelf);
 
             light.Toggle();
             Assert.True(!lamp.activeSelf && !glow.isPlaying() && moon.activeSelf);
-            Assert.Equal(0.18f, scene.Darkness, 3);
+            Assert.Equal(0.18f, lightController.Darkness, 3);
             light.Toggle();
             Assert.True(lamp.activeSelf && glow.isPlaying() && !moon.activeSelf);
-            Assert.Equal(0f, scene.Darkness, 3);
+            Assert.Equal(0f, lightController.Darkness, 3);
             Assert.Equal(new[] { "General_Light_Off", "General_Light_On" }, s.Sounds);
         }
 

@@ -160,10 +160,10 @@ namespace Town.Tests
             Assert.Equal(-2f, cabin.position.y, 2);
             Assert.Equal("happy", Face(cat));
             scene.Wait(3.5f);
-            var swings = scene.Manager.SoundPlayer.Records.ConvertAll(r => r.Volume);
+            var volumes = scene.Manager.SoundPlayer.Records.ConvertAll(r => r.Volume);
             Assert.Equal("AmusementPark_Slingshot_Tension", scene.Sounds[1]);
             Assert.Equal(5, scene.Sounds.FindAll(n => n.Contains("Swinging")).Count);
-            Assert.True(swings[2] == 1 && swings[3] < 0.8f && swings[4] < swings[3] && swings[6] < 0.4f);
+            Assert.True(volumes[2] == 1 && volumes[3] < 0.8f && volumes[4] < volumes[3] && volumes[6] < 0.4f);
             Assert.Equal("General_Lever_Off", scene.Sounds[7]);
             Assert.Equal(V(0, 1), cabin.position);
             Assert.Equal(Mathf.Sqrt(17), band.transform.localScale.x, 3);
@@ -242,7 +242,7 @@ namespace Town.Tests
             scene.Tap(V(-4, 3));
             scene.Wait(1.5f);
             Assert.Equal(0f, board.position.y);
-            Assert.Equal(V(0, 0), ((Component)Assert.Single(area.PossessedObjects)).transform.position);
+            Assert.Equal(V(0, 0), Assert.Single(area.PossessedObjects).transform.position);
             Assert.Equal(new[] { "General_Cupboard_Close", "General_Cupboard_Open" }, scene.Sounds);
 
             // Full, the board dips and rises with no new item; emptied, the hint pulses again.
