@@ -14,7 +14,6 @@ namespace DPCommon
     {
         private const float StartDistance = 10f;
 
-        private DPTouch touch;
         private Vector2 pressPosition;
         private Vector3 grabOffset;
         private bool dragging;
@@ -38,16 +37,11 @@ namespace DPCommon
 
         private void Start()
         {
-            ListenToReceivers(Press);
+            ListenToReceivers();
         }
 
-        private void Press(DPRaycastHit hit)
+        protected override void OnPress()
         {
-            if (touch != null || !enabled)
-            {
-                return;
-            }
-            touch = hit.touch;
             pressPosition = touch.touchPosition;
             grabOffset = transform.position - FingerPosition(touch);
         }

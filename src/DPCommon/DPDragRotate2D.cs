@@ -11,21 +11,15 @@ namespace DPCommon
     [DefaultExecutionOrder(-100)]
     public class DPDragRotate2D : DPDrag
     {
-        private DPTouch touch;
         private float? lastFingerAngle;
 
         private void Start()
         {
-            ListenToReceivers(Press);
+            ListenToReceivers();
         }
 
-        private void Press(DPRaycastHit hit)
+        protected override void OnPress()
         {
-            if (touch != null || !enabled)
-            {
-                return;
-            }
-            touch = hit.touch;
             lastFingerAngle = FingerAngle();
         }
 
