@@ -131,16 +131,9 @@ namespace DRATEREX.Town.Core
         private int Record(string name, Transform parent, Vector3 position)
         {
             lastId++;
-            bool loop = name.Contains("Loop");
-            Records.Add(new Sound
-            {
-                Id = lastId,
-                Name = name,
-                Parent = parent,
-                Position = position,
-                StartTime = Time.time,
-                EndTime = loop ? float.PositiveInfinity : Time.time + ClipLength
-            });
+            Sound sound = new Sound { Id = lastId, Name = name, Parent = parent, Position = position, StartTime = Time.time };
+            sound.EndTime = sound.IsLoop ? float.PositiveInfinity : sound.StartTime + ClipLength;
+            Records.Add(sound);
             return lastId;
         }
 
